@@ -1,0 +1,18 @@
+/// <summary>
+/// A task together with the player's progress on it and its gem reward.
+/// </summary>
+public class Pop_Task {
+    public Pop_TaskDef taskDef;
+    public int value;
+    public int numGemsRewarded;
+
+    public string GetDisplayText() {
+        string s = this.taskDef.type.ToString() + " : " + this.value;
+        return s;
+    }
+
+    public override string ToString() {
+        string s = this.taskDef.type.ToString() + " : " + this.value + "  -> " + this.numGemsRewarded;
+        return s;
+    }
+}
