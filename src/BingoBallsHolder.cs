@@ -119,12 +119,12 @@ public class BingoBallsHolder : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Matches on ballIndex across every ball type, so bonus, bad, powerup and token balls that
-	/// share the index are deactivated too.
+	/// Matches number balls on ballIndex, as FindNumberBall does; other ball types that share
+	/// the index stay.
 	/// </summary>
 	public void RemoveBall(int index) {
 		for (int i = 0; i < balls.Count; i++) {
-			if (balls[i].ballIndex == index) {
+			if (balls[i].type == BingoBall.Type.Number && balls[i].ballIndex == index) {
 				balls[i].SetInactive();
 			}
 		}

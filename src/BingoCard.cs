@@ -578,7 +578,7 @@ public class BingoCard : MonoBehaviour {
 			
 			List<int> ll = new List<int>();
 			
-			for (int j = 0; j < 10; j++) {
+			for (int c = 0; c < 10; c++) {
 				ll.Add(candidate);
 				candidate++;
 			}

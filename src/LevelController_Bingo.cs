@@ -1069,7 +1069,7 @@ public class LevelController_Bingo : MonoBehaviour
 				for (int b=0;b<ballsHolder.balls.Count;b++)
 				{
 					BingoBall ball = ballsHolder.balls[b];
-					if (ball.type == BingoBall.Type.Number && ball.state == BingoBall.State.InMachine)
+					if (ball.type == BingoBall.Type.Number && ball.state == BingoBall.State.InPlay)
 					{
 						if (arr.Contains(ball.ballIndex))
 						{

@@ -79,7 +79,7 @@ public class LottoCard : MonoBehaviour
 
         if (state == 0) return;
 
-        if (b.type != BingoBallType.Normal) return;
+        if (b.type != BingoBall.Type.Number) return;
 
 
         // Every normal ball uses up a go, whether or not it matches a lotto number.

@@ -371,7 +371,7 @@ public class PowerupDraw
 		foreach (var v in powerupIndices)
 		{
 			var powerupDef = GlobalDatabase.GetAsset().powerupDatabase.GetItem(v);
-			if (powerupDef.scarcity == GameVars_Bingo.PowerupScarcity.Common)
+			if (powerupDef.scarcity == GameVars_Bingo.PowerupScarcity.Normal)
 			{
 				score += 1;
 			}

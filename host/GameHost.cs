@@ -1,0 +1,266 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Does the engine's part for a player at a console: registers the scene builders, loads the first
+/// scene, runs the player loop, carries out typed commands and prints the screen. Tests drive it
+/// in-process the same way.
+/// </summary>
+public class GameHost
+{
+    /// <summary>Simulated time run after each command, so clicks and scene loads settle.</summary>
+    public float SettleSeconds = 0.5f;
+
+    public bool HasQuit { get; private set; }
+
+    readonly List<string> notes = new List<string>();
+
+    public void Start(string sceneName = "UI_TitleScreen")
+    {
+        EngineHost.Reset();
+        Scenes.RegisterAll();
+        HasQuit = false;
+        // As Play on an open scene does: it loads, and a screen in it gets InitScreen from the
+        // game's screen stack, which starts empty.
+        GlobalUIController.ResetStack(null);
+        GlobalUIController.StartScreen(sceneName, 0f, false);
+        Run(SettleSeconds);
+    }
+
+    /// <summary>Runs one typed command, then the player loop, and returns the printed screen.</summary>
+    public string Execute(string commandLine)
+    {
+        string[] parts = commandLine.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        string command = parts.Length > 0 ? parts[0].ToLowerInvariant() : "show";
+        string arg = parts.Length > 1 ? parts[1].Trim() : "";
+        switch (command)
+        {
+            case "click":
+                Click(arg);
+                break;
+            case "key":
+                if (Enum.TryParse(arg, true, out KeyCode key))
+                {
+                    EngineHost.PressKey(key);
+                }
+                else
+                {
+                    notes.Add("no key " + arg);
+                }
+                break;
+            case "type":
+                string[] nameAndText = arg.Split(' ', 2);
+                TypeText(nameAndText[0], nameAndText.Length > 1 ? nameAndText[1] : "");
+                break;
+            case "wait":
+                if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+                {
+                    Run(seconds);
+                    return Screen();
+                }
+                notes.Add("wait takes seconds, e.g. wait 2");
+                break;
+            case "show":
+                return Screen();
+            case "quit":
+                HasQuit = true;
+                return "";
+            default:
+                notes.Add("unknown command " + command + " (click, key, type, wait, show, quit)");
+                break;
+        }
+        Run(SettleSeconds);
+        return Screen();
+    }
+
+    /// <summary>
+    /// The loaded scenes, every active text, every active interactable button, and what was logged
+    /// since the last print. Objects are named by the shortest end of their path that is unique.
+    /// </summary>
+    public string Screen()
+    {
+        var sb = new StringBuilder();
+        sb.AppendLine("== " + (EngineHost.LoadedScenes.Count > 0 ? string.Join(", ", EngineHost.LoadedScenes) : "(no scene)") + " ==");
+        var texts = new List<(GameObject go, string text)>();
+        foreach (GameObject go in ActiveObjects())
+        {
+            foreach (Text t in go.GetComponents<Text>())
+            {
+                if (t.enabled && !string.IsNullOrEmpty(t.text))
+                {
+                    texts.Add((go, t.text));
+                }
+            }
+            foreach (TMP_Text t in go.GetComponents<TMP_Text>())
+            {
+                if (t.enabled && !string.IsNullOrEmpty(t.text))
+                {
+                    texts.Add((go, t.text));
+                }
+            }
+        }
+        List<string> textNames = ShortNames(texts.Select(t => t.go).ToList());
+        for (int i = 0; i < texts.Count; i++)
+        {
+            sb.AppendLine("  " + textNames[i] + ": " + texts[i].text.Replace("\n", " / "));
+        }
+        sb.AppendLine("buttons: " + string.Join("  ", ShortNames(ActiveButtons().Select(b => b.gameObject).ToList())));
+        var log = notes.Select(n => "host: " + n).Concat(EngineHost.Log).ToList();
+        notes.Clear();
+        EngineHost.Log.Clear();
+        if (log.Count > 0)
+        {
+            sb.AppendLine("log:");
+            foreach (string line in log)
+            {
+                sb.AppendLine("  " + line);
+            }
+        }
+        return sb.ToString();
+    }
+
+    void Run(float seconds)
+    {
+        try
+        {
+            EngineHost.Run(seconds);
+        }
+        catch (Exception e)
+        {
+            notes.Add("exception in the player loop: " + e);
+        }
+    }
+
+    void Click(string name)
+    {
+        Button button = Find(ActiveButtons(), name, "button");
+        if (button == null)
+        {
+            return;
+        }
+        try
+        {
+            button.onClick.Invoke();
+        }
+        catch (Exception e)
+        {
+            notes.Add("exception in click " + name + ": " + e);
+        }
+    }
+
+    void TypeText(string name, string text)
+    {
+        var fields = ActiveObjects().SelectMany(go => go.GetComponents<InputField>()).Where(f => f.interactable).ToList();
+        InputField field = Find(fields, name, "input field");
+        if (field != null)
+        {
+            field.text = text;
+        }
+    }
+
+    /// <summary>The one component whose object path ends with name (a name or parent/child).</summary>
+    T Find<T>(List<T> candidates, string name, string what) where T : Component
+    {
+        string[] wanted = name.Split('/', StringSplitOptions.RemoveEmptyEntries);
+        var matches = candidates.Where(c => Matches(PathOf(c.gameObject), wanted)).ToList();
+        if (matches.Count == 1)
+        {
+            return matches[0];
+        }
+        notes.Add(matches.Count == 0 ? "no active " + what + " " + name
+            : "several " + what + "s match " + name + ": " + string.Join("  ", matches.Select(m => string.Join("/", PathOf(m.gameObject)))));
+        return null;
+    }
+
+    static IEnumerable<GameObject> ActiveObjects()
+    {
+        return EngineHost.AllObjects().Where(go => go.activeInHierarchy).ToList();
+    }
+
+    static List<Button> ActiveButtons()
+    {
+        return ActiveObjects().SelectMany(go => go.GetComponents<Button>()).Where(b => b.enabled && b.interactable).ToList();
+    }
+
+    static List<string> PathOf(GameObject go)
+    {
+        var path = new List<string>();
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            path.Insert(0, t.name);
+        }
+        return path;
+    }
+
+    /// <summary>
+    /// True when the object is named like the pattern's last part and the other parts name some of
+    /// its ancestors, in order (so zone0/pictureButton finds zone0/.../pictureButton).
+    /// </summary>
+    static bool Matches(List<string> path, IList<string> pattern)
+    {
+        int p = pattern.Count - 1;
+        if (p < 0 || path[path.Count - 1] != pattern[p])
+        {
+            return false;
+        }
+        for (int i = path.Count - 2; i >= 0 && p > 0; i--)
+        {
+            if (path[i] == pattern[p - 1])
+            {
+                p--;
+            }
+        }
+        return p == 0;
+    }
+
+    /// <summary>
+    /// For each object, its name, with the nearest ancestors that tell it from the others in the
+    /// list put in front.
+    /// </summary>
+    static List<string> ShortNames(List<GameObject> objects)
+    {
+        var paths = objects.Select(PathOf).ToList();
+        var names = new List<string>();
+        foreach (var path in paths)
+        {
+            var pattern = new List<string> { path[path.Count - 1] };
+            var others = paths.Where(o => o != path && Matches(o, pattern)).ToList();
+            for (int i = path.Count - 2; i >= 0 && others.Count > 0; i--)
+            {
+                var longer = new List<string> { path[i] };
+                longer.AddRange(pattern);
+                var left = others.Where(o => Matches(o, longer)).ToList();
+                if (left.Count < others.Count)
+                {
+                    pattern = longer;
+                    others = left;
+                }
+            }
+            names.Add(string.Join("/", pattern));
+        }
+        return names;
+    }
+}
+
+/// <summary>Console start: optional first argument = scene to start in; commands one a line from stdin.</summary>
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        var host = new GameHost();
+        host.Start(args.Length > 0 ? args[0] : "UI_TitleScreen");
+        Console.Write(host.Screen());
+        string line;
+        while (!host.HasQuit && (line = Console.ReadLine()) != null)
+        {
+            Console.WriteLine("> " + line);
+            Console.Write(host.Execute(line));
+        }
+    }
+}

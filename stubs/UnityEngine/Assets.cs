@@ -1,0 +1,249 @@
+// Stand-in for UnityEngine's asset types (Sprite, Texture, Texture2D, RenderTexture, Material, Shader, AudioClip); engine not available here.
+// Nothing is drawn or heard: textures keep their size (and pixels once set), clips their length.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+
+namespace UnityEngine
+{
+    /// <summary>How a texture's edges are sampled.</summary>
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
+
+    /// <summary>Base of all textures: a size and a wrap mode.</summary>
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+        public TextureWrapMode wrapMode { get; set; }
+    }
+
+    /// <summary>An image in memory. LoadImage reads the size of PNG and JPEG data; EncodeToPNG writes the pixels.</summary>
+    public class Texture2D : Texture
+    {
+        private Color[] pixels;
+
+        /// <summary>A blank 8x8 placeholder (as Resources.Load gives for art).</summary>
+        internal Texture2D() : this(8, 8) { }
+
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        /// <summary>Takes the size from PNG or JPEG bytes (pixels become blank); false if the data is neither.</summary>
+        public bool LoadImage(byte[] data)
+        {
+            if (!TryReadImageSize(data, out int w, out int h))
+            {
+                return false;
+            }
+            width = w;
+            height = h;
+            pixels = null;
+            return true;
+        }
+
+        public Color[] GetPixels()
+        {
+            Color[] result = new Color[width * height];
+            if (pixels != null)
+            {
+                Array.Copy(pixels, result, Math.Min(pixels.Length, result.Length));
+            }
+            return result;
+        }
+
+        public void SetPixels(Color[] colors)
+        {
+            pixels = (Color[])colors.Clone();
+        }
+
+        public Color GetPixel(int x, int y) =>
+            pixels != null && x >= 0 && y >= 0 && x < width && y < height ? pixels[y * width + x] : new Color(0f, 0f, 0f, 0f);
+
+        public void SetPixel(int x, int y, Color c)
+        {
+            if (x < 0 || y < 0 || x >= width || y >= height) return;
+            if (pixels == null) pixels = new Color[width * height];
+            pixels[y * width + x] = c;
+        }
+
+        public void Apply() { }
+
+        /// <summary>PNG (RGBA, 8 bits) of the texture's pixels; unset pixels are transparent black.</summary>
+        public byte[] EncodeToPNG()
+        {
+            int w = Math.Max(width, 1), h = Math.Max(height, 1);
+            byte[] raw = new byte[h * (w * 4 + 1)];
+            for (int y = 0; y < h; y++)
+            {
+                int row = y * (w * 4 + 1);
+                for (int x = 0; x < w; x++)
+                {
+                    // PNG rows run top to bottom; texture rows bottom to top.
+                    Color c = GetPixel(x, h - 1 - y);
+                    int o = row + 1 + x * 4;
+                    raw[o] = ToByte(c.r); raw[o + 1] = ToByte(c.g); raw[o + 2] = ToByte(c.b); raw[o + 3] = ToByte(c.a);
+                }
+            }
+            MemoryStream z = new MemoryStream();
+            using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Optimal, true)) zs.Write(raw, 0, raw.Length);
+
+            MemoryStream png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            byte[] ihdr = new byte[13];
+            PutInt(ihdr, 0, w); PutInt(ihdr, 4, h);
+            ihdr[8] = 8; ihdr[9] = 6; // 8 bits, RGBA
+            WriteChunk(png, "IHDR", ihdr);
+            WriteChunk(png, "IDAT", z.ToArray());
+            WriteChunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        static byte ToByte(float f) => (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f);
+
+        static void PutInt(byte[] b, int at, int v)
+        {
+            b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
+        }
+
+        static void WriteChunk(Stream s, string type, byte[] data)
+        {
+            byte[] head = new byte[8];
+            PutInt(head, 0, data.Length);
+            for (int i = 0; i < 4; i++) head[4 + i] = (byte)type[i];
+            s.Write(head, 0, 8);
+            s.Write(data, 0, data.Length);
+            uint crc = 0xFFFFFFFF;
+            for (int i = 4; i < 8 + data.Length; i++)
+            {
+                crc ^= i < 8 ? head[i] : data[i - 8];
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+            }
+            byte[] c = new byte[4];
+            PutInt(c, 0, (int)~crc);
+            s.Write(c, 0, 4);
+        }
+
+        static bool TryReadImageSize(byte[] d, out int w, out int h)
+        {
+            w = h = 0;
+            if (d == null) return false;
+            if (d.Length >= 24 && d[0] == 137 && d[1] == 80 && d[2] == 78 && d[3] == 71)
+            {
+                w = (d[16] << 24) | (d[17] << 16) | (d[18] << 8) | d[19];
+                h = (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23];
+                return true;
+            }
+            if (d.Length >= 4 && d[0] == 0xFF && d[1] == 0xD8)
+            {
+                // Walk the JPEG segments to the first start-of-frame marker.
+                int i = 2;
+                while (i + 9 < d.Length && d[i] == 0xFF)
+                {
+                    int marker = d[i + 1];
+                    int len = (d[i + 2] << 8) | d[i + 3];
+                    if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+                    {
+                        h = (d[i + 5] << 8) | d[i + 6];
+                        w = (d[i + 7] << 8) | d[i + 8];
+                        return true;
+                    }
+                    i += 2 + len;
+                }
+            }
+            return false;
+        }
+    }
+
+    /// <summary>A texture a camera can render into (nothing is rendered here).</summary>
+    public class RenderTexture : Texture
+    {
+        public int depth { get; set; }
+
+        public RenderTexture(int width, int height, int depth)
+        {
+            this.width = width;
+            this.height = height;
+            this.depth = depth;
+        }
+    }
+
+    /// <summary>A region of a texture, as shown by SpriteRenderer and Image.</summary>
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect };
+        }
+    }
+
+    /// <summary>Shader property ids.</summary>
+    public class Shader : Object
+    {
+        private static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+
+        public static int PropertyToID(string name)
+        {
+            lock (ids)
+            {
+                if (!ids.TryGetValue(name, out int id))
+                {
+                    id = ids.Count + 1;
+                    ids[name] = id;
+                }
+                return id;
+            }
+        }
+    }
+
+    /// <summary>Named shader properties (floats, colours, textures); nothing is drawn.</summary>
+    public class Material : Object
+    {
+        private Dictionary<int, float> floats = new Dictionary<int, float>();
+        private Dictionary<int, Texture> textures = new Dictionary<int, Texture>();
+
+        public Material() { }
+
+        /// <summary>A copy of source's properties.</summary>
+        public Material(Material source)
+        {
+            name = source.name;
+            floats = new Dictionary<int, float>(source.floats);
+            textures = new Dictionary<int, Texture>(source.textures);
+        }
+
+        public void SetFloat(int nameID, float value) => floats[nameID] = value;
+        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
+        public float GetFloat(int nameID) => floats.TryGetValue(nameID, out float f) ? f : 0f;
+        public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
+        public void SetTexture(int nameID, Texture value) => textures[nameID] = value;
+        public void SetTexture(string name, Texture value) => SetTexture(Shader.PropertyToID(name), value);
+        public Texture GetTexture(string name) => textures.TryGetValue(Shader.PropertyToID(name), out Texture t) ? t : null;
+
+        public Texture mainTexture
+        {
+            get => GetTexture("_MainTex");
+            set => SetTexture("_MainTex", value);
+        }
+    }
+
+    /// <summary>A sound; only its length is kept (audio is silent here).</summary>
+    public class AudioClip : Object
+    {
+        private float m_Length;
+
+        public float length => m_Length;
+
+        /// <summary>A silent clip of lengthSamples / frequency seconds.</summary>
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, m_Length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
+        }
+    }
+}

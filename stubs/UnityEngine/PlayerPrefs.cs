@@ -1,0 +1,113 @@
+// Stand-in for UnityEngine's PlayerPrefs (engine not available here): values are kept in
+// <Application.persistentDataPath>/PlayerPrefs.json, read when that path changes and written on each change.
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Small key/value store that survives between runs.
+    /// </summary>
+    public static class PlayerPrefs
+    {
+        private sealed class Store
+        {
+            public Dictionary<string, int> ints = new Dictionary<string, int>();
+            public Dictionary<string, float> floats = new Dictionary<string, float>();
+            public Dictionary<string, string> strings = new Dictionary<string, string>();
+        }
+
+        private static Store s_Store;
+        private static string s_Path;
+
+        private static Store Current
+        {
+            get
+            {
+                string path = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+                if (path != s_Path)
+                {
+                    s_Path = path;
+                    s_Store = null;
+                    if (File.Exists(path))
+                    {
+                        try
+                        {
+                            s_Store = JsonConvert.DeserializeObject<Store>(File.ReadAllText(path));
+                        }
+                        catch (JsonException e)
+                        {
+                            Debug.LogError("PlayerPrefs file unreadable: " + e.Message);
+                        }
+                    }
+                    s_Store ??= new Store();
+                }
+                return s_Store;
+            }
+        }
+
+        /// <summary>Makes the next access read the file again.</summary>
+        internal static void Forget() => s_Path = null;
+
+        public static int GetInt(string key, int defaultValue = 0) => Current.ints.TryGetValue(key, out int v) ? v : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => Current.floats.TryGetValue(key, out float v) ? v : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Current.strings.TryGetValue(key, out string v) ? v : defaultValue;
+
+        public static bool HasKey(string key)
+        {
+            Store s = Current;
+            return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
+        }
+
+        public static void SetInt(string key, int value)
+        {
+            Remove(key);
+            s_Store.ints[key] = value;
+            Save();
+        }
+
+        public static void SetFloat(string key, float value)
+        {
+            Remove(key);
+            s_Store.floats[key] = value;
+            Save();
+        }
+
+        public static void SetString(string key, string value)
+        {
+            Remove(key);
+            s_Store.strings[key] = value ?? "";
+            Save();
+        }
+
+        public static void DeleteKey(string key)
+        {
+            Remove(key);
+            Save();
+        }
+
+        public static void DeleteAll()
+        {
+            Current.ints.Clear();
+            s_Store.floats.Clear();
+            s_Store.strings.Clear();
+            Save();
+        }
+
+        public static void Save()
+        {
+            Store s = Current;
+            Directory.CreateDirectory(Path.GetDirectoryName(s_Path));
+            File.WriteAllText(s_Path, JsonConvert.SerializeObject(s, Formatting.Indented));
+        }
+
+        private static void Remove(string key)
+        {
+            Store s = Current;
+            s.ints.Remove(key);
+            s.floats.Remove(key);
+            s.strings.Remove(key);
+        }
+    }
+}
