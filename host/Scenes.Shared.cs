@@ -1,0 +1,20 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>Pieces that several scenes hold.</summary>
+public static partial class Scenes
+{
+    /// <summary>
+    /// The reward overlay prefab that screens clone to pay a reward (Pop_RewardOverlay): its close
+    /// button is `closeButton`, its texts textTitle, textType and textValue.
+    /// </summary>
+    public static Pop_RewardOverlay RewardOverlayPrefab(GameObject root)
+    {
+        var overlay = SceneKit.Prefab<Pop_RewardOverlay>(root, "RewardOverlay");
+        overlay.rewardSpritesUI = new Sprite[Enum.GetValues(typeof(RewardType)).Cast<int>().Max() + 1];
+        SceneKit.Array<RectTransform>(overlay, "endPositions", 2);
+        SceneKit.Set(overlay, "timerMax", 0.5f);
+        return overlay;
+    }
+}
