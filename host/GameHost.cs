@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using TMPro;
 using UnityEngine;
@@ -66,13 +67,17 @@ public class GameHost
                 }
                 notes.Add("wait takes seconds, e.g. wait 2");
                 break;
+            case "inspect":
+                string[] nameAndMethod = arg.Split(' ', 2);
+                Inspect(nameAndMethod[0], nameAndMethod.Length > 1 ? nameAndMethod[1].Trim() : "");
+                break;
             case "show":
                 return Screen();
             case "quit":
                 HasQuit = true;
                 return "";
             default:
-                notes.Add("unknown command " + command + " (click, key, type, wait, show, quit)");
+                notes.Add("unknown command " + command + " (click, key, type, inspect, wait, show, quit)");
                 break;
         }
         Run(SettleSeconds);
@@ -146,11 +151,31 @@ public class GameHost
         }
         try
         {
-            button.onClick.Invoke();
+            ServiceStandIns.PlayerLoopTasks.Run(button.onClick.Invoke);
         }
         catch (Exception e)
         {
             notes.Add("exception in click " + name + ": " + e);
+        }
+    }
+
+    /// <summary>Presses an [Inspect] action (a button in the editor's inspector) of a component on the named object.</summary>
+    void Inspect(string name, string method)
+    {
+        const BindingFlags Methods = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        var owners = ActiveObjects().SelectMany(go => go.GetComponents<MonoBehaviour>())
+            .Where(c => c.GetType().GetMethod(method, Methods, Type.EmptyTypes)?.IsDefined(typeof(AdvancedInspector.InspectAttribute), true) == true).ToList();
+        MonoBehaviour owner = Find(owners, name, "object with the inspector action " + method + " on");
+        if (owner != null)
+        {
+            try
+            {
+                ServiceStandIns.PlayerLoopTasks.Run(() => owner.GetType().GetMethod(method, Methods, Type.EmptyTypes).Invoke(owner, null));
+            }
+            catch (Exception e)
+            {
+                notes.Add("exception in inspect " + name + " " + method + ": " + (e.InnerException ?? e));
+            }
         }
     }
 
@@ -160,18 +185,27 @@ public class GameHost
         InputField field = Find(fields, name, "input field");
         if (field != null)
         {
-            field.text = text;
+            ServiceStandIns.PlayerLoopTasks.Run(() => field.text = text);
         }
     }
 
-    /// <summary>The one component whose object path ends with name (a name or parent/child).</summary>
+    /// <summary>
+    /// The one component whose object path ends with name (a name or parent/child), or the nth of
+    /// those with the same path when the name ends with #n.
+    /// </summary>
     T Find<T>(List<T> candidates, string name, string what) where T : Component
     {
-        string[] wanted = name.Split('/', StringSplitOptions.RemoveEmptyEntries);
-        var matches = candidates.Where(c => Matches(PathOf(c.gameObject), wanted)).ToList();
-        if (matches.Count == 1)
+        int hash = name.LastIndexOf('#');
+        if (hash <= 0 || !int.TryParse(name.Substring(hash + 1), out int nth))
         {
-            return matches[0];
+            nth = 0;
+            hash = name.Length;
+        }
+        string[] wanted = name.Substring(0, hash).Split('/', StringSplitOptions.RemoveEmptyEntries);
+        var matches = candidates.Where(c => Matches(PathOf(c.gameObject), wanted)).ToList();
+        if (nth <= matches.Count && (matches.Count == 1 || nth > 0))
+        {
+            return matches[Math.Max(nth, 1) - 1];
         }
         notes.Add(matches.Count == 0 ? "no active " + what + " " + name
             : "several " + what + "s match " + name + ": " + string.Join("  ", matches.Select(m => string.Join("/", PathOf(m.gameObject)))));
@@ -221,7 +255,7 @@ public class GameHost
 
     /// <summary>
     /// For each object, its name, with the nearest ancestors that tell it from the others in the
-    /// list put in front.
+    /// list put in front, and #n after it when its whole path repeats.
     /// </summary>
     static List<string> ShortNames(List<GameObject> objects)
     {
@@ -242,7 +276,13 @@ public class GameHost
                     others = left;
                 }
             }
-            names.Add(string.Join("/", pattern));
+            // Objects with the same path (e.g. clones of one prefab) are told apart by #n, in order.
+            string shortName = string.Join("/", pattern);
+            if (others.Count > 0)
+            {
+                shortName += "#" + (1 + paths.Take(names.Count).Count(o => Matches(o, pattern)));
+            }
+            names.Add(shortName);
         }
         return names;
     }

@@ -65,6 +65,9 @@ public static partial class Scenes
         SceneKit.Set(friends, "controller", screen);
         SceneKit.Set(friends, "progressImagePrefab", SceneKit.Prefab<FBFriendProgressImage>(root, "FriendProgressImage"));
         SceneKit.Fill(friends);
+        MapServerParts(root, screen);
+        MapExtras(root, screen);
+        HelpAndBackButtons(root, HelpScreen.LevelSelect, false);
         SceneKit.Activate(root);
     }
 

@@ -17,4 +17,13 @@ public static partial class Scenes
         SceneKit.Set(overlay, "timerMax", 0.5f);
         return overlay;
     }
+
+    /// <summary>A screen's back button (UI_Generic_Screen_BackButton on a Button), named name.</summary>
+    public static GameObject BackButton(GameObject parent, string name = "backButton")
+    {
+        GameObject back = SceneKit.Child(parent, name);
+        back.AddComponent<UnityEngine.UI.Button>();
+        back.AddComponent<UI_Generic_Screen_BackButton>();
+        return back;
+    }
 }

@@ -16,10 +16,10 @@ public static class AdMediator
 		RewardBasedVideoAd ad = Listen();
 		if (!ad.IsLoaded())
 		{
+			// Asked for now; a network that answers at once has it ready.
 			RequestAd(ad);
-			return false;
 		}
-		return true;
+		return ad.IsLoaded();
 	}
 
 	public static void ShowRewardAd(ISuccessOrFailHandler handler)

@@ -149,6 +149,7 @@ public class FacebookHelper : MonoBehaviour
 		if (FB.IsInitialized)
 		{
 			FB.ActivateApp();
+			FirebaseHelper.InitAuthListener();
 			FirebaseHelper.AuthenticateOnFacebookLogin();
 		}
 		else

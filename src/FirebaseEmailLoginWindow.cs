@@ -185,7 +185,7 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
         string newStr = original.Remove(0, index);
         newStr = newStr.Replace(key, string.Empty);
 
-        return newStr;
+        return newStr.Split('\n')[0];
     }
     /// <summary>
     /// The action runs before the boxes close, so anything it shows in these boxes is hidden again

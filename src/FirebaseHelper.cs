@@ -387,9 +387,9 @@ public class FirebaseHelper
         }
         DataSnapshot snapshot = args.Snapshot;
         Debug.Log("Version Control Changed 2");
-        AppVersionControlJson json = JsonUtility.FromJson<AppVersionControlJson>(snapshot.GetRawJsonValue());
-        // An empty version leaves the previously stored item unchanged.
-        if (json.version != string.Empty)
+        AppVersionControlJson json = JsonUtility.FromJson<AppVersionControlJson>(snapshot.GetRawJsonValue() ?? "{}");
+        // An empty or absent version (no AppVersionControl node) leaves the previously stored item unchanged.
+        if (!string.IsNullOrEmpty(json.version))
             GameVars.serverAppVersionControlItem = json.Clone();
 
         Debug.Log("Version Control Changed 3: " + json.ToString());

@@ -1214,6 +1214,8 @@ public class GameVars_Bingo
 		SaveData.AddVar("slotMachine_levelAndValue", slotMachine_levelAndValue);
 		SaveData.AddVar("stars_levelAndValue", stars_levelAndValue);
 		SaveData.AddVar("treasure_levelAndValue", treasure_levelAndValue);
+		SaveData.AddVar("megaBingo_levelAndValue", MegaBingo_levelAndValue);
+		SaveData.AddVar("numMegaTokensCollected", numMegaTokensCollected);
 
 		SaveData.AddVar("numGemsMined", numGemsMined);
 		SaveData.AddVar("bonusDailyGems", bonusDailyGems);
@@ -1231,6 +1233,14 @@ public class GameVars_Bingo
 		SaveData.AddVar("numDailyGemsCollected", numDailyGemsCollected);
 		SaveData.AddVar("gemMineDailyStartTime", gemMineDailyStartTime.ToBinary());
 		SaveData.AddVar("lastGiftSentTime", lastGiftSentTime.ToBinary());
+
+		SaveData.AddVar("dailyBingoNumberLastDay", dailyBingoNumberLastDay);
+		SaveData.AddVar("numEggsCollected", numEggsCollected);
+		SaveData.AddVar("eggRandomSeed", eggRandomSeed);
+		SaveData.AddVar("eggBoxIndicesLength", eggBoxIndices.Length);
+		for (int i = 0; i <eggBoxIndices.Length; i ++) { SaveData.AddVar("eggBoxIndices" + i.ToString(), eggBoxIndices[i]); }
+		SaveData.AddVar("eggsOpenedLength", eggsOpened.Length);
+		for (int i = 0; i <eggsOpened.Length; i ++) { SaveData.AddVar("eggsOpened" + i.ToString(), eggsOpened[i]); }
 
 		SaveData.EndSaveChunk();
 	}
@@ -1279,6 +1289,9 @@ public class GameVars_Bingo
 
 		treasure_levelAndValue = SaveData.GetVar("treasure_levelAndValue", new LevelAndValue());
 
+		megaBingo_levelAndValue = SaveData.GetVar("megaBingo_levelAndValue", new LevelAndValue());
+		numMegaTokensCollected = SaveData.GetVar("numMegaTokensCollected", 0);
+
 		numGemsMined = SaveData.GetVar("numGemsMined", 0);
 		bonusDailyGems = SaveData.GetVar("bonusDailyGems", 0);
 		wheelOfFortuneBetLevel = SaveData.GetVar("wheelOfFortuneBetLevel", wheelOfFortuneBetLevel);
@@ -1306,6 +1319,14 @@ public class GameVars_Bingo
 		gemMineDailyStartTime = System.DateTime.FromBinary(SaveData.GetVar("gemMineDailyStartTime", (long) 0));
 
 		lastGiftSentTime = System.DateTime.FromBinary(SaveData.GetVar("lastGiftSentTime", (long) 0));
+
+		dailyBingoNumberLastDay = SaveData.GetVar("dailyBingoNumberLastDay", 0);
+		numEggsCollected = SaveData.GetVar("numEggsCollected", 0);
+		eggRandomSeed = SaveData.GetVar("eggRandomSeed", 0);
+		eggBoxIndices = new SerializableIntArray();
+		for (int i = 0; i <SaveData.GetVar("eggBoxIndicesLength", 0); i ++) { eggBoxIndices[i] = SaveData.GetVar("eggBoxIndices" + i.ToString(), 0); }
+		eggsOpened = new SerializableBoolArray();
+		for (int i = 0; i <SaveData.GetVar("eggsOpenedLength", 0); i ++) { eggsOpened[i] = SaveData.GetVar("eggsOpened" + i.ToString(), false); }
 
 		SaveData.EndLoadChunk();
 	}

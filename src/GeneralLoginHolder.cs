@@ -234,7 +234,7 @@ public class GeneralLoginHolder : MonoBehaviour
             if(!hasSetImage)
             {
                 System.Uri url = FirebaseHelper.GetUserPhotoUrl();
-                StartCoroutine(LoadImage(url.AbsoluteUri));
+                if (url != null) StartCoroutine(LoadImage(url.AbsoluteUri));
                 hasSetImage = true;
             }
         }

@@ -2,9 +2,9 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 
 /// <summary>
-/// In-app purchases through the store. The handler hears (success, "iap"); a purchase made with
-/// no handler grants the product's coins and gems from the IAP table itself. The store here
-/// answers unpaid, so purchases fail and nothing is granted.
+/// In-app purchases through the store. The handler hears (success, "iap") and grants; a pack
+/// bought with no handler (the coins and gems overlays) is granted here, with the XP level bonus
+/// that the overlay shows. The store here answers unpaid, so purchases fail and nothing is granted.
 /// </summary>
 public class IAP
 {
@@ -69,8 +69,8 @@ public class IAP
 			Debug.LogWarning("IAP: unknown product " + productId);
 			return;
 		}
-		GameVars.BuyCash(data.Coins);
-		GameVars.bingo.BuyGems(data.Gems);
+		GameVars.BuyCash(GameVars.bingo.GetGemOrCashBonusAmount(data.Coins));
+		GameVars.bingo.BuyGems(GameVars.bingo.GetGemOrCashBonusAmount(data.Gems));
 		SaveData.SaveAll();
 	}
 }

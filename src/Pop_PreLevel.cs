@@ -109,7 +109,7 @@ public class Pop_PreLevel : UI_Screen_Base
 			this.revealerBox.SetupPic (levelNum, amtNeeded);
 		}
 
-		this.revealerBox.SetImage ();
+		this.revealerBox.SetImage (levelNum);
 
 		if (lettuAndValue.IsComplete (rewardGroup) == false) {
 			this.revealerBox.SetInitialReveals (lettuAndValue.value);

@@ -77,8 +77,8 @@ public class Pop_TaskController : ScriptableObject {
     }
 
     /// <summary>
-    /// Daily progress resets once a full day has passed; weekly progress resets only after more
-    /// than 7 whole days, so after 8.
+    /// Daily progress resets once a full day has passed; weekly progress once 7 whole days have
+    /// passed, when the week's countdown ends.
     /// </summary>
     public bool TestForReset() {
         GameVars_Bingo gameVars = GameVars.bingo;
@@ -91,7 +91,7 @@ public class Pop_TaskController : ScriptableObject {
         }
 
         System.TimeSpan weekSpan = gameVars.GetTimeSinceWeeklyTask();
-        if ( weekSpan.Days > 7 ) {
+        if ( weekSpan.Days >= 7 ) {
             gameVars.ResetWeeklyBonuses();
             didReset = true;
         }
@@ -114,8 +114,8 @@ public class Pop_TaskController : ScriptableObject {
         for ( int i = 0; i < tasks.Count; i++ ) {
             Pop_TaskDef def = tasks[i];
             if ( def.type == type ) {
-                if ( levels[i] >= def.value ) {
-                    // task already done
+                if ( levels[i] >= def.value || levels[i] == -1 ) {
+                    // task already done, or claimed (-1) until its reset
                     continue;
                 }
                 // Progress is capped at the target; with target 10, level 8 and amt 5 it becomes

@@ -206,7 +206,7 @@ public class UI_BuySpecialOfferOverlay : UI_BuyOverlayBase, ISuccessOrFailHandle
 	void BuyOfferPressed(GameObject go)
 	{
 		// Starts the purchase only; granting happens in SuccessOrFailCallback.
-		IAP.Inst().BuyProductID(offerIAP_Name, null);
+		IAP.Inst().BuyProductID(offerIAP_Name, this);
 
 		SaveData.SaveAll();
 

@@ -69,8 +69,9 @@ public class UI_PictureRevealBox : MonoBehaviour
 		}
 	}
 
-	public void SetImage()
+	public void SetImage(int _pictureIndex)
 	{
+		pictureIndex = _pictureIndex;
 		string fileName = "Bingo_images/" + GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.zoneIndex].fileNames[pictureIndex];
 		ImageLoader.Inst().LoadJpeg(fileName, delegate (Texture2D t) { pictureImage.texture = t; });
 	}

@@ -184,7 +184,7 @@ public class UI_PictureRevealer : UI_Screen_Base
 
 	private void RefreshInfo()
 	{
-		revealerBox.SetImage();
+		revealerBox.SetImage(pictureIndex);
 		textPictureName.text = GetImageName();
 
 		int numTokens = GameVars.bingo.levelNewPiecesToReveal[GameVars.bingo.zoneIndex];
@@ -211,8 +211,7 @@ public class UI_PictureRevealer : UI_Screen_Base
 	}
 
 	/// <summary>
-	/// Zero tokens does nothing. Saving happens before the coroutine runs, while the token count is
-	/// still unchanged; the spent count is written to the save only on a later save.
+	/// Zero tokens does nothing. The progress and the spent tokens are saved when the coroutine ends.
 	/// </summary>
 	public void UseTokensClicked(GameObject go)
 	{
@@ -224,7 +223,6 @@ public class UI_PictureRevealer : UI_Screen_Base
 
 		SetUseButtonInteractable(false);
 		StartCoroutine(UseTokensCR(numToReveal));
-		SaveData.SaveAll();
 	}
 
 	private IEnumerator UseTokensCR(int numToReveal)
@@ -289,6 +287,7 @@ public class UI_PictureRevealer : UI_Screen_Base
 		// Cleared only after the loop, so leaving in the middle of the loop keeps the
 		// already-counted tokens.
 		GameVars.bingo.levelNewPiecesToReveal[GameVars.bingo.zoneIndex] = 0;
+		SaveData.SaveAll();
 		RefreshInfo();
 		RefreshRewardGroupAndValueBox();
 

@@ -335,6 +335,7 @@ public class UI_Treasure : UI_Screen_Base
         TNAnalytics.GainCurrency(TNAnaltyicsCurrency.Coins, "sell_treasure", selected.coins);
         TNAnalytics.GainCurrency(TNAnaltyicsCurrency.Gems, "sell_treasure", selected.gems);
         Refresh();
+        SaveData.SaveAll();
     }
 
     private void ShowRewardOverlay()

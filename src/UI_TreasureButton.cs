@@ -16,6 +16,6 @@ public class UI_TreasureButton : MonoBehaviour
 	public void TreasurePressed(GameObject go)
 	{
 		// Opens the treasure screen with a 0.3 s transition.
-		GlobalUIController.StartScreen("UI_Treasure", 0.3f, true);
+		GlobalUIController.StartScreen("pop_scene_treasure", 0.3f, true);
 	}
 }

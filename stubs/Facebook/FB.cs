@@ -141,8 +141,7 @@ namespace Facebook.Unity
 		/// <summary>Graph API: the paths the game uses, answered from the local store.</summary>
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null)
 		{
-			LocalResult result = IsLoggedIn ? Graph(query, method) : LocalResult.Error("An active access token must be used to query information.");
-			callback?.Invoke(result);
+			Reply(callback, IsLoggedIn ? Graph(query, method) : LocalResult.Error("An active access token must be used to query information."));
 		}
 
 		static LocalResult Graph(string query, HttpMethod method)
@@ -247,7 +246,7 @@ namespace Facebook.Unity
 		public static void AppRequest(string message, OGActionType actionType, string objectId, IEnumerable<string> to = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
 		{
 			JObject obj = objectId == null ? null : new JObject { ["id"] = objectId, ["title"] = title ?? string.Empty, ["type"] = "product" };
-			callback?.Invoke(SendRequests(message, actionType.ToString().ToLowerInvariant(), obj, to, data));
+			Reply(callback, SendRequests(message, actionType.ToString().ToLowerInvariant(), obj, to, data));
 		}
 
 		static LocalResult SendRequests(string message, string actionType, JObject obj, IEnumerable<string> to, string data)
@@ -309,7 +308,7 @@ namespace Facebook.Unity
 				Debug.Log("Facebook: shared " + link);
 				result = new LocalResult(new JObject { ["postId"] = postId });
 			}
-			callback?.Invoke(result);
+			Reply(callback, result);
 		}
 
 		/// <summary>Mobile-only calls.</summary>
@@ -318,7 +317,7 @@ namespace Facebook.Unity
 			/// <summary>Invites every friend in the store (kept there as "invite" app requests).</summary>
 			public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl = null, FacebookDelegate<IAppInviteResult> callback = null)
 			{
-				callback?.Invoke(SendRequests("Invite", "invite", new JObject { ["id"] = appLinkUrl?.AbsoluteUri, ["title"] = previewImageUrl?.AbsoluteUri, ["type"] = "website" }, null, null));
+				Reply(callback, SendRequests("Invite", "invite", new JObject { ["id"] = appLinkUrl?.AbsoluteUri, ["title"] = previewImageUrl?.AbsoluteUri, ["type"] = "website" }, null, null));
 			}
 		}
 
@@ -331,6 +330,15 @@ namespace Facebook.Unity
 			}
 			JObject me = Me(LoadStore());
 			return (string)me["id"] == token.Substring(TokenPrefix.Length) ? me : null;
+		}
+
+		/// <summary>Graph, request and share replies arrive later on the player loop, as the SDK's do.</summary>
+		static void Reply<T>(FacebookDelegate<T> callback, LocalResult result) where T : IResult
+		{
+			if (callback != null)
+			{
+				PlayerLoopTasks.Post(() => callback((T)(IResult)result));
+			}
 		}
 
 		internal static string PictureUrl(string userId) => "https://graph.facebook.com/" + userId + "/picture";

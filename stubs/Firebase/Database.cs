@@ -229,7 +229,7 @@ namespace Firebase.Database
 			JToken value;
 			try
 			{
-				value = jsonValue == null ? null : JToken.Parse(jsonValue);
+				value = jsonValue == null ? null : LocalStore.Parse(jsonValue);
 			}
 			catch (JsonException e)
 			{

@@ -1,6 +1,6 @@
 // Stand-in for Google Mobile Ads (AdMob, the v3 GoogleMobileAds.Api); no ad network can be reached here.
 // Ads load at once. A rewarded video plays as a blank ad that is watched to the end (opening, started, rewarded,
-// closed); an interstitial opens and closes; the banner only keeps a shown flag. Each show is logged.
+// closed); an interstitial opens and closes; the banner only keeps a shown flag. Each show (and hiding a shown banner) is logged.
 using System;
 using UnityEngine;
 
@@ -153,6 +153,10 @@ namespace GoogleMobileAds.Api
 
 		public void Hide()
 		{
+			if (shown)
+			{
+				Debug.Log("Ad: banner hidden");
+			}
 			shown = false;
 		}
 	}

@@ -21,7 +21,7 @@ public class JSONObject
 	{
 		try
 		{
-			token = string.IsNullOrEmpty(str) ? JValue.CreateNull() : JToken.Parse(str);
+			token = string.IsNullOrEmpty(str) ? JValue.CreateNull() : ServiceStandIns.LocalStore.Parse(str) ?? JValue.CreateNull();
 		}
 		catch (JsonException)
 		{

@@ -25,13 +25,19 @@ namespace ServiceStandIns
 			}
 			try
 			{
-				return JObject.Parse(File.ReadAllText(path));
+				return Parse(File.ReadAllText(path)) as JObject ?? new JObject();
 			}
 			catch (JsonException e)
 			{
 				Debug.LogWarning("Local store " + path + " is unreadable, starting empty: " + e.Message);
 				return new JObject();
 			}
+		}
+
+		/// <summary>JSON text as a token; date-like strings stay strings, as the services hand them back.</summary>
+		public static JToken Parse(string json)
+		{
+			return JsonConvert.DeserializeObject<JToken>(json, new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
 		}
 
 		public static void Save(string fileName, JObject data)
@@ -73,6 +79,15 @@ namespace ServiceStandIns
 			lock (pending)
 			{
 				pending.Enqueue(action);
+			}
+		}
+
+		/// <summary>Drops the queued work (EngineHost.Reset).</summary>
+		internal static void Clear()
+		{
+			lock (pending)
+			{
+				pending.Clear();
 			}
 		}
 

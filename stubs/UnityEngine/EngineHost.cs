@@ -56,7 +56,13 @@ namespace UnityEngine
 
         // ---- hooks for the host and the tests ----
 
-        public static void Step()
+        /// <summary>
+        /// One frame, run with the player loop as the current task scheduler, so a task continuation
+        /// (ContinueWith) made during the frame comes back on the player loop as on Unity's main thread.
+        /// </summary>
+        public static void Step() => ServiceStandIns.PlayerLoopTasks.Run(Frame);
+
+        private static void Frame()
         {
             Time.Advance();
             s_PreviousKeys = s_Keys;
@@ -99,7 +105,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys every object, unloads the scenes and clears time, keys, Invokes, coroutines and the log.</summary>
+        /// <summary>Destroys every object, unloads the scenes and clears time, keys, Invokes, coroutines, queued service callbacks and the log.</summary>
         public static void Reset()
         {
             s_PendingLoads.Clear();
@@ -124,6 +130,7 @@ namespace UnityEngine
             s_PreviousKeys.Clear();
             Time.ResetClock();
             PlayerPrefs.Forget();
+            ServiceStandIns.PlayerLoopTasks.Clear();
             Log.Clear();
         }
 

@@ -1,0 +1,101 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Issue 4: the Mega Bingo pre-level, a Mega round, and the mega token track.</summary>
+public class MegaBingoTests : HostTest
+{
+	[Fact]
+	public void RoomsListedLockedByXpAndPlaySpendsGems()
+	{
+		StartGame("pop_scene_level_select");
+		GameVars.bingo.xp = 100; // player level 1: the first room (XpLevel 2) opens
+		Do("click buttonMegaBingo");
+		Assert.Contains("text_levelName#1: Mega Room", screen);
+		Assert.Contains("xpLevelText#1: 2", screen);
+		Assert.Contains("text_bonus4#1: 10", screen); // one line: LineScore1 2 x MaxBets 5
+		Assert.Contains("text_bonus2#1: 40", screen);
+		Assert.Contains("text_play_cost#1: 20", screen); // MaxBets 5 x 4 cards
+		Assert.Contains("text_play_cost#2: 40", screen);
+		Assert.Contains("text_bonus2#2: 120", screen);
+		Assert.DoesNotContain("lock#", screen); // the one lock, under the second room
+		Assert.True(screen.IndexOf("lock: locked") > screen.IndexOf("Super Mega Room"));
+
+		Do("click button_play#2");
+		Assert.Contains("== pop_scene_pre_level_megabingo ==", screen);
+		Assert.Equal(50, GameVars.bingo.GetGems());
+
+		GameVars.bingo.SpendGems(31);
+		Do("click button_play#1");
+		AssertAskedFor("pop_scene_buy_gems_overlay");
+		Assert.Equal(19, GameVars.bingo.GetGems());
+
+		GameVars.bingo.AddGems(1);
+		GameVars.bingo.zoneIndex_megaBingo = 1;
+		Do("click button_play#1");
+		AssertAskedFor("pop_scene_powerups");
+		Assert.Equal(0, GameVars.bingo.GetGems());
+		Assert.Equal(0, GameVars.bingo.zoneIndex_megaBingo);
+		Assert.Equal(3, GameVars.bingo.numCardsIndex);
+		Assert.True(GameVars.bingo.isPlayingMegaBingo);
+	}
+
+	[Fact]
+	public void MegaRoundPlaysFourCardsBesideTheMegaBackdropAndCountsTokens()
+	{
+		StartGame("pop_scene_level_select");
+		GameVars.bingo.xp = 100;
+		GameVars.bingo.hasShownIngameHelp = true;
+		Do("click buttonMegaBingo", "click button_play#1", "click buttonPlay", "wait 4");
+		Assert.Contains("== pop_scene_game, ZoneOverlay_MegaBingo", screen);
+		Assert.Equal(RenderMode.ScreenSpaceCamera, Object.FindObjectOfType<Pop_ZoneOverlay_MegaBingo>().GetComponentInChildren<Canvas>().renderMode);
+		Assert.Contains("card3: ", screen);
+		Assert.DoesNotContain("card4: ", screen);
+
+		// As a player: accept numbers on any card and the other good balls, reject the rest.
+		for (int i = 0; i < 400 && !screen.Contains("pop_scene_level_over"); i++)
+		{
+			string[] cards = screen.Split('\n').Where(l => l.Contains(" card")).ToArray();
+			string ball = screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("ballInHole: "))?.Substring(12);
+			bool reject = ball == "bad ball" || (int.TryParse(ball, out _) && !cards.Any(c => Regex.IsMatch(c, "[ :]" + ball + "[*sm]*( |$)")));
+			Do(ball == null ? "wait 1" : reject ? "key X" : "key M");
+		}
+		AssertAskedFor("pop_scene_level_over");
+		Assert.True(LevelCompleteStats.levelMegaTokens > 0);
+		Assert.Equal(LevelCompleteStats.levelMegaTokens, GameVars.bingo.numMegaTokensCollected);
+		// The results (after the level-up rewards) list the tokens; Next goes to the map, whose Mega button counts them.
+		Do("click xpLevelUpOverlay/button", "click closeButton", "click closeButton", "wait 6");
+		Assert.Contains("mega tokens", Object.FindObjectsOfType<UI_LevelOverStat>().Select(s => SceneKit.Get<Image>(s, "iconImage").sprite.name));
+		Do("click buttonNext");
+		Assert.Contains("== pop_scene_level_select ==", screen);
+		Assert.Contains("buttonMegaBingo/textNumber: " + LevelCompleteStats.levelMegaTokens, screen);
+	}
+
+	[Fact]
+	public void TokensFillTheTrackPayEachLevelAndStayInTheSave()
+	{
+		StartGame();
+		GameVars.bingo.numMegaTokensCollected = 17;
+		SaveData.SaveAll();
+		StartGame("pop_scene_pre_level_megabingo");
+		Assert.Contains("textNumTokensOnButton: 17", screen);
+		Assert.Contains("valueText: 0/5", screen);
+
+		// 5 tokens complete level 1 (5 gems), the other 12 count towards level 2's 15.
+		Do("click useTokensButton", "wait 2");
+		Assert.Contains("textTitle: MegaBingo Reward", screen);
+		Assert.Contains("textValue: 5", screen);
+		Assert.Equal(55, GameVars.bingo.GetGems());
+		Assert.Contains("levelText: Level 2/3", screen);
+		Assert.Contains("valueText: 12/15", screen);
+		Assert.Contains("textNumTokensOnButton: 0", screen);
+
+		Do("click closeButton");
+		StartGame("pop_scene_pre_level_megabingo");
+		Assert.Contains("valueText: 12/15", screen);
+		Assert.Equal(0, GameVars.bingo.numMegaTokensCollected);
+		Assert.Equal(55, GameVars.bingo.GetGems());
+	}
+}
