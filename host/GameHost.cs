@@ -294,6 +294,7 @@ public static class Program
     public static void Main(string[] args)
     {
         var host = new GameHost();
+        GameVars.Load(); // the player's save, or a new game made and saved
         host.Start(args.Length > 0 ? args[0] : "UI_TitleScreen");
         Console.Write(host.Screen());
         string line;

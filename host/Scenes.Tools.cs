@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The editor's export tool scene (SCENE_ExportPictureImages, its [Inspect] actions pressed with
-/// `inspect`), and the help and back buttons that screens hold.
+/// `inspect`); below, the small components and the autoplay tool that the title and the map hold,
+/// and the help and back buttons of the screens.
 /// </summary>
 public static partial class Scenes
 {

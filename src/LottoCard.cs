@@ -48,6 +48,7 @@ public class LottoCard : MonoBehaviour
 
     public void StartGame()
     {
+        GameVars.bingo.levelLottoPrize = 0;
         if (GameVars.bingo.isPlayingMegaBingo)
         {
 
@@ -56,7 +57,6 @@ public class LottoCard : MonoBehaviour
 
         totalGemReward = 0;
         currentPrizeIndex = 0;
-        GameVars.bingo.levelLottoPrize = 0;
         cardGO.SetActive(true);
         // The card always has five slots, so at least five lotto numbers and five card objects are
         // needed.

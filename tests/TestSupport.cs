@@ -43,6 +43,7 @@ public abstract class HostTest : IDisposable
 	public void Dispose()
 	{
 		EngineHost.Reset();
+		AutoPlayerBase.isActive = false;
 		try { Directory.Delete(saveDir, true); } catch (IOException) { }
 	}
 }

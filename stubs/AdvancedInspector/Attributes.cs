@@ -5,15 +5,12 @@ namespace AdvancedInspector
 {
     public enum HelpType
     {
-        None,
         Info,
         Warning,
-        Error,
     }
 
     public enum HelpPosition
     {
-        After,
         Before,
     }
 

@@ -35,24 +35,6 @@ namespace DG.Tweening
             return Add(new Sequence());
         }
 
-        /// <summary>
-        /// Stops every tween on target; returns how many.
-        /// </summary>
-        public static int Kill(object target)
-        {
-            return running.RemoveAll(t => t.target != null && t.target.Equals(target));
-        }
-
-        /// <summary>
-        /// Stops every tween; returns how many.
-        /// </summary>
-        public static int KillAll()
-        {
-            int n = running.Count;
-            running.Clear();
-            return n;
-        }
-
         internal static T Add<T>(T tween) where T : Tween
         {
             running.Add(tween);

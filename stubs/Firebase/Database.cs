@@ -275,11 +275,6 @@ namespace Firebase.Database
 	public sealed class DatabaseError
 	{
 		public string Message { get; }
-
-		internal DatabaseError(string message)
-		{
-			Message = message;
-		}
 	}
 
 	public sealed class ValueChangedEventArgs : EventArgs

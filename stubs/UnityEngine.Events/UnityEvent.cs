@@ -12,11 +12,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         protected readonly List<System.Delegate> listeners = new List<System.Delegate>();
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
     }
 
     /// <summary>
@@ -27,11 +22,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
         }
 
         public void Invoke()
@@ -51,11 +41,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            listeners.Remove(call);
         }
 
         public void Invoke(T0 arg0)

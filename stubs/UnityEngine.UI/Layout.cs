@@ -33,7 +33,6 @@ namespace UnityEngine.UI
         {
             Flexible,
             FixedColumnCount,
-            FixedRowCount,
         }
 
         public Vector2 cellSize = new Vector2(100f, 100f);

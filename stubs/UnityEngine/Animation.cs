@@ -23,12 +23,6 @@ namespace UnityEngine
         public bool enabled;
 
         public float length => clip != null ? clip.length : 0f;
-
-        public float normalizedTime
-        {
-            get => length > 0f ? time / length : 0f;
-            set => time = value * length;
-        }
     }
 
     /// <summary>Legacy animation player: clips by name, each with an AnimationState.</summary>
@@ -38,12 +32,9 @@ namespace UnityEngine
 
         /// <summary>The default clip, played by Play().</summary>
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
 
         /// <summary>The state of the clip with that name, or null.</summary>
         public AnimationState this[string name] => m_States.Find(s => s.name == name);
-
-        public int GetClipCount() => m_States.Count;
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -55,14 +46,6 @@ namespace UnityEngine
             }
             s.clip = clip;
             s.time = 0f;
-        }
-
-        public bool isPlaying => m_States.Exists(s => s.enabled);
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState s = this[name];
-            return s != null && s.enabled;
         }
 
         /// <summary>Plays the default clip.</summary>
@@ -82,17 +65,6 @@ namespace UnityEngine
             s.enabled = true;
             s.time = 0f;
             return true;
-        }
-
-        public void Stop()
-        {
-            foreach (AnimationState s in m_States) { s.enabled = false; s.time = 0f; }
-        }
-
-        public void Stop(string name)
-        {
-            AnimationState s = this[name];
-            if (s != null) { s.enabled = false; s.time = 0f; }
         }
 
         public IEnumerator GetEnumerator() => m_States.GetEnumerator();
@@ -143,8 +115,6 @@ namespace UnityEngine
         }
 
         public int length => m_Keys.Length;
-
-        public Keyframe this[int index] => m_Keys[index];
 
         /// <summary>The value at time: 0 with no keys.</summary>
         public float Evaluate(float time)
@@ -201,12 +171,6 @@ namespace UnityEngine
         {
             get => (GradientAlphaKey[])m_AlphaKeys.Clone();
             set { m_AlphaKeys = (GradientAlphaKey[])value.Clone(); Array.Sort(m_AlphaKeys, (a, b) => a.time.CompareTo(b.time)); }
-        }
-
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
         }
 
         public Color Evaluate(float time)

@@ -5,16 +5,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    /// <summary>The platforms Application.platform can name.</summary>
-    public enum RuntimePlatform
-    {
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
-    }
-
     /// <summary>
     /// The running player: a desktop build, always playing.
     /// </summary>
@@ -32,17 +22,12 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath => AppContext.BaseDirectory;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
         public static string version => "1.0";
-        public static int targetFrameRate { get; set; } = -1;
 
         public static void OpenURL(string url) => EngineHost.Log.Add("OpenURL: " + url);
 
         public static bool CanStreamedLevelBeLoaded(string levelName) => EngineHost.HasScene(levelName);
-        public static void Quit() => EngineHost.Log.Add("Quit");
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ using System.IO.Compression;
 namespace UnityEngine
 {
     /// <summary>How a texture's edges are sampled.</summary>
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
     /// <summary>Base of all textures: a size and a wrap mode.</summary>
     public class Texture : Object
@@ -45,62 +45,8 @@ namespace UnityEngine
             return true;
         }
 
-        public Color[] GetPixels()
-        {
-            Color[] result = new Color[width * height];
-            if (pixels != null)
-            {
-                Array.Copy(pixels, result, Math.Min(pixels.Length, result.Length));
-            }
-            return result;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            pixels = (Color[])colors.Clone();
-        }
-
         public Color GetPixel(int x, int y) =>
             pixels != null && x >= 0 && y >= 0 && x < width && y < height ? pixels[y * width + x] : new Color(0f, 0f, 0f, 0f);
-
-        public void SetPixel(int x, int y, Color c)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height) return;
-            if (pixels == null) pixels = new Color[width * height];
-            pixels[y * width + x] = c;
-        }
-
-        public void Apply() { }
-
-        /// <summary>PNG (RGBA, 8 bits) of the texture's pixels; unset pixels are transparent black.</summary>
-        public byte[] EncodeToPNG()
-        {
-            int w = Math.Max(width, 1), h = Math.Max(height, 1);
-            byte[] raw = new byte[h * (w * 4 + 1)];
-            for (int y = 0; y < h; y++)
-            {
-                int row = y * (w * 4 + 1);
-                for (int x = 0; x < w; x++)
-                {
-                    // PNG rows run top to bottom; texture rows bottom to top.
-                    Color c = GetPixel(x, h - 1 - y);
-                    int o = row + 1 + x * 4;
-                    raw[o] = ToByte(c.r); raw[o + 1] = ToByte(c.g); raw[o + 2] = ToByte(c.b); raw[o + 3] = ToByte(c.a);
-                }
-            }
-            MemoryStream z = new MemoryStream();
-            using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Optimal, true)) zs.Write(raw, 0, raw.Length);
-
-            MemoryStream png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-            byte[] ihdr = new byte[13];
-            PutInt(ihdr, 0, w); PutInt(ihdr, 4, h);
-            ihdr[8] = 8; ihdr[9] = 6; // 8 bits, RGBA
-            WriteChunk(png, "IHDR", ihdr);
-            WriteChunk(png, "IDAT", z.ToArray());
-            WriteChunk(png, "IEND", new byte[0]);
-            return png.ToArray();
-        }
 
         static byte ToByte(float f) => (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f);
 
@@ -219,18 +165,10 @@ namespace UnityEngine
         }
 
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
-        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public float GetFloat(int nameID) => floats.TryGetValue(nameID, out float f) ? f : 0f;
-        public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
         public void SetTexture(int nameID, Texture value) => textures[nameID] = value;
         public void SetTexture(string name, Texture value) => SetTexture(Shader.PropertyToID(name), value);
         public Texture GetTexture(string name) => textures.TryGetValue(Shader.PropertyToID(name), out Texture t) ? t : null;
-
-        public Texture mainTexture
-        {
-            get => GetTexture("_MainTex");
-            set => SetTexture("_MainTex", value);
-        }
     }
 
     /// <summary>A sound; only its length is kept (audio is silent here).</summary>
@@ -239,11 +177,5 @@ namespace UnityEngine
         private float m_Length;
 
         public float length => m_Length;
-
-        /// <summary>A silent clip of lengthSamples / frequency seconds.</summary>
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, m_Length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
-        }
     }
 }

@@ -3,7 +3,7 @@
 namespace UnityEngine
 {
     /// <summary>How a Canvas is placed on screen.</summary>
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1 }
 
     /// <summary>Base of the renderers.</summary>
     public class Renderer : Component
@@ -52,7 +52,6 @@ namespace UnityEngine
     {
         public float depth { get; set; }
         public RenderTexture targetTexture { get; set; }
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
 
         /// <summary>Draws nothing (nothing is rendered here).</summary>
@@ -87,7 +86,6 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
 
         /// <summary>Layout is not computed here, so there is nothing to bring up to date.</summary>
         public static void ForceUpdateCanvases() { }
@@ -97,31 +95,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
-    }
-
-    /// <summary>Renders a UI element (not drawn here).</summary>
-    public class CanvasRenderer : Component { }
-
-    /// <summary>Plays sounds silently: isPlaying stays false.</summary>
-    public class AudioSource : Behaviour
-    {
-        public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public float time { get; set; }
-        public bool isPlaying => false;
-
-        public void Play() { }
-        public void Stop() { }
-        public void Pause() { }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     /// <summary>A particle effect; records whether it is playing, emits nothing visible.</summary>
@@ -129,10 +102,8 @@ namespace UnityEngine
     {
         private bool m_Playing;
 
-        public bool isPlaying => m_Playing;
         public void Play() { m_Playing = true; }
         public void Stop() { m_Playing = false; }
-        public void Emit(int count) { }
     }
 
     /// <summary>The display: 1080 x 1920 portrait unless SetResolution changes it.</summary>
@@ -140,7 +111,6 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1080;
         public static int height { get; private set; } = 1920;
-        public static float dpi => 326f;
         public static bool fullScreen { get; set; } = true;
 
         public static void SetResolution(int width, int height, bool fullscreen)
@@ -162,15 +132,11 @@ namespace UnityEngine
             this.origin = origin;
             this.direction = direction.normalized;
         }
-
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
     /// <summary>What a raycast hit.</summary>
     public struct RaycastHit
     {
-        public Vector3 point;
-        public float distance;
     }
 
     /// <summary>3D physics queries. There are no colliders here, so rays hit nothing.</summary>

@@ -63,14 +63,10 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine) => EngineHost.StopCoroutines(this, routine, null);
-        public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutines(this, null, routine);
         public void StopAllCoroutines() => EngineHost.StopCoroutines(this, null, null);
 
         /// <summary>Calls the method named methodName after time seconds of scaled time.</summary>
         public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time);
-        public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
     }
 
     /// <summary>Base of what a coroutine may yield.</summary>
@@ -97,15 +93,6 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>A yield instruction that waits while keepWaiting is true (checked each frame).</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
     /// <summary>A running coroutine; yielding it waits until it has finished.</summary>
     public sealed class Coroutine : YieldInstruction
     {
@@ -123,8 +110,6 @@ namespace UnityEngine
     /// <summary>A background operation (scene unloads); done at once here.</summary>
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone => true;
-        public float progress => 1f;
     }
 
     /// <summary>
@@ -144,10 +129,6 @@ namespace UnityEngine
     {
         private readonly byte[] m_Bytes;
 
-        public TextAsset() : this("")
-        {
-        }
-
         public TextAsset(string text)
         {
             m_Bytes = System.Text.Encoding.UTF8.GetBytes(text ?? "");
@@ -159,7 +140,6 @@ namespace UnityEngine
         }
 
         public string text => new System.IO.StreamReader(new System.IO.MemoryStream(m_Bytes)).ReadToEnd(); // drops a BOM
-        public byte[] bytes => m_Bytes;
         public override string ToString() => text;
     }
 }

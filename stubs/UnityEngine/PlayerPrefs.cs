@@ -50,8 +50,6 @@ namespace UnityEngine
         /// <summary>Makes the next access read the file again.</summary>
         internal static void Forget() => s_Path = null;
 
-        public static int GetInt(string key, int defaultValue = 0) => Current.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Current.floats.TryGetValue(key, out float v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Current.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
         public static bool HasKey(string key)
@@ -60,38 +58,10 @@ namespace UnityEngine
             return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
         }
 
-        public static void SetInt(string key, int value)
-        {
-            Remove(key);
-            s_Store.ints[key] = value;
-            Save();
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Remove(key);
-            s_Store.floats[key] = value;
-            Save();
-        }
-
         public static void SetString(string key, string value)
         {
             Remove(key);
             s_Store.strings[key] = value ?? "";
-            Save();
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Current.ints.Clear();
-            s_Store.floats.Clear();
-            s_Store.strings.Clear();
             Save();
         }
 

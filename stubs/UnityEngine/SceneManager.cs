@@ -22,7 +22,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public string name => m_Name ?? "";
-        public bool isLoaded => System.Linq.Enumerable.Contains(EngineHost.LoadedScenes, name);
     }
 
     /// <summary>
@@ -32,8 +31,6 @@ namespace UnityEngine.SceneManagement
     {
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-
         public static void LoadScene(string sceneName, LoadSceneMode mode) => EngineHost.RequestLoad(sceneName, mode);
 
         public static AsyncOperation UnloadSceneAsync(string sceneName)
@@ -41,8 +38,6 @@ namespace UnityEngine.SceneManagement
             EngineHost.Unload(sceneName);
             return new AsyncOperation();
         }
-
-        public static Scene GetActiveScene() => new Scene(EngineHost.ActiveScene);
 
         internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode)
         {

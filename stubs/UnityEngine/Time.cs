@@ -14,11 +14,8 @@ namespace UnityEngine
 
         public static float time => (float)s_Time;
         public static float deltaTime { get; private set; } = EngineHost.FrameTime;
-        public static float unscaledTime => (float)s_UnscaledTime;
-        public static float unscaledDeltaTime => EngineHost.FrameTime;
         public static float realtimeSinceStartup => (float)s_UnscaledTime;
         public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoadTime);
-        public static float fixedDeltaTime { get; set; } = EngineHost.FrameTime;
         public static int frameCount { get; private set; }
 
         public static float timeScale
@@ -53,12 +50,8 @@ namespace UnityEngine
     {
         public static bool GetKey(KeyCode key) => EngineHost.s_Keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => EngineHost.s_Keys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => EngineHost.s_PreviousKeys.Contains(key) && !EngineHost.s_Keys.Contains(key);
         public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
         public static Vector3 mousePosition => Vector3.zero;
         public static bool multiTouchEnabled { get; set; } = true;
-        public static int touchCount => 0;
     }
 }

@@ -41,7 +41,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes => m_Bytes ?? new byte[0];
         public string text => m_Bytes != null ? Encoding.UTF8.GetString(m_Bytes) : "";
 
         /// <summary>The downloaded image, or a blank 8x8 texture if the data is not an image.</summary>

@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Issue 12: ads, help pages, autoplay, the export tool scene and the small components.</summary>
+public class AdsAndAutoplayTests : HostTest
+{
+	[Fact]
+	public void ExportToolWritesOneSharePagePerZoneAndPicture()
+	{
+		StartGame("SCENE_ExportPictureImages");
+		Do("inspect SCENE_ExportPictureImages SaveHtmls");
+		string folder = Path.Combine(saveDir, "LinkShares");
+		Assert.Equal(GlobalDatabase.GetAsset().levelInfo.Count * 5, Directory.GetFiles(folder, "*.html").Length);
+		string page = File.ReadAllText(Path.Combine(folder, "PictureLinkShare2_1.html"));
+		Assert.Contains("content='https://share-host.example/LinkShares/PictureLinkShare2_1.html'", page);
+		Assert.Contains("content='https://share-host.example/LinkShares/PictureLinkShare2_1.jpg'", page);
+		Assert.Contains("PictureLinkShare2_1.jpg", screen);
+	}
+
+	[Fact]
+	public void AdsLoadAtStartLastAcrossScenesInterstitialEverySecondRoundBannerOnSlots()
+	{
+		StartGame();
+		GameVars.adCounter = 0;
+		Assert.Contains("Unity Ads initialized", screen);
+		Do("click playButton");
+		Assert.NotNull(Object.FindObjectOfType<AdmobSplashscreenHandler>());
+		Assert.True(AdmobSplashscreenHandler.Admob_IsRewardAvailable());
+		for (int round = 1; round <= 2; round++)
+		{
+			// The round's end opens the results, whose Next goes back to the map.
+			GlobalUIController.StartScreen("pop_scene_level_over", 0.3f);
+			Do("wait 8", "click buttonNext");
+			Assert.Equal(round == 2, screen.Contains("Ad: interstitial shown"));
+		}
+		Assert.True(AdmobSplashscreenHandler.Admob_IsIntersitialReady());
+		Do("click buttonSlots");
+		Assert.Contains("Ad: banner shown", screen);
+		Do("click backButton");
+		Assert.Contains("Ad: banner hidden", screen);
+	}
+
+	[Fact]
+	public void HelpButtonOpensOnlyItsScreensPageAndCloseRemovesIt()
+	{
+		StartGame("pop_scene_level_select");
+		Do("click helpButton");
+		Assert.Contains("helpText: Pick a zone to play.", screen);
+		Assert.Single(Object.FindObjectsOfType<Pop_HelpOverlayPage>());
+		Assert.Equal("pop_scene_level_select", Object.FindObjectOfType<Pop_HelpOverlay>().transform.parent.name);
+		Do("click closeButton");
+		Assert.DoesNotContain("helpText", screen);
+		Do("click zone0", "click helpButton");
+		Assert.Contains("helpText: Choose your bet", screen);
+	}
+
+	[Fact]
+	public void AutoplayPlaysRoundsByItselfUntilToggledOffAndShowsStats()
+	{
+		StartGame();
+		Do("click playButton", "click autoplayButton", "click zone0");
+		for (int i = 0; i < 5000 && !(GameVars.bingo.statsLevels[(int)GlobalStat.Rounds] >= 2 && screen.Contains("== pop_scene_level_select")); i++)
+		{
+			Do("wait 0.1");
+		}
+		Do("click autoplayButton");
+		Assert.Contains("Autoplayer Stopped", screen);
+		Do("click autoplayStatsButton", "wait 5");
+		Assert.Contains("statsText: Rounds\t2", screen);
+		Assert.Contains("== pop_scene_level_select ==", screen);
+		Assert.True(GameVars.bingo.statsLevels[(int)GlobalStat.Daubs] > 0);
+	}
+
+	[Fact]
+	public void SmallComponentsOnTitleAndMap()
+	{
+		StartGame();
+		Transform play = GameObject.Find("playButton").transform;
+		Do("wait 0.4");
+		Assert.NotEqual(Vector3.one, play.localScale);
+		Assert.Equal(UnityEngine.UI.Extensions.Accordion.Transition.Tween, Object.FindObjectOfType<UnityEngine.UI.Extensions.Accordion>().transition);
+		Assert.NotNull(GameObject.Find("optionsAccordion").GetComponent<VerticalLayoutGroup>());
+		Assert.Equal("", BuildDate.buildTime);
+
+		Do("click playButton");
+		Assert.Contains("lock/xpText: 2", screen);
+		Assert.Contains("messageText: Spin unlocks at level 2", screen);
+		Assert.Contains("buttonMine/textNumber: 19", screen);
+		Do("click spinLockButton");
+		Assert.Contains("text: Reach level 2 to spin the wheel", screen);
+		Do("wait 3");
+		Assert.DoesNotContain("Reach level 2", screen);
+
+		var flag = Object.FindObjectOfType<FlagImage>();
+		var before = new List<UIVertex>();
+		var after = new List<UIVertex>();
+		flag.mesh.GetUIVertexStream(before);
+		Do("wait 0.5");
+		flag.mesh.GetUIVertexStream(after);
+		Assert.Equal(36, flag.mesh.currentVertCount);
+		Assert.NotEqual(before[7].position, after[7].position);
+		Assert.InRange(GameObject.Find("sunflower").GetComponent<Animation>()["sunflower"].time, 0f, 2f);
+		Assert.InRange(GameObject.Find("birds").GetComponent<Animation>()["birds"].speed, 0.8f, 1.2f);
+		GameObject.Find("levelsScrollRect").GetComponent<ScrollRect>().horizontalNormalizedPosition = 0.6f;
+		Assert.Equal(0.6f, GameObject.Find("backdropScrollRect").GetComponent<ScrollRect>().horizontalNormalizedPosition);
+		float cloudsX = GameObject.Find("clouds").transform.position.x;
+		GameObject.Find("levelsScrollRect/content").transform.position += new Vector3(100, 0, 0);
+		Do("wait 0.1");
+		Assert.Equal(cloudsX + 50, GameObject.Find("clouds").transform.position.x, 3);
+
+		GameVars.bingo.xp = GameVars.bingo.GetXpForXpLevel(2);
+		host.Start("pop_scene_level_select");
+		Assert.DoesNotContain("Spin unlocks", host.Screen());
+		Assert.DoesNotContain("lock/xpText", host.Screen());
+	}
+}
