@@ -1,4 +1,3 @@
-using TMPro;
 using UnityEngine;
 
 /// <summary>
@@ -35,15 +34,15 @@ public static partial class Scenes
         // Sixteen eggs to pick from, one for each slot of the box.
         foreach (var egg in SceneKit.Array<DailyBonus_BingoEgg>(screen, "eggs", 16, SceneKit.Child(root, "eggsHolder")))
         {
-            DailyLabel(egg.openGO, "opened");
+            Label(egg.openGO, "opened");
         }
         foreach (var slot in SceneKit.Array<DailyBonus_BingoEggInBox>(screen, "eggBoxEggs", 16, SceneKit.Child(root, "eggBox")))
         {
-            DailyLabel(slot.filledGO, "egg");
+            Label(slot.filledGO, "egg");
         }
         SceneKit.Fill(screen);
-        DailyLabel(SceneKit.Get<GameObject>(screen, "clickEggGO"), "Pick an egg");
-        DailyLabel(SceneKit.Get<GameObject>(screen, "comeBackTomorrowGO"), "Come back tomorrow for more eggs");
+        Label(SceneKit.Get<GameObject>(screen, "clickEggGO"), "Pick an egg");
+        Label(SceneKit.Get<GameObject>(screen, "comeBackTomorrowGO"), "Come back tomorrow for more eggs");
         HelpAndBackButtons(root, HelpScreen.DailyBallBonus);
         SceneKit.Activate(root);
     }
@@ -57,7 +56,7 @@ public static partial class Scenes
         // A row's icon is chosen by its reward type; its tick shows once the task is claimed.
         var item = SceneKit.Prefab<Pop_UI_DailyTaskItem>(root, "TaskItem");
         item.imageSprites = new Sprite[4];
-        DailyLabel(item.tickGO, "claimed");
+        Label(item.tickGO, "claimed");
         SceneKit.Set(screen, "itemPrefab", item);
         SceneKit.Fill(screen);
         // The claim button's badge counts the finished tasks; the button is pressable while there are some.
@@ -65,11 +64,5 @@ public static partial class Scenes
         BackButton(root);
         HelpAndBackButtons(root, HelpScreen.DailyTasks);
         SceneKit.Activate(root);
-    }
-
-    /// <summary>A text on the object itself, shown while it is active.</summary>
-    static void DailyLabel(GameObject go, string text)
-    {
-        go.AddComponent<TextMeshProUGUI>().text = text;
     }
 }

@@ -96,6 +96,7 @@ public static partial class Scenes
         return overlay;
     }
 
+    /// <summary>A text on the object itself, shown while it is active.</summary>
     static void Label(GameObject go, string text)
     {
         go.AddComponent<TextMeshProUGUI>().text = text;

@@ -12,8 +12,6 @@ public class Card_BingoLinePopup : MonoBehaviour
 	[SerializeField]
 	public TextMeshProUGUI text;
 	[SerializeField]
-	public GameObject[] lineGOs;
-	[SerializeField]
 	public float lifeTime = 2f;
 
 	float timer;
@@ -25,13 +23,6 @@ public class Card_BingoLinePopup : MonoBehaviour
 		if (text != null)
 		{
 			text.text = messages[i];
-		}
-		if (lineGOs != null)
-		{
-			for (int j = 0; j < lineGOs.Length; j++)
-			{
-				lineGOs[j].SetActive(j == Mathf.Min(i, lineGOs.Length - 1));
-			}
 		}
 		timer = lifeTime;
 	}

@@ -15,13 +15,11 @@ public class DailyBonus_BingoEggInBox : MonoBehaviour
 
 	public int index;
 	public int eggIndex = -1;
-	public bool isRevealed;
 
 	public void InitFromController(int index)
 	{
 		this.index = index;
 		eggIndex = -1;
-		isRevealed = false;
 		SetFilled(false);
 	}
 
@@ -39,7 +37,6 @@ public class DailyBonus_BingoEggInBox : MonoBehaviour
 	public void DoReveal(DailyBonus_BingoEgg egg)
 	{
 		SetCollected(egg);
-		isRevealed = true;
 	}
 
 	void SetFilled(bool filled)

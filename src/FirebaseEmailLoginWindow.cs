@@ -170,7 +170,7 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
         }
     }
     /// <summary>
-    /// Keeps only the text after the last "Firebase.FirebaseException:" marker. For example,
+    /// Keeps only the rest of the line after the last "Firebase.FirebaseException:" marker. For example,
     /// "System.AggregateException: ... Firebase.FirebaseException: The email address is badly
     /// formatted." becomes " The email address is badly formatted." with the leading space kept.
     /// Text without the marker is returned unchanged.

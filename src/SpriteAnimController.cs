@@ -10,15 +10,13 @@ public class SpriteAnimController : MonoBehaviour
 	[SerializeField]
 	public Sprite[] frames;
 
-	public int currentFrame;
-
 	public void SetNormalizedFrame(float t)
 	{
 		if (frames == null || frames.Length == 0)
 		{
 			return;
 		}
-		currentFrame = Mathf.Clamp(Mathf.RoundToInt(t * (frames.Length - 1)), 0, frames.Length - 1);
+		int currentFrame = Mathf.Clamp(Mathf.RoundToInt(t * (frames.Length - 1)), 0, frames.Length - 1);
 		if (spriteRenderer != null)
 		{
 			spriteRenderer.sprite = frames[currentFrame];

@@ -14,11 +14,8 @@ public class UI_CreatureItem : MonoBehaviour
 	[SerializeField]
 	public Sprite[] creatureSprites;
 
-	public int creatureIndex;
-
 	public void Setup(int index)
 	{
-		creatureIndex = index;
 		if (creatureImage != null && creatureSprites != null && creatureSprites.Length > 0)
 		{
 			creatureImage.sprite = creatureSprites[Mathf.Clamp(index, 0, creatureSprites.Length - 1)];

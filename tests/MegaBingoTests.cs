@@ -48,6 +48,7 @@ public class MegaBingoTests : HostTest
 		StartGame("pop_scene_level_select");
 		GameVars.bingo.xp = 100;
 		GameVars.bingo.hasShownIngameHelp = true;
+		GameVars.bingo.levelLottoPrize = 7; // left by an earlier round: a Mega round has no lotto
 		Do("click buttonMegaBingo", "click button_play#1", "click buttonPlay", "wait 4");
 		Assert.Contains("== pop_scene_game, ZoneOverlay_MegaBingo", screen);
 		Assert.Equal(RenderMode.ScreenSpaceCamera, Object.FindObjectOfType<Pop_ZoneOverlay_MegaBingo>().GetComponentInChildren<Canvas>().renderMode);
@@ -65,6 +66,7 @@ public class MegaBingoTests : HostTest
 		AssertAskedFor("pop_scene_level_over");
 		Assert.True(LevelCompleteStats.levelMegaTokens > 0);
 		Assert.Equal(LevelCompleteStats.levelMegaTokens, GameVars.bingo.numMegaTokensCollected);
+		Assert.Equal(0, LevelCompleteStats.levelLottoPrize);
 		// The results (after the level-up rewards) list the tokens; Next goes to the map, whose Mega button counts them.
 		Do("click xpLevelUpOverlay/button", "click closeButton", "click closeButton", "wait 6");
 		Assert.Contains("mega tokens", Object.FindObjectsOfType<UI_LevelOverStat>().Select(s => SceneKit.Get<Image>(s, "iconImage").sprite.name));

@@ -39,7 +39,8 @@ public class PicturesTests : HostTest
 		Assert.Equal(0, GameVars.bingo.levelNewPiecesToReveal[0]);
 
 		Do("click closeButton", "click buttonFacebookShare");
-		Assert.Contains("Facebook: shared https://bingo-world-app.example/LinkShares/PictureLinkShare0_0.html", screen);
+		Assert.Contains("{\"postId\":\"100000000000001_", screen);
+		Assert.Contains("\"link\": \"https://bingo-world-app.example/LinkShares/PictureLinkShare0_0.html\"", System.IO.File.ReadAllText(System.IO.Path.Combine(saveDir, "FacebookLocal.json")));
 	}
 
 	[Fact]

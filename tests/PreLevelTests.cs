@@ -24,6 +24,10 @@ public class PreLevelTests : HostTest
 		Assert.Contains("Cards: 4", screen);
 		Assert.Contains("text_play_cost: 12", screen);
 		Assert.DoesNotContain("button_cardsMore", screen);
+		Do("click button_betLess", "click button_cardsLess");
+		Assert.Contains("text_bet_cost: 2", screen);
+		Assert.Contains("text_play_cost: 4", screen); // 2 cards, skipping 3
+		Do("click button_betMore", "click button_cardsMore");
 
 		GameVars.bingo.SpendGems(GameVars.bingo.GetGems() - 11);
 		Do("click button_play");

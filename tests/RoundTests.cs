@@ -89,6 +89,10 @@ public class RoundTests : HostTest
 		BingoCardNumber cell = card.GetAllOccupiedNumbers()[0], other = card.GetAllOccupiedNumbers()[1];
 		int notOnCard = card.GetUnusedNumbers()[0];
 
+		// Taking a number out of the drum leaves the keys, powerup, bad and token balls of its index in it.
+		Lc.ballsHolder.RemoveBall(Enumerable.Range(0, 5).First(i => i != cell.cardIndex && i != other.cardIndex && i != notOnCard));
+		Assert.DoesNotContain(Lc.ballsHolder.balls, b => b.type != BingoBall.Type.Number && b.state == BingoBall.State.Inactive);
+
 		// A right daub: XP 5 (5 a daub x 1 card x zone multiplier 1), 2 coins, the cell daubed.
 		Assert.InRange(Answer("click acceptButton", BingoBall.Type.Number, cell.cardIndex), -0.1f, 0.1f);
 		Assert.True(cell.IsChecked());

@@ -5,7 +5,10 @@ using Newtonsoft.Json.Linq;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 11: the game's server (database, remote config) and the Facebook friends' parts.</summary>
+/// <summary>
+/// Issue 11: the game's server (database, remote config) and the Facebook friends' parts. Sharing
+/// a completed picture (job 6) is tested with the picture revealer in PicturesTests.
+/// </summary>
 public class ServerTests : HostTest
 {
 	const string Me = "100000000000001";
@@ -68,6 +71,8 @@ public class ServerTests : HostTest
 			scores["user" + i] = new JObject { ["name"] = "Player " + i, ["score"] = i * 10 };
 		}
 		Server("FirebaseDatabase.json", new JObject { ["highscores_xp"] = scores }.ToString());
+		// A new run of the game: the table's static read time starts unset (another test may have read it).
+		typeof(Pop_XPHighScoreTable).GetField("lastReadDateTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0L);
 		SignInToMap();
 		GameVars.bingo.xp = 75;
 		Do("click buttonHighScores", "wait 0.5");
@@ -111,16 +116,6 @@ public class ServerTests : HostTest
 		Do("click sendGiftButton", "click inviteFriendsButton");
 		var sent = Store("FacebookLocal.json")["apprequests"].Where(r => (string)r["to"][0] == "200").Select(r => (string)r["action_type"]);
 		Assert.Equal(new[] { "send", "invite" }, sent);
-	}
-
-	[Fact]
-	public void SharingARevealedPicturePostsItToFacebook()
-	{
-		SignInToMap();
-		GameVars.bingo.levelNewPiecesToReveal[0] += 6;
-		Do("click zone0/pictureButton", "click useTokensButton", "wait 3", "click closeButton", "click buttonFacebookShare");
-		Assert.Contains("{\"postId\":\"" + Me + "_", screen);
-		Assert.Equal("https://bingo-world-app.example/LinkShares/PictureLinkShare0_0.html", (string)Store("FacebookLocal.json")["posts"][0]["link"]);
 	}
 
 	[Fact]

@@ -8,7 +8,7 @@ public class ShopTests : HostTest
 	static Pop_Buyables Buyables => GlobalDatabase.GetAsset().buyablesDatabase;
 
 	[Fact]
-	public void ShopBuysAndSelectsItemsAndTheChoiceIsSavedForTheRound()
+	public void ShopBuysAndSelectsItemsAndTheNextRoundUsesTheSavedChoice()
 	{
 		StartGame("pop_scene_shop");
 		Assert.Contains("item1/textItemName: Blue Dauber", screen);
@@ -16,20 +16,24 @@ public class ShopTests : HostTest
 		Do("click item1");
 		Assert.Equal(500, GameVars.GetCash());
 		Assert.True(GameVars.bingo.GetOwnedShopItem(1));
-		Assert.Equal("Blue Dauber", Buyables.GetSelectedDaub().displayName);
 		Assert.Contains("Red Dauber\n  selectButtonGO: Select", screen);
-
-		Do("click tabCallers");
-		Assert.Contains("item1/textItemName: Max", screen);
-		Do("click tabDaubers", "click item0");
+		Do("click item0");
 		Assert.Equal(500, GameVars.GetCash());
 		Assert.False(GameVars.bingo.GetSelectedShopItem(1));
 
+		// Level 3 and the coins for the Wood Card (1000) and the caller Max (3000).
+		GameVars.bingo.xp = 450;
+		GameVars.BuyCash(4000);
+		Do("click item1", "click tabCardSkins", "click item1", "click tabCallers", "click item1");
+		Assert.Equal(500, GameVars.GetCash());
+
 		StartGame();
-		Assert.True(GameVars.bingo.GetOwnedShopItem(1));
-		Assert.Equal("Red Dauber", Buyables.GetSelectedDaub().displayName);
-		Assert.Equal("Classic Card", Buyables.GetSelectedCardSkin().displayName);
-		Assert.Equal("Bella", Buyables.GetSelectedCaller().displayName);
+		Do("click playButton", "click zone0", "click button_play", "click buttonPlay");
+		BingoCard card = Object.FindObjectOfType<BingoCard>();
+		Assert.Equal(Buyables.GetDef(22).gameSprite, SceneKit.Get<SpriteRenderer>(card, "backSpriteRenderer").sprite);
+		BingoCardNumber cell = SceneKit.Get<System.Collections.Generic.List<BingoCardNumber>>(card, "cardNumbers")[0];
+		Assert.Equal(Buyables.GetDef(1).gameSprite, SceneKit.Get<SpriteRenderer>(cell, "checkSpriteRenderer").sprite);
+		Assert.Equal(Buyables.GetDef(28).groupIndex, GameVars.bingo.callerIndex);
 	}
 
 	[Fact]
@@ -75,8 +79,10 @@ public class ShopTests : HostTest
 		StartGame();
 		Do("click playButton", "click zone0");
 		GameVars.bingo.ClearGems();
+		GameVars.bingo.xp = 700; // level 4: the 10% pack bonus
 		Do("click button_play");
 		Assert.Contains("== pop_scene_pre_level, pop_scene_buy_gems_overlay ==", screen);
+		Assert.Contains("pack1/textOriginalAmount: 20\n  pack1/textAmount: 22", screen);
 		Do("click pack2");
 		Assert.Contains("IAP: purchase of gems_2 failed (not paid)", screen);
 		Assert.Equal(0, GameVars.bingo.GetGems());

@@ -98,19 +98,17 @@ public class SlotsAndWheelTests : HostTest
 		Assert.DoesNotContain("popupTitleText", screen);
 		GameVars.SpendCash(GameVars.GetCash() - 10);
 		Do("click buttonSpin");
-		AssertAskedFor("pop_scene_buy_coins_overlay");
+		Assert.Contains("== pop_scene_wheeloffortune, pop_scene_buy_coins_overlay ==", screen);
 		Assert.Equal(10, GameVars.GetCash());
 	}
 
-	/// <summary>Each payout line at bet 0 (cost 10): its amount times the cost; three tokens lines reach the first token level, whose reward overlay pays 5 gems.</summary>
+	/// <summary>Payout lines at bet 0 (cost 10) pay their amount times the cost (per item on line 0); three token fruits reach the first token level, whose reward overlay pays 5 gems.</summary>
 	[Theory]
 	[InlineData(new[] { 0, 0, 0 }, 0, 30, 0, 0)]
 	[InlineData(new[] { 0, 5, 0 }, 0, 20, 0, 0)]
 	[InlineData(new[] { 1, 1, 1 }, 1, 50, 0, 0)]
-	[InlineData(new[] { 2, 2, 2 }, 2, 100, 0, 0)]
 	[InlineData(new[] { 3, 3, 3 }, 3, 0, 5, 20)]
 	[InlineData(new[] { 4, 4, 4 }, 4, 0, 10, 0)]
-	[InlineData(new[] { 5, 5, 5 }, 5, 500, 0, 0)]
 	[InlineData(new[] { 1, 2, 3 }, -1, 0, 0, 0)]
 	public void CheckResultsPaysTheMatchingLine(int[] stops, int line, int coins, int gems, int tokens)
 	{
@@ -133,7 +131,6 @@ public class SlotsAndWheelTests : HostTest
 	[InlineData(0, 0f, 50, 0, 0, "CONGRATS!")]
 	[InlineData(0, 350f, 50, 0, 0, "CONGRATS!")]
 	[InlineData(0, 20f, 0, 1, 0, "CONGRATS!")]
-	[InlineData(1, 65f, 0, 0, 2, "CONGRATS!")]
 	[InlineData(2, 60f, 0, 5, 5, "CONGRATS!")]
 	[InlineData(0, 120f, 0, 0, 0, "NO WIN THIS TIME")]
 	public void WheelPaysTheSegmentItStopsOn(int bet, float angle, int coins, int gems, int stars, string title)

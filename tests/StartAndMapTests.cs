@@ -35,16 +35,26 @@ public class StartAndMapTests : HostTest
 		Assert.DoesNotContain("pop_scene_pre_level", screen);
 
 		GameVars.bingo.zoneIndex = 3;
+		SaveData.SaveAll();
 		Do("click zone0");
-		Assert.Equal(0, GameVars.bingo.zoneIndex);
 		AssertAskedFor("pop_scene_pre_level");
+		GameVars.Load();
+		Assert.Equal(0, GameVars.bingo.zoneIndex);
 	}
 
 	[Fact]
 	public void SideButtonsAskForTheirScreens()
 	{
-		StartGame("pop_scene_level_select");
-		Do("click buttonShop");
-		AssertAskedFor("pop_scene_shop");
+		foreach (var (button, scene) in new[] { ("buttonShop", "pop_scene_shop"), ("buttonTasks", "pop_scene_daily_tasks"),
+			("buttonSpin", "pop_scene_wheeloffortune"), ("buttonTreasure", "pop_scene_treasure"), ("buttonStickers", "pop_scene_stickers"),
+			("buttonMine", "pop_scene_the_mine"), ("buttonGifts", "pop_scene_gifts"), ("buttonSlots", "pop_scene_slot_machine"),
+			("buttonSpecialOffer", "pop_scene_buy_special_offer"), ("buttonHighScores", "pop_scene_score_table"),
+			("buttonMegaBingo", "pop_scene_pre_level_megabingo"), ("buttonDailyBonus", "pop_scene_daily_ball_bonus"),
+			("buttonGallery", "pop_scene_gallery"), ("buttonOptions", "pop_scene_controls_overlay") })
+		{
+			StartGame("pop_scene_level_select");
+			Do("click " + button);
+			AssertAskedFor(scene);
+		}
 	}
 }

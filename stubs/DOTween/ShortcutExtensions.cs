@@ -19,29 +19,20 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOScaleX(this Transform target, float endValue, float duration)
-        {
-            return DOTween.Create(target, duration, () =>
-            {
-                float from = target.localScale.x;
-                return p =>
-                {
-                    Vector3 s = target.localScale;
-                    s.x = Mathf.Lerp(from, endValue, p);
-                    target.localScale = s;
-                };
-            });
-        }
+        public static Tweener DOScaleX(this Transform target, float endValue, float duration) => DOScaleAxis(target, 0, endValue, duration);
 
-        public static Tweener DOScaleY(this Transform target, float endValue, float duration)
+        public static Tweener DOScaleY(this Transform target, float endValue, float duration) => DOScaleAxis(target, 1, endValue, duration);
+
+        private static Tweener DOScaleAxis(Transform target, int axis, float endValue, float duration)
         {
             return DOTween.Create(target, duration, () =>
             {
-                float from = target.localScale.y;
+                float from = axis == 0 ? target.localScale.x : target.localScale.y;
                 return p =>
                 {
                     Vector3 s = target.localScale;
-                    s.y = Mathf.Lerp(from, endValue, p);
+                    float v = Mathf.Lerp(from, endValue, p);
+                    if (axis == 0) s.x = v; else s.y = v;
                     target.localScale = s;
                 };
             });

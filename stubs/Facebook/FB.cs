@@ -68,7 +68,7 @@ namespace Facebook.Unity
 		internal AccessToken(string userId)
 		{
 			UserId = userId;
-			TokenString = FB.TokenPrefix + userId;
+			TokenString = Guid.NewGuid().ToString("N");
 			folder = LocalStore.Folder;
 		}
 
@@ -83,7 +83,6 @@ namespace Facebook.Unity
 	public static class FB
 	{
 		internal const string StoreFile = "FacebookLocal.json";
-		internal const string TokenPrefix = "local-token-";
 		internal static AccessToken session;
 		static int nextId;
 
@@ -321,15 +320,10 @@ namespace Facebook.Unity
 			}
 		}
 
-		/// <summary>The user id behind a token this stand-in handed out, or null (used by Firebase's Facebook sign-in).</summary>
+		/// <summary>The local player if token is the current session's, else null (a logged-out token has expired; used by Firebase's Facebook sign-in).</summary>
 		internal static JObject UserForToken(string token)
 		{
-			if (token == null || !token.StartsWith(TokenPrefix, StringComparison.Ordinal))
-			{
-				return null;
-			}
-			JObject me = Me(LoadStore());
-			return (string)me["id"] == token.Substring(TokenPrefix.Length) ? me : null;
+			return IsLoggedIn && token == session.TokenString ? Me(LoadStore()) : null;
 		}
 
 		/// <summary>Graph, request and share replies arrive later on the player loop, as the SDK's do.</summary>

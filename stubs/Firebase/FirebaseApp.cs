@@ -8,9 +8,6 @@ namespace Firebase
 	public sealed class FirebaseApp
 	{
 		public static FirebaseApp DefaultInstance { get; } = new FirebaseApp();
-
-		/// <summary>The database URL the editor would use; the local database ignores it.</summary>
-		internal string editorDatabaseUrl;
 	}
 
 	/// <summary>A failed Firebase call; its message is what the game shows.</summary>
@@ -26,9 +23,9 @@ namespace Firebase.Unity.Editor
 {
 	public static class FirebaseEditorExtensions
 	{
+		/// <summary>The database URL the editor would use; the local database has none.</summary>
 		public static void SetEditorDatabaseUrl(this FirebaseApp app, string url)
 		{
-			app.editorDatabaseUrl = url;
 		}
 	}
 }

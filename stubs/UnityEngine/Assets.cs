@@ -1,9 +1,7 @@
 // Stand-in for UnityEngine's asset types (Sprite, Texture, Texture2D, RenderTexture, Material, Shader, AudioClip); engine not available here.
-// Nothing is drawn or heard: textures keep their size (and pixels once set), clips their length.
+// Nothing is drawn or heard: textures keep their size, clips their length.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 
 namespace UnityEngine
 {
@@ -18,11 +16,9 @@ namespace UnityEngine
         public TextureWrapMode wrapMode { get; set; }
     }
 
-    /// <summary>An image in memory. LoadImage reads the size of PNG and JPEG data; EncodeToPNG writes the pixels.</summary>
+    /// <summary>An image in memory. LoadImage reads the size of PNG and JPEG data.</summary>
     public class Texture2D : Texture
     {
-        private Color[] pixels;
-
         /// <summary>A blank 8x8 placeholder (as Resources.Load gives for art).</summary>
         internal Texture2D() : this(8, 8) { }
 
@@ -32,7 +28,7 @@ namespace UnityEngine
             this.height = height;
         }
 
-        /// <summary>Takes the size from PNG or JPEG bytes (pixels become blank); false if the data is neither.</summary>
+        /// <summary>Takes the size from PNG or JPEG bytes; false if the data is neither.</summary>
         public bool LoadImage(byte[] data)
         {
             if (!TryReadImageSize(data, out int w, out int h))
@@ -41,36 +37,7 @@ namespace UnityEngine
             }
             width = w;
             height = h;
-            pixels = null;
             return true;
-        }
-
-        public Color GetPixel(int x, int y) =>
-            pixels != null && x >= 0 && y >= 0 && x < width && y < height ? pixels[y * width + x] : new Color(0f, 0f, 0f, 0f);
-
-        static byte ToByte(float f) => (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f);
-
-        static void PutInt(byte[] b, int at, int v)
-        {
-            b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
-        }
-
-        static void WriteChunk(Stream s, string type, byte[] data)
-        {
-            byte[] head = new byte[8];
-            PutInt(head, 0, data.Length);
-            for (int i = 0; i < 4; i++) head[4 + i] = (byte)type[i];
-            s.Write(head, 0, 8);
-            s.Write(data, 0, data.Length);
-            uint crc = 0xFFFFFFFF;
-            for (int i = 4; i < 8 + data.Length; i++)
-            {
-                crc ^= i < 8 ? head[i] : data[i - 8];
-                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-            }
-            byte[] c = new byte[4];
-            PutInt(c, 0, (int)~crc);
-            s.Write(c, 0, 4);
         }
 
         static bool TryReadImageSize(byte[] d, out int w, out int h)
@@ -165,10 +132,8 @@ namespace UnityEngine
         }
 
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
-        public float GetFloat(int nameID) => floats.TryGetValue(nameID, out float f) ? f : 0f;
         public void SetTexture(int nameID, Texture value) => textures[nameID] = value;
         public void SetTexture(string name, Texture value) => SetTexture(Shader.PropertyToID(name), value);
-        public Texture GetTexture(string name) => textures.TryGetValue(Shader.PropertyToID(name), out Texture t) ? t : null;
     }
 
     /// <summary>A sound; only its length is kept (audio is silent here).</summary>

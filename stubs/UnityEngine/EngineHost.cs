@@ -158,7 +158,6 @@ namespace UnityEngine
         // ---- scenes ----
 
         internal static string SceneForNewObjects => s_BuildingScene ?? s_ActiveScene ?? "";
-        internal static string ActiveScene => s_ActiveScene ?? "";
 
         internal static void RequestLoad(string name, LoadSceneMode mode)
         {
@@ -512,10 +511,6 @@ namespace UnityEngine
                         co.m_Wait = Coroutine.WaitKind.ScaledTime;
                         co.m_Until = Time.s_Time + w.m_Seconds;
                         return;
-                    case WaitForSecondsRealtime w:
-                        co.m_Wait = Coroutine.WaitKind.UnscaledTime;
-                        co.m_Until = Time.s_UnscaledTime + w.m_Seconds;
-                        return;
                     case WaitForEndOfFrame _:
                         co.m_Wait = Coroutine.WaitKind.EndOfFrame;
                         return;
@@ -572,7 +567,6 @@ namespace UnityEngine
                     Coroutine.WaitKind.EndOfFrame => endOfFrame,
                     Coroutine.WaitKind.NextFrame => !endOfFrame && Time.frameCount >= co.m_Until,
                     Coroutine.WaitKind.ScaledTime => !endOfFrame && Time.s_Time >= co.m_Until - Epsilon,
-                    Coroutine.WaitKind.UnscaledTime => !endOfFrame && Time.s_UnscaledTime >= co.m_Until - Epsilon,
                     _ => false,
                 };
                 if (ready)

@@ -139,13 +139,6 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default;
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            CollectInChildren(type, includeInactive, list);
-            return list.Count > 0 ? list[0] : null;
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<Component>();
@@ -156,13 +149,6 @@ namespace UnityEngine
                 result[i] = (T)(object)list[i];
             }
             return result;
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            CollectInChildren(type, includeInactive, list);
-            return list.ToArray();
         }
 
         private void CollectInChildren(Type type, bool includeInactive, List<Component> list)

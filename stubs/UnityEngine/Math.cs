@@ -26,6 +26,7 @@ namespace UnityEngine
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
+        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
         public bool Equals(Vector2 o) => x == o.x && y == o.y;
@@ -90,8 +91,6 @@ namespace UnityEngine
             return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         }
 
-        public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             Vector3 n = axis.normalized;
@@ -99,8 +98,6 @@ namespace UnityEngine
             float s = (float)Math.Sin(h);
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
         }
-
-        static float Wrap(float a) { a %= 360f; if (a < 0f) a += 360f; return a; }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
@@ -181,13 +178,11 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
 
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static int Abs(int i) => Math.Abs(i);
-        public static float Sign(float f) => f >= 0f ? 1f : -1f;
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
@@ -207,14 +202,11 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
-        static int seedValue;
 
         /// <summary>Float in [min, max] (both inclusive).</summary>
         public static float Range(float min, float max) => min + (max - min) * value;
 
         /// <summary>Float in [0, 1] inclusive.</summary>
         public static float value => (float)(rng.Next(0, 16777217) / 16777216.0);
-
-        public static void InitState(int seed) { seedValue = seed; rng = new System.Random(seed); }
     }
 }

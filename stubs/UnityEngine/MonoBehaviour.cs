@@ -81,13 +81,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    /// <summary>Waits the given seconds of unscaled time.</summary>
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float m_Seconds;
-        public WaitForSecondsRealtime(float time) { m_Seconds = time; }
-    }
-
     /// <summary>Waits until the end of the current frame (after LateUpdate).</summary>
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
@@ -104,7 +97,7 @@ namespace UnityEngine
         internal double m_Until;
         internal Coroutine m_WaitFor;
 
-        internal enum WaitKind { NextFrame, ScaledTime, UnscaledTime, EndOfFrame, Coroutine }
+        internal enum WaitKind { NextFrame, ScaledTime, EndOfFrame, Coroutine }
     }
 
     /// <summary>A background operation (scene unloads); done at once here.</summary>
@@ -128,11 +121,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         private readonly byte[] m_Bytes;
-
-        public TextAsset(string text)
-        {
-            m_Bytes = System.Text.Encoding.UTF8.GetBytes(text ?? "");
-        }
 
         internal TextAsset(byte[] bytes)
         {

@@ -36,6 +36,8 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
+        public static implicit operator bool(Object o) => IsAlive(o);
+
         public override bool Equals(object other) => other is Object o ? this == o : (other == null && !IsAlive(this));
 
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);

@@ -13,8 +13,6 @@ namespace UnityEngine
     {
         private sealed class Store
         {
-            public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
@@ -52,16 +50,11 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue = "") => Current.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
-        public static bool HasKey(string key)
-        {
-            Store s = Current;
-            return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
-        }
+        public static bool HasKey(string key) => Current.strings.ContainsKey(key);
 
         public static void SetString(string key, string value)
         {
-            Remove(key);
-            s_Store.strings[key] = value ?? "";
+            Current.strings[key] = value ?? "";
             Save();
         }
 
@@ -70,14 +63,6 @@ namespace UnityEngine
             Store s = Current;
             Directory.CreateDirectory(Path.GetDirectoryName(s_Path));
             File.WriteAllText(s_Path, JsonConvert.SerializeObject(s, Formatting.Indented));
-        }
-
-        private static void Remove(string key)
-        {
-            Store s = Current;
-            s.ints.Remove(key);
-            s.floats.Remove(key);
-            s.strings.Remove(key);
         }
     }
 }
