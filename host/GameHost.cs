@@ -95,20 +95,9 @@ public class GameHost
         var texts = new List<(GameObject go, string text)>();
         foreach (GameObject go in ActiveObjects())
         {
-            foreach (Text t in go.GetComponents<Text>())
-            {
-                if (t.enabled && !string.IsNullOrEmpty(t.text))
-                {
-                    texts.Add((go, t.text));
-                }
-            }
-            foreach (TMP_Text t in go.GetComponents<TMP_Text>())
-            {
-                if (t.enabled && !string.IsNullOrEmpty(t.text))
-                {
-                    texts.Add((go, t.text));
-                }
-            }
+            var shown = go.GetComponents<Text>().Where(t => t.enabled).Select(t => t.text)
+                .Concat(go.GetComponents<TMP_Text>().Where(t => t.enabled).Select(t => t.text));
+            texts.AddRange(shown.Where(t => !string.IsNullOrEmpty(t)).Select(t => (go, t)));
         }
         List<string> textNames = ShortNames(texts.Select(t => t.go).ToList());
         for (int i = 0; i < texts.Count; i++)
@@ -132,30 +121,28 @@ public class GameHost
 
     void Run(float seconds)
     {
+        Guarded("the player loop", () => EngineHost.Run(seconds));
+    }
+
+    /// <summary>Runs an action, noting an exception it throws instead of ending the host.</summary>
+    void Guarded(string what, Action action)
+    {
         try
         {
-            EngineHost.Run(seconds);
+            action();
         }
         catch (Exception e)
         {
-            notes.Add("exception in the player loop: " + e);
+            notes.Add("exception in " + what + ": " + e);
         }
     }
 
     void Click(string name)
     {
         Button button = Find(ActiveButtons(), name, "button");
-        if (button == null)
+        if (button != null)
         {
-            return;
-        }
-        try
-        {
-            ServiceStandIns.PlayerLoopTasks.Run(button.onClick.Invoke);
-        }
-        catch (Exception e)
-        {
-            notes.Add("exception in click " + name + ": " + e);
+            Guarded("click " + name, () => ServiceStandIns.PlayerLoopTasks.Run(button.onClick.Invoke));
         }
     }
 
@@ -168,14 +155,8 @@ public class GameHost
         MonoBehaviour owner = Find(owners, name, "object with the inspector action " + method + " on");
         if (owner != null)
         {
-            try
-            {
-                ServiceStandIns.PlayerLoopTasks.Run(() => owner.GetType().GetMethod(method, Methods, Type.EmptyTypes).Invoke(owner, null));
-            }
-            catch (Exception e)
-            {
-                notes.Add("exception in inspect " + name + " " + method + ": " + (e.InnerException ?? e));
-            }
+            Guarded("inspect " + name + " " + method, () => ServiceStandIns.PlayerLoopTasks.Run(
+                () => owner.GetType().GetMethod(method, Methods, Type.EmptyTypes).Invoke(owner, BindingFlags.DoNotWrapExceptions, null, null, null)));
         }
     }
 
@@ -185,7 +166,7 @@ public class GameHost
         InputField field = Find(fields, name, "input field");
         if (field != null)
         {
-            ServiceStandIns.PlayerLoopTasks.Run(() => field.text = text);
+            Guarded("type " + name, () => ServiceStandIns.PlayerLoopTasks.Run(() => field.text = text));
         }
     }
 

@@ -32,11 +32,14 @@ public static class SceneKit
         return NewObject(name, parent.transform);
     }
 
-    /// <summary>A child object holding a new T, its links filled.</summary>
-    public static T Add<T>(GameObject parent, string name) where T : Component
+    /// <summary>
+    /// A child object holding a new T, its links filled but those of the skip types (e.g. Button
+    /// for an item that is only shown).
+    /// </summary>
+    public static T Add<T>(GameObject parent, string name, params Type[] skip) where T : Component
     {
         var c = Child(parent, name).AddComponent<T>();
-        Fill(c);
+        Fill(c, 3, skip);
         return c;
     }
 
@@ -54,7 +57,13 @@ public static class SceneKit
     /// A prefab: a template object kept under the root's hidden (inactive) "prefabs" holder, so it
     /// never wakes itself, while its copies (Instantiate) come out active.
     /// </summary>
-    public static T Prefab<T>(GameObject root, string name) where T : Component
+    public static T Prefab<T>(GameObject root, string name, params Type[] skip) where T : Component
+    {
+        return Add<T>(Prefabs(root), name, skip);
+    }
+
+    /// <summary>The root's hidden holder of prefabs, made on first use.</summary>
+    public static GameObject Prefabs(GameObject root)
     {
         Transform holder = root.transform.Find("prefabs");
         if (holder == null)
@@ -62,19 +71,19 @@ public static class SceneKit
             holder = Child(root, "prefabs").transform;
             holder.gameObject.SetActive(false);
         }
-        return Add<T>(holder.gameObject, name);
+        return holder.gameObject;
     }
 
     /// <summary>
     /// Creates n children of parent (default: the owner's object) named field0.. with a T each
-    /// (filled), and stores them in the owner's array or List field.
+    /// (filled as Add does), and stores them in the owner's array or List field.
     /// </summary>
-    public static T[] Array<T>(Component owner, string field, int n, GameObject parent = null) where T : Component
+    public static T[] Array<T>(Component owner, string field, int n, GameObject parent = null, params Type[] skip) where T : Component
     {
         var items = new T[n];
         for (int i = 0; i < n; i++)
         {
-            items[i] = Add<T>(parent ?? owner.gameObject, field + i);
+            items[i] = Add<T>(parent ?? owner.gameObject, field + i, skip);
         }
         Set(owner, field, items);
         return items;
@@ -130,7 +139,7 @@ public static class SceneKit
         }
     }
 
-    public static GameObject ObjectOf(object link)
+    static GameObject ObjectOf(object link)
     {
         return link is GameObject go ? go : ((Component)link).gameObject;
     }

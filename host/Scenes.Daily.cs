@@ -21,7 +21,7 @@ public static partial class Scenes
         SceneKit.Fill(mine);
         SceneKit.Nest(mine, "watchVideoButton", "watchVideoText");
         BackButton(root);
-        HelpAndBackButtons(root, HelpScreen.TheMine);
+        HelpButton(root, HelpScreen.TheMine);
         SceneKit.Activate(root);
     }
 
@@ -30,7 +30,7 @@ public static partial class Scenes
         GameObject root = SceneKit.Root("pop_scene_daily_ball_bonus");
         var screen = root.AddComponent<Pop_DailyBallBonus>();
         SceneKit.Set(screen, "rewardOverlayPrefab", RewardOverlayPrefab(root));
-        SceneKit.Set(screen, "backButtonGO", BackButton(root, "backButtonGO"));
+        SceneKit.Set(screen, "backButtonGO", BackButton(root, "backButtonGO").gameObject);
         // Sixteen eggs to pick from, one for each slot of the box.
         foreach (var egg in SceneKit.Array<DailyBonus_BingoEgg>(screen, "eggs", 16, SceneKit.Child(root, "eggsHolder")))
         {
@@ -43,7 +43,7 @@ public static partial class Scenes
         SceneKit.Fill(screen);
         Label(SceneKit.Get<GameObject>(screen, "clickEggGO"), "Pick an egg");
         Label(SceneKit.Get<GameObject>(screen, "comeBackTomorrowGO"), "Come back tomorrow for more eggs");
-        HelpAndBackButtons(root, HelpScreen.DailyBallBonus);
+        HelpButton(root, HelpScreen.DailyBallBonus);
         SceneKit.Activate(root);
     }
 
@@ -62,7 +62,7 @@ public static partial class Scenes
         // The claim button's badge counts the finished tasks; the button is pressable while there are some.
         Badge(screen, "buttonClaim", Pop_UIItemAvailable.ItemType.Task);
         BackButton(root);
-        HelpAndBackButtons(root, HelpScreen.DailyTasks);
+        HelpButton(root, HelpScreen.DailyTasks);
         SceneKit.Activate(root);
     }
 }

@@ -13,7 +13,7 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Scenes
 {
-    public const string ZoneBackdropBaseName = "Zone";
+    const string ZoneBackdropBaseName = "Zone";
 
     static void RegisterGame()
     {
@@ -141,7 +141,7 @@ public static partial class Scenes
         var backdrop = SceneKit.Child(root, "zoneBackground").AddComponent<Pop_ZoneBackgroundLoaderInGame>();
         SceneKit.Set(backdrop, "zoneBaseName", ZoneBackdropBaseName);
         root.AddComponent<RoundView>();
-        HelpAndBackButtons(root, HelpScreen.Game, false);
+        HelpButton(root, HelpScreen.Game);
         SceneKit.Activate(root);
     }
 
@@ -173,24 +173,12 @@ public static partial class Scenes
         return cell;
     }
 
-    static TextMeshProUGUI Label(GameObject parent, string name, string text)
-    {
-        var label = SceneKit.Add<TextMeshProUGUI>(parent, name);
-        label.text = text;
-        return label;
-    }
-
-    /// <summary>The in-game help: Pop_HelpOverlay's page for the round and its close button.</summary>
+    /// <summary>The in-game help: Pop_HelpOverlay, which keeps the round's page, and its close button.</summary>
     static void BuildHelpOverlay()
     {
         GameObject root = SceneKit.Root("UI_HelpOverlay");
         var overlay = root.AddComponent<UI_HelpOverlay>();
-        var help = SceneKit.Add<Pop_HelpOverlay>(root, "helpOverlay");
-        SceneKit.Set(overlay, "helpOverlay", help);
-        Pop_HelpOverlayPage page = SceneKit.Array<Pop_HelpOverlayPage>(help, "pages", 1)[0];
-        page.screenID = HelpScreen.Game;
-        Label(page.gameObject, "helpText", "Accept (M) a ball whose number is on your cards, and keys, powerups and tokens; "
-            + "reject (X) bad balls and numbers on none of your cards. A wrong answer costs time.");
+        SceneKit.Set(overlay, "helpOverlay", HelpPages(SceneKit.Add<Pop_HelpOverlay>(root, "helpOverlay")));
         SceneKit.Activate(root);
     }
 

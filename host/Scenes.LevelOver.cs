@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,13 +34,14 @@ public static partial class Scenes
         SceneKit.Set(screen, "degreesPerCard1", 12f);
 
         var gamble = SceneKit.Child(canvas.gameObject, "gamble").AddComponent<UI_LevelOverGamble_HiLow>();
-        foreach (UI_LevelOverGambleBall ball in Items<UI_LevelOverGambleBall>(gamble, "gambleBalls", 5))
+        // The balls are only shown: no button of their own.
+        foreach (UI_LevelOverGambleBall ball in SceneKit.Array<UI_LevelOverGambleBall>(gamble, "gambleBalls", 5, null, typeof(Button)))
         {
             // The number, its colour and the tick or cross show only when the ball is turned up.
             SceneKit.Nest(ball, "innerGO", "text", "colorImage", "tickGO", "crossGO");
-            SceneKit.Add<TextMeshProUGUI>(SceneKit.Get<GameObject>(ball, "tickGO"), "tick").text = "right";
-            SceneKit.Add<TextMeshProUGUI>(SceneKit.Get<GameObject>(ball, "crossGO"), "cross").text = "wrong";
-            SceneKit.Add<TextMeshProUGUI>(SceneKit.Get<GameObject>(ball, "nextBallGO"), "cover").text = "?";
+            Label(SceneKit.Get<GameObject>(ball, "tickGO"), "tick", "right");
+            Label(SceneKit.Get<GameObject>(ball, "crossGO"), "cross", "wrong");
+            Label(SceneKit.Get<GameObject>(ball, "nextBallGO"), "cover", "?");
             SceneKit.Get<GameObject>(ball, "tickGO").SetActive(false);
             SceneKit.Get<GameObject>(ball, "crossGO").SetActive(false);
         }
@@ -59,23 +58,7 @@ public static partial class Scenes
         SceneKit.Set(xp, "canvas", canvas);
         SceneKit.Set(xp, "rewardOverlayPrefab", RewardOverlayPrefab(root));
         SceneKit.Fill(xp);
-        HelpAndBackButtons(root, HelpScreen.LevelOver, false);
+        HelpButton(root, HelpScreen.LevelOver);
         SceneKit.Activate(root);
-    }
-
-    /// <summary>
-    /// n children of the owner named field0.., each holding a filled T without a button of its own
-    /// (these items are only shown), stored in the owner's array or List field.
-    /// </summary>
-    static T[] Items<T>(Component owner, string field, int n) where T : Component
-    {
-        var items = new T[n];
-        for (int i = 0; i < n; i++)
-        {
-            items[i] = SceneKit.Child(owner.gameObject, field + i).AddComponent<T>();
-            SceneKit.Fill(items[i], 3, typeof(Button));
-        }
-        SceneKit.Set(owner, field, items);
-        return items;
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -29,16 +28,14 @@ public static partial class Scenes
         var items = new List<UI_Selectable_Base>();
         for (int i = 0; i < numZones; i++)
         {
-            GameObject go = SceneKit.Child(content, "zone" + i);
-            go.transform.localPosition = new Vector3(i * 300, (i % 2) * 150, 0);
-            var item = go.AddComponent<Pop_LevelSelectItem>();
-            SceneKit.Set(item, "button", go.AddComponent<Button>());
+            var item = ButtonWith<Pop_LevelSelectItem>(content, "zone" + i);
+            item.transform.localPosition = new Vector3(i * 300, (i % 2) * 150, 0);
             SceneKit.Array<Image>(item, "pictureImages", 5);
             SceneKit.Fill(item);
             SceneKit.Set(item.itemAvailable, "itemType", Pop_UIItemAvailable.ItemType.External);
             SceneKit.Nest(item.itemAvailable, "holderGO", "textNumber");
             // The lock over a zone that the player's XP has not reached yet.
-            SceneKit.Add<TextMeshProUGUI>(item.lockedGO, "lock").text = "locked";
+            Label(item.lockedGO, "lock", "locked");
             items.Add(item);
         }
         SceneKit.Fill(screen);
@@ -67,7 +64,7 @@ public static partial class Scenes
         SceneKit.Fill(friends);
         MapServerParts(root, screen);
         MapExtras(root, screen);
-        HelpAndBackButtons(root, HelpScreen.LevelSelect, false);
+        HelpButton(root, HelpScreen.LevelSelect);
         SceneKit.Activate(root);
     }
 

@@ -1,4 +1,3 @@
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,7 +21,7 @@ public static partial class Scenes
 
         // The room row: its lock shows a "locked" label; InitPlay clones it into the scroll content.
         var room = SceneKit.Prefab<Pop_PreLevel_MegaBingo_LevelItem>(root, "MegaRoom");
-        SceneKit.Add<TextMeshProUGUI>(room.lockedGO, "lock").text = "locked";
+        Label(room.lockedGO, "lock", "locked");
         SceneKit.Set(screen, "levelItemToClone", room);
         var overlay = RewardOverlayPrefab(root);
         SceneKit.Set(screen, "rewardOverlayPrefab", overlay);
@@ -31,11 +30,10 @@ public static partial class Scenes
         SceneKit.Nest(screen, "useTokensButton", "textNumTokensOnButton");
 
         // The token track lists one step per reward of the mega reward group.
-        var step = SceneKit.Prefab<UI_RewardHolderItem2>(root, "RewardStep");
-        step.imageSprites = new Sprite[overlay.rewardSpritesUI.Length];
-        UnityEngine.Object.DestroyImmediate(step.button.gameObject);
+        var step = TrackStep<UI_RewardHolderItem2>(root, "RewardStep", overlay.rewardSpritesUI.Length);
         SceneKit.Set(screen.GetComponentInChildren<UI_RewardHolder2>(true), "rewardHolderItemPrefab", step);
-        HelpAndBackButtons(root, HelpScreen.PreLevelMegaBingo);
+        HelpButton(root, HelpScreen.PreLevelMegaBingo);
+        BackButton(root);
         SceneKit.Activate(root);
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// The picture revealer (UI_PictureRevealer: the zone's picture under a grid of tiles, Use Tokens,
@@ -20,20 +19,15 @@ public static partial class Scenes
     {
         GameObject root = SceneKit.Root("pop_scene_picture_revealer");
         var screen = root.AddComponent<UI_PictureRevealer>();
-        RewardTrackAndBack(screen, root);
-        SceneKit.Set(screen, "backButton", root.transform.Find("backButton").GetComponent<Button>());
+        SceneKit.Set(screen, "backButton", RewardTrackAndBack(screen, root));
         // A tile shrinks away in half a second.
         screen.revealSpeed = 2f;
         screen.scaleCurve = AnimationCurve.Linear(0, 0, 1, 1);
         screen.possibleSizes = GlobalDatabase.GetAsset().possiblePictureRevealSizes;
-        var box = SceneKit.Add<UI_PictureRevealBox>(root, "revealerBox");
-        SceneKit.Set(box, "itemPrefab", SceneKit.Prefab<UI_PictureRevealItem>(root, "PictureRevealItem"));
-        SceneKit.Set(box, "maxPixelW", 600);
-        SceneKit.Set(box, "maxPixelH", 400);
-        SceneKit.Set(screen, "revealerBox", box);
+        RevealerBox(screen, root);
         SceneKit.Fill(screen);
         SceneKit.Nest(screen, "useTokensButton", "textNumTokensOnButton");
-        HelpAndBackButtons(root, HelpScreen.PictureRevealer);
+        HelpButton(root, HelpScreen.PictureRevealer);
         SceneKit.Activate(root);
     }
 
@@ -43,24 +37,19 @@ public static partial class Scenes
         var screen = root.AddComponent<UI_CreatureCollection>();
         SceneKit.Set(screen, "rewardOverlayPrefab", RewardOverlayPrefab(root));
         var box = SceneKit.Add<UI_LevelAndValueBox2>(root, "levelAndValueBox");
-        var item = SceneKit.Prefab<UI_RewardHolderItem2>(root, "RewardHolderItem");
-        item.imageSprites = new Sprite[4];
-        // The track's steps are shown, not pressed.
-        Object.DestroyImmediate(item.button.gameObject);
-        SceneKit.Set(box.rewardHolder, "rewardHolderItemPrefab", item);
+        SceneKit.Set(box.rewardHolder, "rewardHolderItemPrefab", TrackStep<UI_RewardHolderItem2>(root, "RewardHolderItem", 4));
         SceneKit.Set(screen, "levelAndValueBox", box);
         // The screen finds the footprint on the pressed button's object.
         var footprints = new UI_CreatureFootprint[4];
         for (int i = 0; i < footprints.Length; i++)
         {
-            footprints[i] = SceneKit.Child(root, "footprint" + i).AddComponent<UI_CreatureFootprint>();
-            footprints[i].button = footprints[i].gameObject.AddComponent<Button>();
+            footprints[i] = ButtonWith<UI_CreatureFootprint>(root, "footprint" + i);
             SceneKit.Fill(footprints[i]);
         }
         SceneKit.Set(screen, "footprints", footprints);
-        SceneKit.Set(screen, "backButton", BackButton(root).GetComponent<Button>());
+        SceneKit.Set(screen, "backButton", BackButton(root));
         SceneKit.Fill(screen);
-        HelpAndBackButtons(root, HelpScreen.CreatureCollection);
+        HelpButton(root, HelpScreen.CreatureCollection);
         SceneKit.Activate(root);
     }
 }

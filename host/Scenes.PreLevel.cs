@@ -21,13 +21,10 @@ public static partial class Scenes
         // One card layout per card count (the game never offers index 2, three cards).
         SceneKit.Set(screen, "cardsGOs", Enumerable.Range(0, 4).Select(i => SceneKit.Child(root, "cards" + i)).ToArray());
         SceneKit.Array<TMPro.TextMeshProUGUI>(screen, "lottoBallNumbers", 5);
-        var box = SceneKit.Add<UI_PictureRevealBox>(root, "revealerBox");
-        SceneKit.Set(box, "itemPrefab", SceneKit.Prefab<UI_PictureRevealItem>(root, "PictureRevealItem"));
-        SceneKit.Set(box, "maxPixelW", 600);
-        SceneKit.Set(box, "maxPixelH", 400);
-        SceneKit.Set(screen, "revealerBox", box);
+        RevealerBox(screen, root);
         SceneKit.Fill(screen);
-        HelpAndBackButtons(root, HelpScreen.PreLevel);
+        HelpButton(root, HelpScreen.PreLevel);
+        BackButton(root);
         SceneKit.Activate(root);
     }
 
@@ -38,14 +35,14 @@ public static partial class Scenes
         PowerupSlots(screen, "freeDrawList");
         PowerupSlots(screen, "currentDrawList");
         SceneKit.Fill(screen);
-        HelpAndBackButtons(root, HelpScreen.Powerups, false);
+        HelpButton(root, HelpScreen.Powerups);
         SceneKit.Activate(root);
     }
 
-    /// <summary>The three slots of a draw, each with its blank and powerup faces and scarcity marks.</summary>
+    /// <summary>The three slots of a draw, only shown: each with its blank and powerup faces and scarcity marks.</summary>
     static void PowerupSlots(UI_Powerups screen, string field)
     {
-        foreach (PowerupSelected slot in Items<PowerupSelected>(screen, field, 3))
+        foreach (PowerupSelected slot in SceneKit.Array<PowerupSelected>(screen, field, 3, null, typeof(UnityEngine.UI.Button)))
         {
             slot.scarcityGOs = Enumerable.Range(0, 3).Select(i => SceneKit.Child(slot.gameObject, "scarcity" + i)).ToArray();
             SceneKit.Nest(slot, "powerupGO", "iconImage", "powerupName");

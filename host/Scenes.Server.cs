@@ -1,5 +1,4 @@
 using System.Reflection;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -25,7 +24,6 @@ public static partial class Scenes
         SceneKit.Nest(table, "scrollRect", "gridLayout");
         SceneKit.Nest(table, "gridLayout", "itemHolderGO");
         BackButton(root);
-        HelpAndBackButtons(root, null);
         SceneKit.Activate(root);
     }
 
@@ -33,18 +31,11 @@ public static partial class Scenes
     static void BuildGifts()
     {
         GameObject root = SceneKit.Root("pop_scene_gifts");
-        FacebookButton<FacebookSendGiftButton>(root, "sendGiftButton");
-        FacebookButton<FacebookReceiveGiftButton>(root, "receiveGiftsButton");
-        FacebookButton<FacebookInviteFriends>(root, "inviteFriendsButton");
+        ButtonWith<FacebookSendGiftButton>(root, "sendGiftButton");
+        ButtonWith<FacebookReceiveGiftButton>(root, "receiveGiftsButton");
+        ButtonWith<FacebookInviteFriends>(root, "inviteFriendsButton");
         BackButton(root);
-        HelpAndBackButtons(root, null);
         SceneKit.Activate(root);
-    }
-
-    static void FacebookButton<T>(GameObject root, string name) where T : Component
-    {
-        GameObject go = SceneKit.Child(root, name);
-        SceneKit.Set(go.AddComponent<T>(), "button", go.AddComponent<Button>());
     }
 
     /// <summary>
@@ -62,12 +53,11 @@ public static partial class Scenes
         var pages = new GameObject[2];
         for (int i = 0; i < pages.Length; i++)
         {
-            var page = SceneKit.Add<TextMeshProUGUI>(load.gameObject, "page" + i);
-            page.text = "Loading the latest game data";
-            pages[i] = page.gameObject;
+            pages[i] = Label(load.gameObject, "page" + i, "Loading the latest game data").gameObject;
         }
         SceneKit.Set(load, "pages", pages);
         SceneKit.Set(screen, "loadServerDataPrefab", load);
+        // ShowLoadServerDataPopup is private and nothing in the code calls it: reflection is the only way in.
         MethodInfo show = typeof(Pop_LevelSelect).GetMethod("ShowLoadServerDataPopup", BindingFlags.Instance | BindingFlags.NonPublic);
         SceneKit.Add<Button>(root, "buttonLoadServerData").onClick.AddListener(() => show.Invoke(screen, null));
     }

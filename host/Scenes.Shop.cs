@@ -1,5 +1,4 @@
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -31,12 +30,8 @@ public static partial class Scenes
         }).ToArray());
 
         // A row: pressed as a whole; its buy, select and selected marks, its level lock.
-        GameObject prefabs = SceneKit.Child(root, "prefabs");
-        prefabs.SetActive(false);
-        GameObject row = SceneKit.Child(prefabs, "item");
-        var item = row.AddComponent<UI_ShopItem>();
-        item.button = row.AddComponent<Button>();
-        row.AddComponent<IndexedName>().prefix = "item";
+        var item = ButtonWith<UI_ShopItem>(SceneKit.Prefabs(root), "item");
+        item.gameObject.AddComponent<IndexedName>().prefix = "item";
         SceneKit.Fill(item);
         Label(item.buyButtonGO, "Buy");
         Label(item.selectButtonGO, "Select");
@@ -50,7 +45,7 @@ public static partial class Scenes
         SceneKit.Fill(shop);
         SceneKit.Nest(shop, "scrollRect", "shopItemHolderGO");
         BackButton(root);
-        HelpAndBackButtons(root, HelpScreen.Shop);
+        HelpButton(root, HelpScreen.Shop);
         SceneKit.Activate(root);
     }
 
@@ -64,17 +59,14 @@ public static partial class Scenes
         var group = SceneKit.Get<UI_SelectionGroup>(overlay, "itemsGroup");
         for (int i = 1; i <= numPacks; i++)
         {
-            GameObject go = SceneKit.Child(root, "pack" + i);
-            var pack = go.AddComponent<UI_BuyItem>();
-            pack.button = go.AddComponent<Button>();
+            var pack = ButtonWith<UI_BuyItem>(root, "pack" + i);
             SceneKit.Set(pack, "iconSprites", Enumerable.Range(1, numPacks).Select(n => Resources.Load<Sprite>("Shop/" + prefix + n)).ToArray());
             SceneKit.Fill(pack);
             SceneKit.Nest(pack, "originalAmountGO", "textOriginalAmount");
             group.selectableItems.Add(pack);
         }
         SceneKit.Nest(overlay, "watchVideoButton", "watchVideoText");
-        GameObject restore = SceneKit.Child(root, "restorePurchasesButton");
-        SceneKit.Set(restore.AddComponent<UI_ButtonRestorePurchases>(), "button", restore.AddComponent<Button>());
+        ButtonWith<UI_ButtonRestorePurchases>(root, "restorePurchasesButton");
         SceneKit.Activate(root);
     }
 
@@ -94,11 +86,5 @@ public static partial class Scenes
         }
         SceneKit.Add<Button>(root, "closeButton").onClick.AddListener(() => overlay.PopOverlayPressed(null));
         return overlay;
-    }
-
-    /// <summary>A text on the object itself, shown while it is active.</summary>
-    static void Label(GameObject go, string text)
-    {
-        go.AddComponent<TextMeshProUGUI>().text = text;
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -51,9 +50,9 @@ public static partial class Scenes
         SceneKit.Nest(machine, "buttonSpin", "buttonSpinAmountText");
         // The auto-spin toggle shows a tick or a cross.
         SceneKit.Nest(machine, "buttonRealAutoplay", "autoPlayTick", "autoPlayCross");
-        SceneKit.Add<TextMeshProUGUI>(SceneKit.Get<GameObject>(machine, "autoPlayTick"), "autoSpin").text = "auto spin on";
-        SceneKit.Add<TextMeshProUGUI>(SceneKit.Get<GameObject>(machine, "autoPlayCross"), "autoSpin").text = "auto spin off";
-        HelpAndBackButtons(root, HelpScreen.SlotMachine);
+        Label(SceneKit.Get<GameObject>(machine, "autoPlayTick"), "autoSpin", "auto spin on");
+        Label(SceneKit.Get<GameObject>(machine, "autoPlayCross"), "autoSpin", "auto spin off");
+        HelpButton(root, HelpScreen.SlotMachine);
         SceneKit.Activate(root);
     }
 
@@ -70,14 +69,6 @@ public static partial class Scenes
         SceneKit.Set(wheel, "typeSprites", new Sprite[5]);
         SceneKit.Set(wheel, "typeRewardAmts", new List<int>(new int[5]));
         SceneKit.Set(wheel, "segColors", new List<Color>(new Color[5]));
-        // segRewards is a List of the screen's private RewardType.
-        var segRewards = (IList)Activator.CreateInstance(typeof(UI_WheelOfFortune).GetField("segRewards", BindingFlags.NonPublic | BindingFlags.Instance).FieldType);
-        Type segType = segRewards.GetType().GetGenericArguments()[0];
-        foreach (int s in WheelSegments)
-        {
-            segRewards.Add(Enum.ToObject(segType, s));
-        }
-        SceneKit.Set(wheel, "segRewards", segRewards);
         // Idle drift, then full speed (degrees per second) for 2 to 3.5 s, slowing to a stop in about 2 s.
         SceneKit.Set(wheel, "preStartVel", 5f);
         SceneKit.Set(wheel, "startVel", 720f);
@@ -86,23 +77,16 @@ public static partial class Scenes
         SceneKit.Set(wheel, "decel", 360f);
         SceneKit.Set(wheel, "minVel", 10f);
         SceneKit.Fill(wheel);
+        // segRewards, which Fill made empty, is a List of the screen's private RewardType.
+        var segRewards = SceneKit.Get<IList>(wheel, "segRewards");
+        Type segType = segRewards.GetType().GetGenericArguments()[0];
+        foreach (int s in WheelSegments)
+        {
+            segRewards.Add(Enum.ToObject(segType, s));
+        }
         SceneKit.Nest(wheel, "buttonSpin", "spinCostText");
         SceneKit.Nest(wheel, "popupGO", "popupAmtText", "popupTitleText", "popupWinInfoGO", "popupImage", "buttonPopup");
-        HelpAndBackButtons(root, HelpScreen.WheelOfFortune);
+        HelpButton(root, HelpScreen.WheelOfFortune);
         SceneKit.Activate(root);
-    }
-
-    /// <summary>The reward overlay, the reward track's item prefab and the screen's back button.</summary>
-    static void RewardTrackAndBack(Component screen, GameObject root)
-    {
-        SceneKit.Set(screen, "rewardOverlayPrefab", RewardOverlayPrefab(root));
-        var item = SceneKit.Prefab<UI_RewardHolderItem>(root, "RewardHolderItem");
-        item.imageSprites = new Sprite[4];
-        // The track's steps are shown, not pressed.
-        UnityEngine.Object.DestroyImmediate(item.button.gameObject);
-        var holder = SceneKit.Add<UI_RewardHolder>(root, "rewardHolder");
-        SceneKit.Set(holder, "rewardHolderItemPrefab", item);
-        SceneKit.Set(screen, "rewardHolder", holder);
-        BackButton(root);
     }
 }

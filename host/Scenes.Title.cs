@@ -21,8 +21,7 @@ public static partial class Scenes
         var fbLogin = loggedIn.AddComponent<FacebookLoginButton>();
         SceneKit.Set(fbLogin, "button", connect.AddComponent<Button>());
         SceneKit.Set(fbLogin, "facebookLoginGO", connect);
-        var logout = SceneKit.Child(loggedIn, "facebookLogoutButton");
-        SceneKit.Set(logout.AddComponent<FacebookLogoutButton>(), "button", logout.AddComponent<Button>());
+        ButtonWith<FacebookLogoutButton>(loggedIn, "facebookLogoutButton");
         // Each login button sits in its area; the areas and Play in the login area; the player's
         // picture, name and Play in the logged-in area.
         SceneKit.Nest(login, "facebookAreaGO", "facebookLoginButton");

@@ -16,9 +16,6 @@ public static partial class Scenes
 
     static void BuildTreasure()
     {
-        // The treasure asset (Resources TreasureDatabase) is filled from the data file's rows when
-        // the game's data is imported: done before the screen reads it, as the editor's asset came filled.
-        GlobalDatabase.GetAsset();
         GameObject root = SceneKit.Root("pop_scene_treasure");
         var screen = root.AddComponent<UI_Treasure>();
         // One cell per treasure, cloned by the screen; its sell button is `treasureN/button`.
@@ -42,7 +39,7 @@ public static partial class Scenes
         anim.AddClip(new AnimationClip { name = "OpenTreasureChest", length = 6f }, "OpenTreasureChest");
         // The overlay waits off screen, its button off until a chest is shown.
         SceneKit.Get<Button>(screen, "overlayButton").enabled = false;
-        HelpAndBackButtons(root, HelpScreen.Treasure);
+        HelpButton(root, HelpScreen.Treasure);
         SceneKit.Activate(root);
     }
 
@@ -60,13 +57,12 @@ public static partial class Scenes
         var group = SceneKit.Get<UI_SelectionGroup>(screen, "stickersGroup");
         for (int i = 0; i < 9; i++)
         {
-            var item = SceneKit.Child(board, "sticker" + i).AddComponent<Pop_StickerItem>();
+            var item = SceneKit.Add<Pop_StickerItem>(board, "sticker" + i, typeof(Button));
             item.transform.localPosition = new Vector3(i % 3 * 100, i / 3 * 100, 0);
-            SceneKit.Fill(item, 3, typeof(Button));
             group.selectableItems.Add(item);
         }
         SceneKit.Get<Transform>(screen, "stickerBoardCornerB").localPosition = new Vector3(400, 300, 0);
-        HelpAndBackButtons(root, HelpScreen.Stickers);
+        HelpButton(root, HelpScreen.Stickers);
         SceneKit.Activate(root);
     }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A screen's sounds: child AudioPlayers found by name. A sound the scene does not hold gets a
-/// player made on first use, with the clip "Audio/NAME" from the game's resources.
+/// player made on first use.
 /// </summary>
 public class AudioPlayerGroup : MonoBehaviour
 {
@@ -17,9 +17,7 @@ public class AudioPlayerGroup : MonoBehaviour
 		}
 		GameObject go = new GameObject(soundName);
 		go.transform.SetParent(transform);
-		AudioPlayer player = go.AddComponent<AudioPlayer>();
-		player.AddAudioClip(Resources.Load<AudioClip>("Audio/" + soundName));
-		return player;
+		return go.AddComponent<AudioPlayer>();
 	}
 
 	public AudioPlayer Play(string soundName)

@@ -151,13 +151,26 @@ public class GlobalDatabase : ScriptableObject
 	static RewardGroup NewRewardGroup<T>(string id, T[] rows, Action<T, RewardItem> fill)
 	{
 		RewardGroup rg = NewRewardGroup(id);
-		foreach (T row in Rows(rows))
+		foreach (RewardItem ri in Fill(rows, fill))
 		{
-			RewardItem ri = new RewardItem();
-			fill(row, ri);
 			rg.AddRewardItemClone(ri);
 		}
 		return rg;
+	}
+
+	/// <summary>
+	/// One new item per row, filled by the row class.
+	/// </summary>
+	static List<TItem> Fill<TRow, TItem>(TRow[] rows, Action<TRow, TItem> fill) where TItem : new()
+	{
+		List<TItem> list = new List<TItem>();
+		foreach (TRow row in Rows(rows))
+		{
+			TItem item = new TItem();
+			fill(row, item);
+			list.Add(item);
+		}
+		return list;
 	}
 
 	static T[] Rows<T>(T[] rows)
@@ -210,41 +223,14 @@ public class GlobalDatabase : ScriptableObject
 
 		if (options.xp)
 		{
-			xpIapLevelUpInfo = new List<JsonImport_XpIapLevels>();
-			foreach (JsonImport_XpIapLevels row in Rows(data.XpLevels))
-			{
-				JsonImport_XpIapLevels info = new JsonImport_XpIapLevels();
-				row.FillCorrespondingData(info);
-				xpIapLevelUpInfo.Add(info);
-			}
-
-			xpIapBonusInfo = new List<JsonImport_XpIapBonuses>();
-			foreach (JsonImport_XpIapBonuses row in Rows(data.XpBonuses))
-			{
-				JsonImport_XpIapBonuses info = new JsonImport_XpIapBonuses();
-				row.FillCorrespondingData(info);
-				xpIapBonusInfo.Add(info);
-			}
-
-			xpUpgradeInfo = new List<XPUpgradeInfo>();
-			foreach (JsonImport_XpUpgradeInfo row in Rows(data.XpUpgrades))
-			{
-				XPUpgradeInfo info = new XPUpgradeInfo();
-				row.FillCorrespondingData(info);
-				xpUpgradeInfo.Add(info);
-			}
+			xpIapLevelUpInfo = Fill<JsonImport_XpIapLevels, JsonImport_XpIapLevels>(data.XpLevels, (r, i) => r.FillCorrespondingData(i));
+			xpIapBonusInfo = Fill<JsonImport_XpIapBonuses, JsonImport_XpIapBonuses>(data.XpBonuses, (r, i) => r.FillCorrespondingData(i));
+			xpUpgradeInfo = Fill<JsonImport_XpUpgradeInfo, XPUpgradeInfo>(data.XpUpgrades, (r, i) => r.FillCorrespondingData(i));
 		}
 
 		if (options.iap)
 		{
-			List<JsonImport_IAP> list = new List<JsonImport_IAP>();
-			foreach (JsonImport_IAP row in Rows(data.IAP))
-			{
-				JsonImport_IAP info = new JsonImport_IAP();
-				row.FillCorrespondingData(info);
-				list.Add(info);
-			}
-			iapData = list.ToArray();
+			iapData = Fill<JsonImport_IAP, JsonImport_IAP>(data.IAP, (r, i) => r.FillCorrespondingData(i)).ToArray();
 		}
 
 		if (options.powerups)
@@ -254,14 +240,7 @@ public class GlobalDatabase : ScriptableObject
 
 		if (options.stickers)
 		{
-			List<StickersDatabaseItem> items = new List<StickersDatabaseItem>();
-			foreach (JsonImport_StickersItem row in Rows(data.Stickers))
-			{
-				StickersDatabaseItem item = new StickersDatabaseItem();
-				row.FillCorrespondingData(item);
-				items.Add(item);
-			}
-			stickersDatabase.items = items.ToArray();
+			stickersDatabase.items = Fill<JsonImport_StickersItem, StickersDatabaseItem>(data.Stickers, (r, i) => r.FillCorrespondingData(i)).ToArray();
 
 			stickersDatabase.rewardGroups = new List<RewardGroup>();
 			foreach (JsonImport_StickersRewardItem row in Rows(data.StickerRewards))
@@ -276,8 +255,8 @@ public class GlobalDatabase : ScriptableObject
 			{
 				taskController = ScriptableObject.CreateInstance<Pop_TaskController>();
 			}
-			taskController.dailyTasks = ImportTasks(data.DailyTasks);
-			taskController.weeklyTasks = ImportTasks(data.WeeklyTasks);
+			taskController.dailyTasks = Fill<JsonImport_TaskItem, Pop_TaskDef>(data.DailyTasks, (r, i) => r.FillCorrespondingData(i));
+			taskController.weeklyTasks = Fill<JsonImport_TaskItem, Pop_TaskDef>(data.WeeklyTasks, (r, i) => r.FillCorrespondingData(i));
 		}
 
 		if (options.treasure)
@@ -285,13 +264,7 @@ public class GlobalDatabase : ScriptableObject
 			TreasureDatabase treasureDatabase = TreasureDatabase.GetAsset();
 			if (treasureDatabase != null)
 			{
-				treasureDatabase.treasureItems = new List<TreasureDatabaseItem>();
-				foreach (JsonImport_TreasureItem row in Rows(data.Treasures))
-				{
-					TreasureDatabaseItem item = new TreasureDatabaseItem();
-					row.FillCorrespondingData(item);
-					treasureDatabase.treasureItems.Add(item);
-				}
+				treasureDatabase.treasureItems = Fill<JsonImport_TreasureItem, TreasureDatabaseItem>(data.Treasures, (r, i) => r.FillCorrespondingData(i));
 			}
 			treasureTroveRewardGroup = NewRewardGroup<JsonImport_TreasureRewardInfo>("TreasureTrove", data.TreasureRewards, (r, ri) => r.FillCorrespondingData(ri));
 		}
@@ -303,26 +276,13 @@ public class GlobalDatabase : ScriptableObject
 
 		if (options.wheelOfFortune)
 		{
-			bingoGlobalDatabase.wheelOfFortuneValues = new List<JsonImport_WheelOfFortuneValueItem>();
-			foreach (JsonImport_WheelOfFortuneValueItem row in Rows(data.WheelValues))
-			{
-				JsonImport_WheelOfFortuneValueItem item = new JsonImport_WheelOfFortuneValueItem();
-				row.FillCorrespondingData(item);
-				bingoGlobalDatabase.wheelOfFortuneValues.Add(item);
-			}
+			bingoGlobalDatabase.wheelOfFortuneValues = Fill<JsonImport_WheelOfFortuneValueItem, JsonImport_WheelOfFortuneValueItem>(data.WheelValues, (r, i) => r.FillCorrespondingData(i));
 			wheelOfFortuneRewardGroup = NewRewardGroup<JsonImport_WheelOfFortuneRewardItem>("WheelOfFortune", data.WheelRewards, (r, ri) => r.FillCorrespondingData(ri));
 		}
 
 		if (options.slots)
 		{
-			slotsPayouts = new List<SlotMachinePayout>();
-			foreach (JsonImport_SlotsDataItem row in Rows(data.SlotsPayouts))
-			{
-				SlotMachinePayout payout = new SlotMachinePayout();
-				row.FillCorrespondingData(payout);
-				slotsPayouts.Add(payout);
-			}
-
+			slotsPayouts = Fill<JsonImport_SlotsDataItem, SlotMachinePayout>(data.SlotsPayouts, (r, i) => r.FillCorrespondingData(i));
 			slotsReels = new List<int>();
 			foreach (JsonImport_SlotReelItem row in Rows(data.SlotsReels))
 			{
@@ -416,18 +376,6 @@ public class GlobalDatabase : ScriptableObject
 		powerupDatabase.items = items.ToArray();
 	}
 
-	List<Pop_TaskDef> ImportTasks(JsonImport_TaskItem[] rows)
-	{
-		List<Pop_TaskDef> tasks = new List<Pop_TaskDef>();
-		foreach (JsonImport_TaskItem row in Rows(rows))
-		{
-			Pop_TaskDef def = new Pop_TaskDef();
-			row.FillCorrespondingData(def);
-			tasks.Add(def);
-		}
-		return tasks;
-	}
-
 	/// <summary>
 	/// The shop items (save index = row position), and one caller animation and voice per caller.
 	/// </summary>
@@ -499,11 +447,6 @@ public class GlobalDatabase : ScriptableObject
 		{
 			b.ballTextSprites[i] = Art("Balls/ball_text" + (i + 1));
 		}
-		b.multiplierTints = new Color[6];
-		for (int i = 0; i < b.multiplierTints.Length; i++)
-		{
-			b.multiplierTints[i] = Color.white;
-		}
 		// One tint per card column (B, I, N, G, O), then repeated.
 		Color[] columnTints = new Color[] { new Color(1f, 0.3f, 0.3f, 1f), new Color(1f, 0.9f, 0.2f, 1f), new Color(0.3f, 0.9f, 0.3f, 1f), new Color(0.3f, 0.6f, 1f, 1f), new Color(0.8f, 0.4f, 1f, 1f) };
 		b.numberBallBackTints = new Color[10];
@@ -514,9 +457,5 @@ public class GlobalDatabase : ScriptableObject
 		b.patternTextures = new Texture[] { Resources.Load<Texture>("MegaBingo/pattern0"), Resources.Load<Texture>("MegaBingo/pattern1") };
 		b.gradientSprites = new Sprite[] { Art("MegaBingo/gradient0"), Art("MegaBingo/gradient1") };
 		b.rewardSpritesUI = new Sprite[] { Art("Rewards/gems"), Art("Rewards/coins"), Art("Rewards/daily_gems"), Art("Rewards/shop_item") };
-		b.rankList = new string[0];
-		b.rankCashList = new int[0];
-		b.goodWords = new string[0];
-		b.badWords = new string[0];
 	}
 }

@@ -22,12 +22,6 @@ public static class GlobalUIController
 	static readonly List<UI_Screen_Base> currentScreens = new List<UI_Screen_Base>();
 	static string currentScreen;
 
-	/// <summary>The name of the screen scene now shown (null before the first StartScreen).</summary>
-	public static string CurrentScreen
-	{
-		get { return currentScreen; }
-	}
-
 	/// <summary>
 	/// Loads the screen scene single. With pushCurrent the screen shown now is kept so PopScreen
 	/// comes back to it. Nothing is drawn here, so the fade time does not delay the load.

@@ -1,40 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// The one music player, kept across scenes. PlayMusic switches the track (same track: only the
-/// volume changes); PlaySFX plays a one-shot UI sound. Silent here: it keeps what is playing.
+/// The one music player, kept across scenes. Audio plays silently here, so switching the track
+/// changes nothing that is heard.
 /// </summary>
-public class MusicController : MonoBehaviour
+public class MusicController
 {
-	static MusicController inst;
-
-	public AudioClip currentMusic;
-	public float musicVolume;
-	public AudioClip lastSFX;
+	static readonly MusicController inst = new MusicController();
 
 	public static MusicController Inst()
 	{
-		if (inst == null)
-		{
-			inst = FindObjectOfType<MusicController>();
-		}
-		if (inst == null)
-		{
-			GameObject go = new GameObject("MusicController");
-			DontDestroyOnLoad(go);
-			inst = go.AddComponent<MusicController>();
-		}
 		return inst;
 	}
 
 	public void PlayMusic(AudioClip clip, float volume)
 	{
-		currentMusic = clip;
-		musicVolume = volume;
-	}
-
-	public void PlaySFX(AudioClip clip)
-	{
-		lastSFX = clip;
 	}
 }

@@ -11,7 +11,6 @@ using UnityEngine;
 public static class SaveData
 {
 	const string prefsPrefix = "SaveData.";
-	const string versionKey = "_chunkVersion";
 
 	static string chunkName;
 	static Dictionary<string, string> chunkVars = new Dictionary<string, string>();
@@ -34,7 +33,6 @@ public static class SaveData
 	{
 		chunkName = name;
 		chunkVars = new Dictionary<string, string>();
-		chunkVars[versionKey] = version.ToString(CultureInfo.InvariantCulture);
 	}
 
 	public static void AddVar(string key, int value)
@@ -79,7 +77,6 @@ public static class SaveData
 	/// </summary>
 	public static void StartLoadChunk(string name, int version)
 	{
-		chunkName = name;
 		chunkVars = new Dictionary<string, string>();
 		string text = PlayerPrefs.GetString(prefsPrefix + name, string.Empty);
 		foreach (string line in text.Split('\n'))
@@ -146,7 +143,6 @@ public static class SaveData
 
 	public static void EndLoadChunk()
 	{
-		chunkName = null;
 		chunkVars = new Dictionary<string, string>();
 	}
 }

@@ -15,9 +15,4 @@ public class TNSeededRandom
 	{
 		return TNRandom.Between(random, min, max);
 	}
-
-	public float RandBetweenFloat(float min, float max)
-	{
-		return min + (max - min) * (float)random.NextDouble();
-	}
 }

@@ -9,8 +9,7 @@ public static class TNUtils
 {
 	public enum TimeStringFormat
 	{
-		HoursMinutesSeconds,
-		MinutesSeconds
+		HoursMinutesSeconds
 	}
 
 	/// <summary>Maps value from inMin..inMax onto outMin..outMax (not clamped).</summary>
@@ -94,10 +93,6 @@ public static class TNUtils
 		int h = total / 3600;
 		int m = (total / 60) % 60;
 		int s = total % 60;
-		if (format == TimeStringFormat.MinutesSeconds)
-		{
-			return (total / 60).ToString() + ":" + s.ToString("00");
-		}
 		return h.ToString() + ":" + m.ToString("00") + ":" + s.ToString("00");
 	}
 

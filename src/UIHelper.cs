@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Wires a button's click to a handler. The handler gets the button's GameObject (or nothing);
-/// playSound plays the shared UI click unless the handler plays its own sound.
+/// playSound asks for the shared UI click (silent here, as all audio is).
 /// </summary>
 public static class UIHelper
 {
@@ -15,23 +15,11 @@ public static class UIHelper
 			return;
 		}
 		GameObject go = button.gameObject;
-		button.onClick.AddListener(() =>
-		{
-			if (playSound)
-			{
-				PlayClick();
-			}
-			onClick(go);
-		});
+		button.onClick.AddListener(() => onClick(go));
 	}
 
 	public static void AddButton(Button button, System.Action onClick, bool playSound = true)
 	{
 		AddButton(button, (GameObject go) => onClick(), playSound);
-	}
-
-	static void PlayClick()
-	{
-		MusicController.Inst().PlaySFX(Resources.Load<AudioClip>("Audio/ButtonClick"));
 	}
 }

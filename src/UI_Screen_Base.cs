@@ -7,9 +7,6 @@ using UnityEngine;
 /// </summary>
 public class UI_Screen_Base : MonoBehaviour
 {
-	/// <summary>True once InitScreenBase has run for this screen.</summary>
-	public bool screenHasBeenInitialised;
-
 	public virtual void InitScreen()
 	{
 		InitScreenBase();
@@ -18,7 +15,6 @@ public class UI_Screen_Base : MonoBehaviour
 	/// <summary>The part every screen's InitScreen does first: it becomes the current screen.</summary>
 	public void InitScreenBase()
 	{
-		screenHasBeenInitialised = true;
 		GlobalUIController.RegisterScreen(this);
 	}
 

@@ -11,8 +11,6 @@ public class UI_SelectionGroup
 	[SerializeField]
 	public List<UI_Selectable_Base> selectableItems = new List<UI_Selectable_Base>();
 
-	public int selectedIndex;
-
 	public void Init()
 	{
 		if (selectableItems == null)
@@ -23,7 +21,6 @@ public class UI_SelectionGroup
 		{
 			selectableItems[i].index = i;
 		}
-		selectedIndex = -1;
 	}
 
 	public int NumItems()
@@ -38,7 +35,6 @@ public class UI_SelectionGroup
 
 	public void SetSelection(int index)
 	{
-		selectedIndex = index;
 		for (int i = 0; i < NumItems(); i++)
 		{
 			selectableItems[i].SetSelected(i == index);

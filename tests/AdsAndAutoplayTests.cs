@@ -24,7 +24,6 @@ public class AdsAndAutoplayTests : HostTest
 	public void AdsLoadAtStartLastAcrossScenesInterstitialEverySecondRoundBannerOnSlots()
 	{
 		StartGame();
-		GameVars.adCounter = 0;
 		Assert.Contains("Unity Ads initialized", screen);
 		Do("click playButton");
 		Assert.NotNull(Object.FindObjectOfType<AdmobSplashscreenHandler>());
@@ -112,8 +111,8 @@ public class AdsAndAutoplayTests : HostTest
 		Assert.Equal(cloudsX + 50, GameObject.Find("clouds").transform.position.x, 3);
 
 		GameVars.bingo.xp = GameVars.bingo.GetXpForXpLevel(2);
-		host.Start("pop_scene_level_select");
-		Assert.DoesNotContain("Spin unlocks", host.Screen());
-		Assert.DoesNotContain("lock/xpText", host.Screen());
+		Open("pop_scene_level_select");
+		Assert.DoesNotContain("Spin unlocks", screen);
+		Assert.DoesNotContain("lock/xpText", screen);
 	}
 }

@@ -5,7 +5,7 @@ using Xunit;
 /// Issue 9: the gem mine, the daily eggs and the daily and weekly tasks. The game's clock is moved
 /// with GameVars_Bingo's debug offsets; task progress is added as a round adds it.
 /// </summary>
-public class DailyTests : HostTest, IDisposable
+public class DailyTests : HostTest
 {
 	static GameVars_Bingo Bingo => GameVars.bingo;
 	static Pop_TaskController Tasks => GlobalDatabase.GetAsset().taskController;
@@ -15,13 +15,6 @@ public class DailyTests : HostTest, IDisposable
 	{
 		GameVars_Bingo.dateTimeDayOffset = days;
 		GameVars_Bingo.dateTimeSecondOffset = (int)(hours * 3600 - DateTime.Now.TimeOfDay.TotalSeconds);
-	}
-
-	void IDisposable.Dispose()
-	{
-		GameVars_Bingo.dateTimeDayOffset = 0;
-		GameVars_Bingo.dateTimeSecondOffset = 0;
-		Dispose();
 	}
 
 	[Fact]

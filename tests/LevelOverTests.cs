@@ -21,8 +21,7 @@ public class LevelOverTests : HostTest
 		GameVars.bingo.xp += xp;
 		LevelCompleteStats.xpLevelAwarded = GameVars.bingo.GetXPLevel() > prevXpLevel;
 		GameVars.hasComeFromUI = true;
-		host.Start("pop_scene_level_over");
-		screen = host.Screen();
+		Open("pop_scene_level_over");
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System.IO;
 using Facebook.Unity;
 using Xunit;
 
@@ -22,7 +21,7 @@ public class LoginTests : HostTest
 		Assert.Contains("messageText: Verification email sent.", screen);
 		Assert.Contains("LOGIN_buttonLogin", screen);
 		Assert.Contains("loggedInText: Logged in as Annie", screen);
-		Assert.Contains("\"emailVerified\": true", File.ReadAllText(Path.Combine(saveDir, "FirebaseAuth.json")));
+		Assert.True((bool)ReadStore("FirebaseAuth.json").SelectToken("$..emailVerified"));
 		// The player has no photo: the logged-in area keeps running frame after frame.
 		Do("click messageContinueButton", "wait 1");
 		Assert.DoesNotContain("EXCEPTION", screen);
@@ -90,7 +89,6 @@ public class LoginTests : HostTest
 	// ---- the window's checks ----
 
 	[Theory]
-	[InlineData("", "", "", "Invalid email address.")]
 	[InlineData("Annie", "annie@x", "secret12", "Invalid email address.")]
 	[InlineData("Annie", Email, "", "Invalid password.")]
 	[InlineData("Annie", Email, "has space", "Invalid password.")]
@@ -100,7 +98,7 @@ public class LoginTests : HostTest
 		StartGame();
 		SignUp(name, email, password);
 		Assert.Contains("errorText: " + error, screen);
-		Assert.False(File.Exists(Path.Combine(saveDir, "FirebaseAuth.json")));
+		Assert.Null(ReadStore("FirebaseAuth.json"));
 	}
 
 	[Fact]

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -55,15 +54,7 @@ public class MegaBingoTests : HostTest
 		Assert.Contains("card3: ", screen);
 		Assert.DoesNotContain("card4: ", screen);
 
-		// As a player: accept numbers on any card and the other good balls, reject the rest.
-		for (int i = 0; i < 400 && !screen.Contains("pop_scene_level_over"); i++)
-		{
-			string[] cards = screen.Split('\n').Where(l => l.Contains(" card")).ToArray();
-			string ball = screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("ballInHole: "))?.Substring(12);
-			bool reject = ball == "bad ball" || (int.TryParse(ball, out _) && !cards.Any(c => Regex.IsMatch(c, "[ :]" + ball + "[*sm]*( |$)")));
-			Do(ball == null ? "wait 1" : reject ? "key X" : "key M");
-		}
-		AssertAskedFor("pop_scene_level_over");
+		PlayRoundToResults();
 		Assert.True(LevelCompleteStats.levelMegaTokens > 0);
 		Assert.Equal(LevelCompleteStats.levelMegaTokens, GameVars.bingo.numMegaTokensCollected);
 		Assert.Equal(0, LevelCompleteStats.levelLottoPrize);

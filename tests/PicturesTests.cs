@@ -13,8 +13,7 @@ public class PicturesTests : HostTest
 	[Fact]
 	public void TokensUncoverTilesCompletedPicturePaysIsSavedAndShared()
 	{
-		StartGame();
-		Do("click facebookLoginButton", "click loggedInPlayButton");
+		SignInToMap();
 		// Tokens won in a round, as the round adds them.
 		GameVars.bingo.levelNewPiecesToReveal[0] += 6;
 		Do("click zone0/pictureButton");
@@ -40,7 +39,7 @@ public class PicturesTests : HostTest
 
 		Do("click closeButton", "click buttonFacebookShare");
 		Assert.Contains("{\"postId\":\"100000000000001_", screen);
-		Assert.Contains("\"link\": \"https://bingo-world-app.example/LinkShares/PictureLinkShare0_0.html\"", System.IO.File.ReadAllText(System.IO.Path.Combine(saveDir, "FacebookLocal.json")));
+		Assert.Equal("https://bingo-world-app.example/LinkShares/PictureLinkShare0_0.html", (string)ReadStore("FacebookLocal.json")["posts"][0]["link"]);
 	}
 
 	[Fact]

@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Issue 3: the bingo round (pop_scene_game) and the rules it rests on.</summary>
@@ -12,19 +10,12 @@ public class RoundTests : HostTest
 	/// <summary>A round as the powerups screen starts it: zone 0, one card, bet 0, the extra-time powerup.</summary>
 	void StartRound(bool helpShown = true)
 	{
-		Environment.SetEnvironmentVariable("BINGO_SAVE_DIR", saveDir);
-		GameVars.Load();
+		LoadSave();
 		GameVars.hasComeFromUI = true;
 		GameVars.bingo.hasShownIngameHelp = helpShown;
 		GameVars.bingo.zoneIndex = GameVars.bingo.numCardsIndex = GameVars.bingo.betLevel = 0;
 		GameVars.bingo.levelPowerups = new List<int> { 0 };
-		host.Start("pop_scene_game");
-		screen = host.Screen();
-	}
-
-	string Line(string name)
-	{
-		return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + ": "))?.Substring(name.Length + 2);
+		Open("pop_scene_game");
 	}
 
 	/// <summary>Puts that ball in the hole, answers it, and returns the time lost beyond the clock's.</summary>
@@ -48,14 +39,7 @@ public class RoundTests : HostTest
 		Assert.Equal("3", Line("countdown"));
 		int cash = GameVars.GetCash();
 
-		// As a player reading the screen: accept numbers on the card and the other good balls, reject the rest.
-		for (int i = 0; i < 300 && !screen.Contains("pop_scene_level_over"); i++)
-		{
-			string ball = Line("ballInHole");
-			bool reject = ball == "bad ball" || (int.TryParse(ball, out _) && !Regex.IsMatch(Line("card0"), "(^| )" + ball + "[*sm]*( |$)"));
-			Do(ball == null ? "wait 1" : reject ? "key X" : "key M");
-		}
-		AssertAskedFor("pop_scene_level_over");
+		PlayRoundToResults();
 		Assert.True(LevelCompleteStats.levelXP > 0 && LevelCompleteStats.levelCash > 0);
 		GameVars.Load();
 		Assert.Equal(cash + LevelCompleteStats.levelCash, GameVars.GetCash());

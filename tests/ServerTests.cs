@@ -13,22 +13,9 @@ public class ServerTests : HostTest
 {
 	const string Me = "100000000000001";
 
-	/// <summary>What the server (Firebase database or Facebook stand-in) holds before the game starts.</summary>
-	void Server(string file, string json) => File.WriteAllText(Path.Combine(saveDir, file), json);
-
-	JObject Store(string file) => JObject.Parse(File.ReadAllText(Path.Combine(saveDir, file)));
-
 	/// <summary>A Facebook store with the player and friend Ann (id 200), plus the given parts.</summary>
-	void Facebook(string more) => Server("FacebookLocal.json", "{\"me\":{\"id\":\"" + Me + "\",\"name\":\"Local Player\"},"
+	void Facebook(string more) => WriteStore("FacebookLocal.json", "{\"me\":{\"id\":\"" + Me + "\",\"name\":\"Local Player\"},"
 		+ "\"friends\":[{\"id\":\"200\",\"name\":\"Ann Friend\"}]" + more + "}");
-
-	/// <summary>Facebook login on the title (which signs in to Firebase too), then Play to the map.</summary>
-	void SignInToMap()
-	{
-		StartGame();
-		Do("click facebookLoginButton", "click loggedInPlayButton", "wait 1");
-		Assert.True(FirebaseHelper.IsLoggedIn());
-	}
 
 	[Fact]
 	public void NewsItemsAreStoredAndShownInTurnOnTheMap()
@@ -38,7 +25,7 @@ public class ServerTests : HostTest
 		GameVars.bingo.SendNewsFeedItem("leveled up to level 2");
 		Do("wait 0.5");
 		Assert.Contains("feedText: Local Player won 120 gems in Sunny Farm", screen);
-		Assert.Equal(2, ((JObject)Store("FirebaseDatabase.json")["NewsFeed"]).Count);
+		Assert.Equal(2, ((JObject)ReadStore("FirebaseDatabase.json")["NewsFeed"]).Count);
 		Do("wait 4");
 		Assert.Contains("feedText: Local Player leveled up to level 2", screen);
 		Assert.StartsWith("news", UnityEngine.Object.FindObjectOfType<NewsHolder>().GetComponentInChildren<Image>().sprite.name);
@@ -49,7 +36,7 @@ public class ServerTests : HostTest
 	[InlineData("1.0", false)]
 	public void NewVersionPopupShowsOnlyForAHigherServerVersion(string version, bool shows)
 	{
-		Server("FirebaseDatabase.json", "{\"AppVersionControl\":{\"text\":\"Version " + version + " is out\",\"version\":\"" + version + "\"}}");
+		WriteStore("FirebaseDatabase.json", "{\"AppVersionControl\":{\"text\":\"Version " + version + " is out\",\"version\":\"" + version + "\"}}");
 		SignInToMap();
 		Assert.Equal(shows, screen.Contains("textFromServer: Version " + version + " is out"));
 		if (shows)
@@ -59,7 +46,6 @@ public class ServerTests : HostTest
 			Do("click closeButton");
 			Assert.DoesNotContain("textFromServer", screen);
 		}
-		GameVars.serverAppVersionControlItem = null;
 	}
 
 	[Fact]
@@ -70,9 +56,7 @@ public class ServerTests : HostTest
 		{
 			scores["user" + i] = new JObject { ["name"] = "Player " + i, ["score"] = i * 10 };
 		}
-		Server("FirebaseDatabase.json", new JObject { ["highscores_xp"] = scores }.ToString());
-		// A new run of the game: the table's static read time starts unset (another test may have read it).
-		typeof(Pop_XPHighScoreTable).GetField("lastReadDateTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0L);
+		WriteStore("FirebaseDatabase.json", new JObject { ["highscores_xp"] = scores }.ToString());
 		SignInToMap();
 		GameVars.bingo.xp = 75;
 		Do("click buttonHighScores", "wait 0.5");
@@ -91,7 +75,7 @@ public class ServerTests : HostTest
 		StartGame();
 		GameVars.bingo.xp = 40;
 		Do("click facebookLoginButton", "click loggedInPlayButton", "wait 1");
-		Assert.Equal(40, (int)Store("FacebookLocal.json")["scores"][1]["score"]);
+		Assert.Equal(40, (int)ReadStore("FacebookLocal.json")["scores"][1]["score"]);
 		var markers = UnityEngine.Object.FindObjectsOfType<FBFriendProgressImage>().ToDictionary(m => m.nameText.text);
 		Assert.Equal(new[] { "Ann Friend", "Local Player" }, markers.Keys.OrderBy(k => k));
 		Assert.Equal("zone0", markers["Local Player"].transform.parent.name);
@@ -114,7 +98,7 @@ public class ServerTests : HostTest
 		Assert.Contains("9_" + Me + " : From Ann Friend / 200", screen);
 		Assert.Contains("2024-01-01T00:00:00+0000   Gift Box   product", screen);
 		Do("click sendGiftButton", "click inviteFriendsButton");
-		var sent = Store("FacebookLocal.json")["apprequests"].Where(r => (string)r["to"][0] == "200").Select(r => (string)r["action_type"]);
+		var sent = ReadStore("FacebookLocal.json")["apprequests"].Where(r => (string)r["to"][0] == "200").Select(r => (string)r["action_type"]);
 		Assert.Equal(new[] { "send", "invite" }, sent);
 	}
 
@@ -176,6 +160,6 @@ public class ServerTests : HostTest
 		});
 		Do("wait 0.1");
 		Assert.Equal("{\"cash\":1234,\"savedAt\":\"2024-01-01T00:00:00Z\"}", loaded);
-		Assert.Equal(1234, (int)Store("FirebaseDatabase.json")["SaveStates"]["facebook-" + Me]["cash"]);
+		Assert.Equal(1234, (int)ReadStore("FirebaseDatabase.json")["SaveStates"]["facebook-" + Me]["cash"]);
 	}
 }

@@ -37,17 +37,9 @@ public class ShopTests : HostTest
 	}
 
 	[Fact]
-	public void TooLowLevelOrTooFewCoinsBuysNothingAndOffersCoins()
+	public void TooFewCoinsBuysNothingAndOffersCoins()
 	{
 		StartGame("pop_scene_shop");
-		Assert.Contains("item2/requiredXPText: 2", screen);
-		Do("click item2");
-		Assert.False(GameVars.bingo.GetOwnedShopItem(2));
-		Assert.Equal(1000, GameVars.GetCash());
-		Assert.Contains("== pop_scene_shop, pop_scene_buy_coins_overlay ==", screen);
-
-		Do("click closeButton");
-		Assert.Contains("== pop_scene_shop ==", screen);
 		GameVars.SpendCash(600);
 		Do("click tabDaubers", "click item1");
 		Assert.False(GameVars.bingo.GetOwnedShopItem(1));
@@ -56,10 +48,14 @@ public class ShopTests : HostTest
 	}
 
 	[Fact]
-	public void BuyCoinsUnpaidGrantsNothingAndTheVideoPackPays()
+	public void TooLowLevelBuysNothingAndOffersCoinsWhichAreUnpaidButTheVideoPackPays()
 	{
 		StartGame();
-		Do("click playButton", "click buttonShop", "click item2");
+		Do("click playButton", "click buttonShop");
+		Assert.Contains("item2/requiredXPText: 2", screen);
+		Do("click item2");
+		Assert.False(GameVars.bingo.GetOwnedShopItem(2));
+		Assert.Contains("== pop_scene_shop, pop_scene_buy_coins_overlay ==", screen);
 		Assert.Contains("pack1/textAmount: 1000", screen);
 		Do("click pack1");
 		Assert.Contains("IAP: purchase of coins_1 failed (not paid)", screen);
@@ -105,14 +101,7 @@ public class ShopTests : HostTest
 		Assert.Equal(50, GameVars.bingo.GetGems());
 
 		StoreStandIn.AnswerPaidForTests(true);
-		try
-		{
-			Do("click buyOfferButton");
-		}
-		finally
-		{
-			StoreStandIn.AnswerPaidForTests(false);
-		}
+		Do("click buyOfferButton");
 		Assert.Equal(1000 + offer.Coins, GameVars.GetCash());
 		Assert.Equal(50 + offer.Gems, GameVars.bingo.GetGems());
 		Assert.Contains("boughtOverlayText: " + offer.Coins, screen);

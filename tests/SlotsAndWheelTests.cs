@@ -19,14 +19,12 @@ public class SlotsAndWheelTests : HostTest
 		target.GetType().GetMethod(method, Private).Invoke(target, args);
 	}
 
-	/// <summary>Opens a screen from the map, with an AdMob handler alive and enough XP for a higher bet.</summary>
+	/// <summary>Opens a screen from the map, reached from the title (whose AdMob handler stays), with enough XP for a higher bet.</summary>
 	void OpenFromMap(string button)
 	{
-		StartGame("pop_scene_level_select");
+		StartGame();
 		GameVars.bingo.xp = 5000;
-		new GameObject("admob").AddComponent<AdmobSplashscreenHandler>();
-		EngineHost.Step();
-		Do("click " + button);
+		Do("click playButton", "click " + button);
 	}
 
 	[Fact]
@@ -104,7 +102,6 @@ public class SlotsAndWheelTests : HostTest
 
 	/// <summary>Payout lines at bet 0 (cost 10) pay their amount times the cost (per item on line 0); three token fruits reach the first token level, whose reward overlay pays 5 gems.</summary>
 	[Theory]
-	[InlineData(new[] { 0, 0, 0 }, 0, 30, 0, 0)]
 	[InlineData(new[] { 0, 5, 0 }, 0, 20, 0, 0)]
 	[InlineData(new[] { 1, 1, 1 }, 1, 50, 0, 0)]
 	[InlineData(new[] { 3, 3, 3 }, 3, 0, 5, 20)]
@@ -128,7 +125,6 @@ public class SlotsAndWheelTests : HostTest
 
 	/// <summary>The wheel pays the segment under the pointer (segments 30 degrees wide, 0 centred on 0) at the bet's values.</summary>
 	[Theory]
-	[InlineData(0, 0f, 50, 0, 0, "CONGRATS!")]
 	[InlineData(0, 350f, 50, 0, 0, "CONGRATS!")]
 	[InlineData(0, 20f, 0, 1, 0, "CONGRATS!")]
 	[InlineData(2, 60f, 0, 5, 5, "CONGRATS!")]

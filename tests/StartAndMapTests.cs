@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 /// <summary>Issue 2: the start, the save, and the zone map.</summary>
@@ -11,7 +10,7 @@ public class StartAndMapTests : HostTest
 		Assert.Contains("== UI_TitleScreen ==", screen);
 		Assert.Equal(50, GameVars.bingo.GetGems());
 		Assert.False(GameVars.bingo.levelsLocked[0]);
-		Assert.True(File.Exists(Path.Combine(saveDir, "PlayerPrefs.json")));
+		Assert.NotNull(ReadStore("PlayerPrefs.json"));
 
 		GameVars.bingo.AddGems(7);
 		SaveData.SaveAll();

@@ -58,16 +58,9 @@ public class TreasureAndStickersTests : HostTest
 		Assert.Contains("valueText: 130/300", screen);
 		Assert.Contains("sticker0/textAmt: 0", screen);
 
-		try
-		{
-			GameVars_Bingo.dateTimeDayOffset = 7;
-			Do("wait 1");
-			Assert.Equal(0, GameVars.bingo.totalScore);
-			Assert.Contains("valueText: 0/100", screen);
-		}
-		finally
-		{
-			GameVars_Bingo.dateTimeDayOffset = 0;
-		}
+		GameVars_Bingo.dateTimeDayOffset = 7;
+		Do("wait 1");
+		Assert.Equal(0, GameVars.bingo.totalScore);
+		Assert.Contains("valueText: 0/100", screen);
 	}
 }

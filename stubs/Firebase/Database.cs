@@ -115,12 +115,12 @@ namespace Firebase.Database
 
 		public Task<DataSnapshot> GetValueAsync()
 		{
-			return Task.FromResult(Snapshot());
+			return Task.FromResult(Snapshot(FirebaseDatabase.Read(path)));
 		}
 
-		internal DataSnapshot Snapshot()
+		/// <summary>The query's view of value, the data read at its path.</summary>
+		internal DataSnapshot Snapshot(JToken value)
 		{
-			JToken value = FirebaseDatabase.Read(path);
 			if (!(value is JObject obj) || (orderByChild == null && limitToLast < 0))
 			{
 				return new DataSnapshot(value);
@@ -369,7 +369,6 @@ namespace Firebase.Database
 					return;
 				}
 			}
-			DataSnapshot snapshot = query.Snapshot();
 			JToken value = FirebaseDatabase.Read(query.path);
 			if (valueChanged != null)
 			{
@@ -377,7 +376,7 @@ namespace Firebase.Database
 				{
 					reported = true;
 					lastValue = value?.DeepClone();
-					valueChanged(query, new ValueChangedEventArgs(snapshot));
+					valueChanged(query, new ValueChangedEventArgs(query.Snapshot(value)));
 				}
 				return;
 			}

@@ -56,13 +56,16 @@ namespace ServiceStandIns
 	{
 		static readonly PlayerLoopTasks scheduler = new PlayerLoopTasks();
 		static readonly Queue<Action> pending = new Queue<Action>();
-		static bool hooked;
 		static int mainThreadId = -1;
+
+		static PlayerLoopTasks()
+		{
+			EngineHost.OnFrame += Drain;
+		}
 
 		/// <summary>Runs body at once on this (the main) thread with the player loop as the current task scheduler.</summary>
 		public static void Run(Action body)
 		{
-			Hook();
 			mainThreadId = Environment.CurrentManagedThreadId;
 			Task task = new Task(body);
 			task.RunSynchronously(scheduler);
@@ -75,7 +78,6 @@ namespace ServiceStandIns
 		/// <summary>Queues an action for the next player-loop tick.</summary>
 		internal static void Post(Action action)
 		{
-			Hook();
 			lock (pending)
 			{
 				pending.Enqueue(action);
@@ -91,19 +93,9 @@ namespace ServiceStandIns
 			}
 		}
 
-		static void Hook()
-		{
-			if (!hooked)
-			{
-				hooked = true;
-				mainThreadId = Environment.CurrentManagedThreadId;
-				EngineHost.OnFrame += Drain;
-			}
-		}
-
+		/// <summary>Runs the work queued before this frame (on OnFrame, inside Run, so on the main thread).</summary>
 		static void Drain()
 		{
-			mainThreadId = Environment.CurrentManagedThreadId;
 			int count;
 			lock (pending)
 			{

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's rendering, canvas, camera, audio and particle components, Screen and Physics (engine not available here).
-// Nothing is drawn or heard; the components keep the values the code sets.
+// Stand-in for UnityEngine's rendering, canvas, camera and particle components, Screen and Physics (engine not available here).
+// Nothing is drawn; the components keep the values the code sets.
 namespace UnityEngine
 {
     /// <summary>How a Canvas is placed on screen.</summary>
@@ -97,13 +97,11 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
     }
 
-    /// <summary>A particle effect; records whether it is playing, emits nothing visible.</summary>
+    /// <summary>A particle effect; it emits nothing here.</summary>
     public class ParticleSystem : Component
     {
-        private bool m_Playing;
-
-        public void Play() { m_Playing = true; }
-        public void Stop() { m_Playing = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     /// <summary>The display: 1080 x 1920 portrait unless SetResolution changes it.</summary>

@@ -34,18 +34,11 @@ namespace UnityEngine
         private static readonly Dictionary<string, Action> s_Builders = new Dictionary<string, Action>();
         private static readonly List<string> s_Loaded = new List<string>();
         private static readonly List<KeyValuePair<string, LoadSceneMode>> s_PendingLoads = new List<KeyValuePair<string, LoadSceneMode>>();
-        private static readonly Dictionary<Type, Messages> s_Messages = new Dictionary<Type, Messages>();
         private static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         private static string s_BuildingScene;
         private static string s_ActiveScene;
         private static HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>();
         internal static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
-        internal static HashSet<KeyCode> s_PreviousKeys = new HashSet<KeyCode>();
-
-        private sealed class Messages
-        {
-            public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy;
-        }
 
         private sealed class Invocation
         {
@@ -65,7 +58,6 @@ namespace UnityEngine
         private static void Frame()
         {
             Time.Advance();
-            s_PreviousKeys = s_Keys;
             s_Keys = s_Pressed;
             s_Pressed = new HashSet<KeyCode>();
 
@@ -73,9 +65,9 @@ namespace UnityEngine
             RunStarts();
             if (Time.timeScale > 0f)
             {
-                RunMessage(m => m.FixedUpdate);
+                RunMessage("FixedUpdate");
             }
-            RunMessage(m => m.Update);
+            RunMessage("Update");
             RunInvokes();
             RunCoroutines(false);
             try
@@ -86,7 +78,7 @@ namespace UnityEngine
             {
                 Debug.LogException(e);
             }
-            RunMessage(m => m.LateUpdate);
+            RunMessage("LateUpdate");
             RunCoroutines(true);
             RunDestroys();
 
@@ -122,12 +114,10 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_Destroys.Clear();
             s_Loaded.Clear();
-            s_PendingLoads.Clear();
             s_ActiveScene = null;
             s_BuildingScene = null;
             s_Pressed.Clear();
             s_Keys.Clear();
-            s_PreviousKeys.Clear();
             Time.ResetClock();
             PlayerPrefs.Forget();
             ServiceStandIns.PlayerLoopTasks.Clear();
@@ -235,28 +225,7 @@ namespace UnityEngine
 
         internal static void Register(MonoBehaviour mb) => s_Behaviours.Add(mb);
 
-        private static Messages MessagesOf(MonoBehaviour mb)
-        {
-            Type type = mb.GetType();
-            if (!s_Messages.TryGetValue(type, out Messages m))
-            {
-                m = new Messages
-                {
-                    Awake = FindMethod(type, "Awake"),
-                    OnEnable = FindMethod(type, "OnEnable"),
-                    Start = FindMethod(type, "Start"),
-                    Update = FindMethod(type, "Update"),
-                    FixedUpdate = FindMethod(type, "FixedUpdate"),
-                    LateUpdate = FindMethod(type, "LateUpdate"),
-                    OnDisable = FindMethod(type, "OnDisable"),
-                    OnDestroy = FindMethod(type, "OnDestroy"),
-                };
-                s_Messages[type] = m;
-            }
-            return m;
-        }
-
-        /// <summary>A parameterless instance method by name, public or private, in the type or its script bases.</summary>
+        /// <summary>A parameterless instance method by name, public or private, in the type or its script bases (cached).</summary>
         private static MethodInfo FindMethod(Type type, string name)
         {
             if (s_Methods.TryGetValue((type, name), out MethodInfo found))
@@ -274,6 +243,9 @@ namespace UnityEngine
             }
             return s_Methods[(type, name)] = found;
         }
+
+        /// <summary>Sends a message (a method by name) to the behaviour, if its type has it.</summary>
+        private static object Call(MonoBehaviour mb, string message) => Call(mb, FindMethod(mb.GetType(), message));
 
         private static object Call(MonoBehaviour mb, MethodInfo method)
         {
@@ -297,7 +269,7 @@ namespace UnityEngine
             if (!mb.m_Awoken)
             {
                 mb.m_Awoken = true;
-                Call(mb, MessagesOf(mb).Awake);
+                Call(mb, "Awake");
             }
             if (mb.m_Enabled && !mb.m_Running && !mb.m_Destroyed && mb.gameObject.activeInHierarchy)
             {
@@ -310,7 +282,7 @@ namespace UnityEngine
             if (!mb.m_Running)
             {
                 mb.m_Running = true;
-                Call(mb, MessagesOf(mb).OnEnable);
+                Call(mb, "OnEnable");
             }
         }
 
@@ -319,7 +291,7 @@ namespace UnityEngine
             if (mb.m_Running)
             {
                 mb.m_Running = false;
-                Call(mb, MessagesOf(mb).OnDisable);
+                Call(mb, "OnDisable");
             }
         }
 
@@ -382,7 +354,7 @@ namespace UnityEngine
             CancelInvoke(mb, null);
             if (mb.m_Awoken)
             {
-                Call(mb, MessagesOf(mb).OnDestroy);
+                Call(mb, "OnDestroy");
             }
         }
 
@@ -399,7 +371,7 @@ namespace UnityEngine
                     {
                         mb.m_Started = true;
                         any = true;
-                        if (Call(mb, MessagesOf(mb).Start) is IEnumerator routine && mb.isActiveAndEnabled)
+                        if (Call(mb, "Start") is IEnumerator routine && mb.isActiveAndEnabled)
                         {
                             mb.StartCoroutine(routine);
                         }
@@ -408,7 +380,7 @@ namespace UnityEngine
             }
         }
 
-        private static void RunMessage(Func<Messages, MethodInfo> which)
+        private static void RunMessage(string message)
         {
             int count = s_Behaviours.Count;
             for (int i = 0; i < count; i++)
@@ -416,7 +388,7 @@ namespace UnityEngine
                 MonoBehaviour mb = s_Behaviours[i];
                 if (mb.m_Running && mb.m_Started && !mb.m_Destroyed)
                 {
-                    Call(mb, which(MessagesOf(mb)));
+                    Call(mb, message);
                 }
             }
         }

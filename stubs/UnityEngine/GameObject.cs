@@ -249,10 +249,7 @@ namespace UnityEngine
         {
             if (c is MonoBehaviour mb)
             {
-                if (mb.m_Running)
-                {
-                    EngineHost.Disable(mb);
-                }
+                EngineHost.Disable(mb);
                 EngineHost.Destroyed(mb);
             }
             c.m_Destroyed = true;

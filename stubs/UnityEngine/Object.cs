@@ -46,9 +46,8 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, default, default);
-
-        private static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+        /// <summary>A copy of original: a whole object tree (for a GameObject or a component of one), else an asset.</summary>
+        public static T Instantiate<T>(T original) where T : Object
         {
             if (!IsAlive(original))
             {
@@ -57,15 +56,8 @@ namespace UnityEngine
             GameObject sourceRoot = original as GameObject ?? (original as Component)?.gameObject;
             if (sourceRoot == null)
             {
-                // An asset (material, scriptable object, ...): its copy constructor, else a copy of its fields.
-                Type type = original.GetType();
-                ConstructorInfo copyCtor = type.GetConstructor(new[] { type });
-                Object copy = copyCtor != null ? (Object)copyCtor.Invoke(new object[] { original }) : (Object)CloneHelper.MemberwiseCopy(original);
-                if (copyCtor == null)
-                {
-                    CloneHelper.CopyFields(original, copy, new Dictionary<object, object>());
-                }
-                copy.m_Destroyed = false;
+                // An asset (the game copies materials): its copy constructor.
+                var copy = (T)Activator.CreateInstance(original.GetType(), original);
                 copy.name = original.name + "(Clone)";
                 return copy;
             }
@@ -73,21 +65,8 @@ namespace UnityEngine
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root = CloneTree(sourceRoot, null, map);
             root.name = sourceRoot.name + "(Clone)";
-            Transform rt = root.transform, st = sourceRoot.transform;
-            if (parent != null)
-            {
-                rt.LinkParent(parent, -1);
-            }
-            if (placed)
-            {
-                rt.position = position;
-                rt.rotation = rotation;
-            }
-            else if (parent == null)
-            {
-                rt.position = st.position;
-                rt.rotation = st.rotation;
-            }
+            root.transform.position = sourceRoot.transform.position;
+            root.transform.rotation = sourceRoot.transform.rotation;
 
             // Components are created first, then their fields copied with links into the tree remapped.
             foreach (var pair in new List<KeyValuePair<object, object>>(map))
@@ -98,7 +77,7 @@ namespace UnityEngine
                 }
             }
             root.SetActive(sourceRoot.activeSelf); // Awake/OnEnable of the copy, if it is active in hierarchy
-            return (Object)map[original];
+            return (T)map[original];
         }
 
         private static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map)
@@ -178,20 +157,8 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (GameObject go in EngineHost.AllObjects())
-            {
-                if (go.activeInHierarchy)
-                {
-                    foreach (Component c in go.m_Components)
-                    {
-                        if (c is T t && IsAlive(c))
-                        {
-                            return t;
-                        }
-                    }
-                }
-            }
-            return null;
+            T[] all = FindObjectsOfType<T>();
+            return all.Length > 0 ? all[0] : null;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -223,10 +190,7 @@ namespace UnityEngine
     {
         private static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
         private static readonly Dictionary<Type, bool> s_Serializable = new Dictionary<Type, bool>();
-        private static readonly MethodInfo s_MemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
         private static readonly object Skip = new object();
-
-        internal static object MemberwiseCopy(object o) => s_MemberwiseClone.Invoke(o, null);
 
         internal static object CreateInstance(Type t)
         {
@@ -327,7 +291,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in SerializedFields(src.GetType()))
             {
-                object value = Map(f.GetValue(src), f.FieldType, map, depth);
+                object value = Map(f.GetValue(src), map, depth);
                 if (!ReferenceEquals(value, Skip))
                 {
                     f.SetValue(dst, value);
@@ -335,7 +299,7 @@ namespace UnityEngine
             }
         }
 
-        private static object Map(object value, Type declared, Dictionary<object, object> map, int depth)
+        private static object Map(object value, Dictionary<object, object> map, int depth)
         {
             if (value == null)
             {
@@ -360,18 +324,17 @@ namespace UnityEngine
                 Array result = Array.CreateInstance(element, array.Length);
                 for (int i = 0; i < array.Length; i++)
                 {
-                    object v = Map(array.GetValue(i), element, map, depth + 1);
+                    object v = Map(array.GetValue(i), map, depth + 1);
                     result.SetValue(ReferenceEquals(v, Skip) ? null : v, i);
                 }
                 return result;
             }
             if (value is IList list && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
-                Type element = t.GetGenericArguments()[0];
                 IList result = (IList)Activator.CreateInstance(t);
                 foreach (object item in list)
                 {
-                    object v = Map(item, element, map, depth + 1);
+                    object v = Map(item, map, depth + 1);
                     result.Add(ReferenceEquals(v, Skip) ? null : v);
                 }
                 return result;

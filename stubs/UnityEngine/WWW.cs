@@ -7,7 +7,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    /// <summary>A download that is finished when created; `yield return www` resumes on the next frame.</summary>
+    /// <summary>A download that is finished when created; `yield return www` goes on at once.</summary>
     public class WWW : IEnumerator, IDisposable
     {
         private readonly byte[] m_Bytes;
