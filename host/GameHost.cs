@@ -96,7 +96,8 @@ public class GameHost
         foreach (GameObject go in ActiveObjects())
         {
             var shown = go.GetComponents<Text>().Where(t => t.enabled).Select(t => t.text)
-                .Concat(go.GetComponents<TMP_Text>().Where(t => t.enabled).Select(t => t.text));
+                .Concat(go.GetComponents<TMP_Text>().Where(t => t.enabled).Select(t => t.text))
+                .Concat(go.GetComponents<InputField>().Select(f => f.text));
             texts.AddRange(shown.Where(t => !string.IsNullOrEmpty(t)).Select(t => (go, t)));
         }
         List<string> textNames = ShortNames(texts.Select(t => t.go).ToList());

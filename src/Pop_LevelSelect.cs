@@ -283,8 +283,8 @@ public class Pop_LevelSelect : UI_Screen_Base {
         int xpMin = 0;
         int xpMax = 0;
 
-        // Picks the zone whose XP band holds the level. Past the last zone, index stays -1, and
-        // the fallback below then sets min and max to the same value.
+        // Picks the zone whose XP band holds the level. Past the last zone, the fallback below
+        // takes the last zone, with min and max the same value.
         for (int i = 0; i < database.levelInfo.Count - 1; i++ ) {
             LevelInfo  other = database.levelInfo[i];
             LevelInfo   next = database.levelInfo[i + 1];
@@ -296,6 +296,7 @@ public class Pop_LevelSelect : UI_Screen_Base {
             }
         }
         if (index == -1) {
+            index = database.levelInfo.Count - 1;
             LevelInfo other = database.levelInfo[database.levelInfo.Count -1];
             xpMin = xpMax = other.GetXpLevelIndex();
         }
@@ -310,7 +311,6 @@ public class Pop_LevelSelect : UI_Screen_Base {
 
         GameVars.bingo.xp = saveXP;
 
-        // When index is still -1, the item is looked up at index -1.
         Pop_LevelSelectItem  item = (Pop_LevelSelectItem)levelGroup.GetItem(index);
 
         Vector2  pp = GetPosOnLine(item, completionPercentage);

@@ -82,6 +82,11 @@ public class ServerTests : HostTest
 		GameVars.bingo.xp = GameVars.bingo.GetXpForXpLevel(GlobalDatabase.GetAsset().levelInfo[1].GetXpLevelIndex()) + 1;
 		Do("wait 0.1");
 		Assert.Equal("zone1", markers["Local Player"].transform.parent.name);
+		// Past the last zone's level the marker stays on the last zone.
+		GameVars.bingo.xp = GameVars.bingo.GetXpForXpLevel(GlobalDatabase.GetAsset().levelInfo[3].GetXpLevelIndex() + 2);
+		Do("wait 0.1");
+		Assert.Equal("zone3", markers["Local Player"].transform.parent.name);
+		Assert.DoesNotContain("EXCEPTION", screen);
 	}
 
 	[Fact]
