@@ -87,7 +87,7 @@ public class AdsAndAutoplayTests : HostTest
 		Do("click playButton");
 		Assert.Contains("lock/xpText: 2", screen);
 		Assert.Contains("messageText: Spin unlocks at level 2", screen);
-		Assert.Contains("buttonMine/textNumber: 19", screen);
+		Assert.Contains("buttonMine/textNumber: " + (GameVars.bingo.GemMine_GetNumGemsSinceDayStarted() - GameVars.bingo.GemMine_GetNumDailyGemsColleted()), screen);
 		Do("click spinLockButton");
 		Assert.Contains("text: Reach level 2 to spin the wheel", screen);
 		Do("wait 3");
