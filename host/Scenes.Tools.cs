@@ -75,6 +75,7 @@ public static partial class Scenes
 
         var megaLock = SceneKit.Child(SceneKit.Get<Button>(screen, "buttonMegaBingo").gameObject, "xpLock").AddComponent<Pop_XPLock>();
         SceneKit.Set(megaLock, "innerGO", SceneKit.Child(megaLock.gameObject, "lock"));
+        SceneKit.Set(megaLock, "button", SceneKit.Get<Button>(screen, "buttonMegaBingo"));
         SceneKit.Set(megaLock, "xpText", SceneKit.Add<TextMeshProUGUI>(SceneKit.Get<GameObject>(megaLock, "innerGO"), "xpText"));
         LevelInfo megaRoom = GlobalDatabase.GetAsset().levelInfo_MegaBingo[0];
         megaLock.Init(megaRoom.GetXpLevelIndex());

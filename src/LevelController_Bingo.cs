@@ -1617,10 +1617,15 @@ public class LevelController_Bingo : MonoBehaviour
 		
 		// Gems per card depend on lines completed, scaled by bet level. For example, with
 		// LineScore2 = 20 and betLevel 2, a card with two lines adds 20 * 3 = 60. Cards with zero
-		// lines, or more than three, add nothing.
+		// lines, or more than three, add nothing. A Mega round pays the line prizes its room shows.
 		foreach (BingoCard bcard in bingoCards)
 		{
 			int numLines = bcard.GetNumLinesComplete();
+			if (GameVars.bingo.isPlayingMegaBingo)
+			{
+				lteGemts += GameVars.bingo.GetWinAmount_MegaBingo(GameVars.bingo.zoneIndex_megaBingo, numLines);
+				continue;
+			}
 			if (numLines == 1)
 			{
 				lteGemts += m.LineScore1 * (GameVars.bingo.betLevel + 1);

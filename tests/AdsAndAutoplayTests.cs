@@ -85,6 +85,7 @@ public class AdsAndAutoplayTests : HostTest
 		Assert.Equal("", BuildDate.buildTime);
 
 		Do("click playButton");
+		Assert.DoesNotContain("buttonMegaBingo", Line("buttons").Split("  ")); // locked below the Mega Room's level
 		Assert.Contains("lock/xpText: 2", screen);
 		Assert.Contains("messageText: Spin unlocks at level 2", screen);
 		Assert.Contains("buttonMine/textNumber: " + (GameVars.bingo.GemMine_GetNumGemsSinceDayStarted() - GameVars.bingo.GemMine_GetNumDailyGemsColleted()), screen);
@@ -114,5 +115,6 @@ public class AdsAndAutoplayTests : HostTest
 		Open("pop_scene_level_select");
 		Assert.DoesNotContain("Spin unlocks", screen);
 		Assert.DoesNotContain("lock/xpText", screen);
+		Assert.Contains("buttonMegaBingo", Line("buttons").Split("  "));
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,8 +10,9 @@ public class MegaBingoTests : HostTest
 	[Fact]
 	public void RoomsListedLockedByXpAndPlaySpendsGems()
 	{
-		StartGame("pop_scene_level_select");
-		GameVars.bingo.xp = 100; // player level 1: the first room (XpLevel 2) opens
+		LoadSave();
+		GameVars.bingo.xp = 100; // player level 1: the first room (XpLevel 2) opens, and the map's Mega button with it
+		Open("pop_scene_level_select");
 		Do("click buttonMegaBingo");
 		Assert.Contains("text_levelName#1: Mega Room", screen);
 		Assert.Contains("xpLevelText#1: 2", screen);
@@ -44,17 +46,32 @@ public class MegaBingoTests : HostTest
 	[Fact]
 	public void MegaRoundPlaysFourCardsBesideTheMegaBackdropAndCountsTokens()
 	{
-		StartGame("pop_scene_level_select");
+		LoadSave();
 		GameVars.bingo.xp = 100;
 		GameVars.bingo.hasShownIngameHelp = true;
 		GameVars.bingo.levelLottoPrize = 7; // left by an earlier round: a Mega round has no lotto
+		GameVars.bingo.betLevel = 2; // the last normal zone's bet: a Mega round's lines pay what its room shows
+		Open("pop_scene_level_select");
 		Do("click buttonMegaBingo", "click button_play#1", "click buttonPlay", "wait 4");
 		Assert.Contains("== pop_scene_game, ZoneOverlay_MegaBingo", screen);
 		Assert.Equal(RenderMode.ScreenSpaceCamera, Object.FindObjectOfType<Pop_ZoneOverlay_MegaBingo>().GetComponentInChildren<Canvas>().renderMode);
 		Assert.Contains("card3: ", screen);
 		Assert.DoesNotContain("card4: ", screen);
-
-		PlayRoundToResults();
+		LevelController_Bingo lc = LevelController_Bingo.Inst();
+		List<BingoCard> cards = lc.bingoCards.ToList();
+		List<int> numbers = cards[0].GetAllOccupiedNumbers().Where(n => n.GetRowIndex() == 0).Select(n => n.cardIndex).ToList();
+		numbers.Add(cards.SelectMany(c => c.GetAllOccupiedNumbers()).First(n => n.hasMegaToken && !numbers.Contains(n.cardIndex)).cardIndex);
+		foreach (int number in numbers)
+		{
+			lc.bingoInfo.SetCurrentBall(lc.ballsHolder.balls.First(b => b.type == BingoBall.Type.Number && b.ballIndex == number));
+			Do("key M");
+		}
+		Assert.Equal(1, cards[0].GetNumLinesComplete());
+		lc.countdownTimer = 0.1f;
+		Do("wait 4");
+		AssertAskedFor("pop_scene_level_over");
+		// One line in the Mega Room pays the 10 its pre-level showed, not LineScore1 x (betLevel + 1).
+		Assert.Equal(10, LevelCompleteStats.levelGems);
 		Assert.True(LevelCompleteStats.levelMegaTokens > 0);
 		Assert.Equal(LevelCompleteStats.levelMegaTokens, GameVars.bingo.numMegaTokensCollected);
 		Assert.Equal(0, LevelCompleteStats.levelLottoPrize);

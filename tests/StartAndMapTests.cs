@@ -51,7 +51,9 @@ public class StartAndMapTests : HostTest
 			("buttonMegaBingo", "pop_scene_pre_level_megabingo"), ("buttonDailyBonus", "pop_scene_daily_ball_bonus"),
 			("buttonGallery", "pop_scene_gallery"), ("buttonOptions", "pop_scene_controls_overlay") })
 		{
-			StartGame("pop_scene_level_select");
+			LoadSave();
+			GameVars.bingo.xp = 100; // the Mega button opens at the Mega Room's level
+			Open("pop_scene_level_select");
 			Do("click " + button);
 			AssertAskedFor(scene);
 		}
