@@ -24,11 +24,12 @@ public static class GlobalUIController
 
 	/// <summary>
 	/// Loads the screen scene single. With pushCurrent the screen shown now is kept so PopScreen
-	/// comes back to it. Nothing is drawn here, so the fade time does not delay the load.
+	/// comes back to it. Nothing is drawn here, so the fade time does not delay the load; but as a
+	/// fading controller, it starts no second screen change while one is still being opened.
 	/// </summary>
 	public static void StartScreen(string sceneName, float fadeTime = 0.3f, bool pushCurrent = true)
 	{
-		if (!CanLoad(sceneName))
+		if (pendingScenes.Contains(currentScreen) || !CanLoad(sceneName))
 		{
 			return;
 		}

@@ -61,14 +61,27 @@ public class AdsAndAutoplayTests : HostTest
 	{
 		StartGame();
 		Do("click playButton", "click autoplayButton", "click zone0");
-		for (int i = 0; i < 5000 && !(GameVars.bingo.statsLevels[(int)GlobalStat.Rounds] >= 2 && screen.Contains("== pop_scene_level_select")); i++)
+		// The third visit to the map after a round opens only the first available side screen (the
+		// stickers, collected in the rounds), whose own autoplay adds the scores and goes back.
+		for (int i = 0; i < 8000 && !screen.Contains("== pop_scene_stickers") && GameVars.bingo.statsLevels[(int)GlobalStat.Rounds] < 4; i++)
+		{
+			Do("wait 0.1");
+		}
+		Assert.Contains("== pop_scene_stickers", screen);
+		Assert.DoesNotContain("pop_scene_the_mine", screen);
+		Assert.DoesNotContain("pop_scene_pre_level", screen);
+		Assert.Equal(3, GameVars.bingo.statsLevels[(int)GlobalStat.Rounds]);
+		Do("wait 3");
+		Assert.Equal(0, GameVars.bingo.GetNumStickersToAddScore());
+		// The next visit presses the zone and plays on.
+		for (int i = 0; i < 5000 && !(GameVars.bingo.statsLevels[(int)GlobalStat.Rounds] >= 4 && screen.Contains("== pop_scene_level_select")); i++)
 		{
 			Do("wait 0.1");
 		}
 		Do("click autoplayButton");
 		Assert.Contains("Autoplayer Stopped", screen);
 		Do("click autoplayStatsButton", "wait 5");
-		Assert.Contains("statsText: Rounds\t2", screen);
+		Assert.Contains("statsText: Rounds\t4", screen);
 		Assert.Contains("== pop_scene_level_select ==", screen);
 		Assert.True(GameVars.bingo.statsLevels[(int)GlobalStat.Daubs] > 0);
 	}
