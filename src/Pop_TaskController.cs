@@ -85,14 +85,16 @@ public class Pop_TaskController : ScriptableObject {
         System.TimeSpan daySpan = gameVars.GetTimeSinceDailyTask();
         bool didReset = false;
 
-        if ( daySpan.Days > 0 ) {
+        while ( daySpan.Days > 0 ) {
             gameVars.ResetDailyBonuses();
+            daySpan = gameVars.GetTimeSinceDailyTask();
             didReset = true;
         }
 
         System.TimeSpan weekSpan = gameVars.GetTimeSinceWeeklyTask();
-        if ( weekSpan.Days >= 7 ) {
+        while ( weekSpan.Days >= 7 ) {
             gameVars.ResetWeeklyBonuses();
+            weekSpan = gameVars.GetTimeSinceWeeklyTask();
             didReset = true;
         }
 

@@ -316,6 +316,7 @@ public class UI_WheelOfFortune : UI_Screen_Base
 				vel = 0;
 				state = 3;
 				
+				CalculateSegment();
 				WheelStopped();
 			}
 		}

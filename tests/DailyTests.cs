@@ -161,5 +161,10 @@ public class DailyTests : HostTest
 		GameVars_Bingo.dateTimeDayOffset = 7;
 		Do("wait 0.1");
 		Assert.Equal(0, Bingo.weeklyTaskLevels[0]);
+
+		// Three days away: one reset brings the window up to today, so the first round counts 1 / 3.
+		GameVars_Bingo.dateTimeDayOffset = 10;
+		Tasks.AddValue(Pop_TaskDef.Type.PlayXRounds, 1);
+		Assert.Equal((1, 1), (Bingo.dailyTaskLevels[0], Bingo.weeklyTaskLevels[0]));
 	}
 }

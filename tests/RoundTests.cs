@@ -7,14 +7,14 @@ public class RoundTests : HostTest
 {
 	static LevelController_Bingo Lc => LevelController_Bingo.Inst();
 
-	/// <summary>A round as the powerups screen starts it: zone 0, one card, bet 0, the extra-time powerup.</summary>
+	/// <summary>A round as the powerups screen starts it: zone 0, one card, bet 0, the extra-time and Helping Hands powerups.</summary>
 	void StartRound(bool helpShown = true)
 	{
 		LoadSave();
 		GameVars.hasComeFromUI = true;
 		GameVars.bingo.hasShownIngameHelp = helpShown;
 		GameVars.bingo.zoneIndex = GameVars.bingo.numCardsIndex = GameVars.bingo.betLevel = 0;
-		GameVars.bingo.levelPowerups = new List<int> { 0 };
+		GameVars.bingo.levelPowerups = new List<int> { 0, 8 };
 		Open("pop_scene_game");
 	}
 
@@ -99,6 +99,15 @@ public class RoundTests : HostTest
 		// The extra-time powerup ball adds its 10 seconds, counts as used and pays coins.
 		Assert.InRange(Answer("key M", BingoBall.Type.Powerup, 0), -10.1f, -9.9f);
 		Assert.Equal((1, 8), (Lc.levelPowerupsUsed, Lc.levelCash));
+		// Helping Hands hints over the next balls, which drop after the hole's 2 s shut: accept for a number on the card, else reject.
+		Answer("key M", BingoBall.Type.Powerup, 1);
+		for (int i = 0; i < 12 && !screen.Contains("hint: "); i++)
+		{
+			Do("wait 0.5");
+		}
+		BingoBall b = Lc.bingoInfo.GetCurrentBall();
+		bool accept = b.type != BingoBall.Type.Bad && (b.type != BingoBall.Type.Number || card.GetAllOccupiedNumbers().Any(n => n.cardIndex == b.ballIndex));
+		Assert.Contains(accept ? "hint: accept" : "hint: reject", screen);
 	}
 
 	[Fact]

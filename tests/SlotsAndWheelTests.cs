@@ -80,7 +80,15 @@ public class SlotsAndWheelTests : HostTest
 		int cash = GameVars.GetCash(), gems = GameVars.bingo.GetGems();
 		Do("click buttonSpin");
 		Assert.Equal(cash - 50, GameVars.GetCash());
+		// The spin's last step (decel 12 a frame) crosses the border of segments 0 and 1 at 15 degrees: it pays segment 1, where it is shown stopped.
+		var wheel = Screen<UI_WheelOfFortune>();
+		SceneKit.Set(wheel, "state", 3);
+		SceneKit.Set(wheel, "angle", 14.8f);
+		Do("wait 0.1");
+		SceneKit.Set(wheel, "state", 2);
+		SceneKit.Set(wheel, "vel", 15f);
 		Do("wait 8");
+		Assert.Contains("won 1 Gem", screen);
 		Assert.Contains("popupTitleText: ", screen);
 		Match won = Regex.Match(screen, @"won (\d+) (\w+)");
 		int value = int.Parse(won.Groups[1].Value), stars = GameVars.bingo.Stars_levelAndValue.value;
