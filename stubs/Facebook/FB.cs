@@ -183,7 +183,8 @@ namespace Facebook.Unity
 			if (path.Length == 2 && path[1] == "scores" && method == HttpMethod.GET)
 			{
 				// The app's scores: the player's and the friends' entries, highest first.
-				return new LocalResult(new JObject { ["data"] = new JArray(Array(store, "scores").OrderByDescending(e => (int?)e["score"] ?? 0)) });
+				HashSet<string> ids = new HashSet<string>(Array(store, "friends").Select(f => (string)f["id"])) { (string)me["id"] };
+				return new LocalResult(new JObject { ["data"] = new JArray(Array(store, "scores").Where(e => ids.Contains((string)e["user"]?["id"])).OrderByDescending(e => (int?)e["score"] ?? 0)) });
 			}
 			if (path.Length == 2 && path[0] == "me" && path[1] == "apprequests")
 			{
