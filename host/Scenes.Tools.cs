@@ -73,9 +73,10 @@ public static partial class Scenes
         ((RectTransform)flag.transform).sizeDelta = new Vector2(60, 40);
         flag.AddComponent<FlagImage>();
 
-        var megaLock = SceneKit.Child(SceneKit.Get<Button>(screen, "buttonMegaBingo").gameObject, "xpLock").AddComponent<Pop_XPLock>();
+        var megaButton = SceneKit.Get<Button>(screen, "buttonMegaBingo");
+        var megaLock = SceneKit.Child(megaButton.gameObject, "xpLock").AddComponent<Pop_XPLock>();
         SceneKit.Set(megaLock, "innerGO", SceneKit.Child(megaLock.gameObject, "lock"));
-        SceneKit.Set(megaLock, "button", SceneKit.Get<Button>(screen, "buttonMegaBingo"));
+        SceneKit.Set(megaLock, "button", megaButton);
         SceneKit.Set(megaLock, "xpText", SceneKit.Add<TextMeshProUGUI>(SceneKit.Get<GameObject>(megaLock, "innerGO"), "xpText"));
         LevelInfo megaRoom = GlobalDatabase.GetAsset().levelInfo_MegaBingo[0];
         megaLock.Init(megaRoom.GetXpLevelIndex());

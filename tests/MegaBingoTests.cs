@@ -63,8 +63,7 @@ public class MegaBingoTests : HostTest
 		numbers.Add(cards.SelectMany(c => c.GetAllOccupiedNumbers()).First(n => n.hasMegaToken && !numbers.Contains(n.cardIndex)).cardIndex);
 		foreach (int number in numbers)
 		{
-			lc.bingoInfo.SetCurrentBall(lc.ballsHolder.balls.First(b => b.type == BingoBall.Type.Number && b.ballIndex == number));
-			Do("key M");
+			Answer("key M", BingoBall.Type.Number, number);
 		}
 		Assert.Equal(1, cards[0].GetNumLinesComplete());
 		lc.countdownTimer = 0.1f;

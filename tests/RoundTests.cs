@@ -18,15 +18,6 @@ public class RoundTests : HostTest
 		Open("pop_scene_game");
 	}
 
-	/// <summary>Puts that ball in the hole, answers it, and returns the time lost beyond the clock's.</summary>
-	float Answer(string command, BingoBall.Type type, int index)
-	{
-		Lc.bingoInfo.SetCurrentBall(Lc.ballsHolder.balls.First(b => b.type == type && b.ballIndex == index));
-		float before = Lc.countdownTimer;
-		Do(command);
-		return before - Lc.countdownTimer - host.SettleSeconds;
-	}
-
 	[Fact]
 	public void NewSavePlaysHelpThenRoundToResultsAndSavesPayout()
 	{

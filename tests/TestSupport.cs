@@ -75,6 +75,16 @@ public abstract class HostTest : IDisposable
 		return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + ": "))?.Substring(name.Length + 2);
 	}
 
+	/// <summary>Puts that ball of the round in the hole, answers it, and returns the time lost beyond the clock's.</summary>
+	protected float Answer(string command, BingoBall.Type type, int index)
+	{
+		LevelController_Bingo lc = LevelController_Bingo.Inst();
+		lc.bingoInfo.SetCurrentBall(lc.ballsHolder.balls.First(b => b.type == type && b.ballIndex == index));
+		float before = lc.countdownTimer;
+		Do(command);
+		return before - lc.countdownTimer - host.SettleSeconds;
+	}
+
 	/// <summary>Plays the round on as a player reading the screen, to the results: accepts numbers on a card and the other good balls, rejects the rest.</summary>
 	protected void PlayRoundToResults()
 	{
