@@ -198,9 +198,10 @@ public class FacebookHelper : MonoBehaviour
 	}
 	void GetScoresCallback(IResult result)
 	{
-		// A missing or non-array "data" field would make the Count and index calls below fail, for
-		// example on an error reply.
+		// An error reply has no "data" field and brings no scores.
 		JSONObject resultObject = new JSONObject(result.RawResult, -2, false, false);
+		if (resultObject.GetField("data") == null)
+			return;
 		string dataString = resultObject.GetField("data").ToString();
 		int count = resultObject.GetField("data").Count;
 		for(int i=0;i<resultObject.GetField("data").Count;i++)
@@ -261,6 +262,12 @@ public class FacebookHelper : MonoBehaviour
 	void GetGiftsCallback(IGraphResult result)
 	{
 		JSONObject resultObject = new JSONObject(result.RawResult, -2, false, false);
+		// An error reply has no "data" field: the caller still gets its one reply, an empty list.
+		if (resultObject.GetField("data") == null)
+		{
+			if(getPendingGiftsDelegate!=null) getPendingGiftsDelegate(new List<FBAPI_Gift>());
+			return;
+		}
 		string dataString = resultObject.GetField("data").ToString();
 		int count = resultObject.GetField("data").Count;
 		List<FBAPI_Gift> giftList = new List<FBAPI_Gift>();
@@ -268,16 +275,19 @@ public class FacebookHelper : MonoBehaviour
 		{
 			JSONObject dataObject = resultObject.GetField("data")[i];
 
-			// An entry without "from" leaves fromObject null, and the field reads below assume it
-			// is present.
+			// "from" is optional too (a request sent by the app has no sender), so the sender fields
+			// stay at their defaults when it is absent.
 			JSONObject fromObject = dataObject.GetField("from");
 			JSONObject objectObject = dataObject.GetField("object");
 
 			FBAPI_Gift gift = new FBAPI_Gift();
 
 			dataObject.GetField(out gift.id, "id", string.Empty );
-			fromObject.GetField(out gift.fromID, "id", string.Empty );
-			fromObject.GetField(out gift.fromName, "name", string.Empty );
+			if(fromObject!=null)
+			{
+				fromObject.GetField(out gift.fromID, "id", string.Empty );
+				fromObject.GetField(out gift.fromName, "name", string.Empty );
+			}
 
 			// "object" is optional (one entry in the Test sample has none), so the object fields
 			// stay at their defaults when it is absent.

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using AdvancedInspector;
 using System;
 using Stores;
+using Firebase.Extensions;
 
 /// <summary>
 /// Sign-in window with two panels, login and signup, that share one error box and one message box.
@@ -199,14 +200,14 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
         ShowMessage(false);
     }
     /// <summary>
-    /// Sends the login field's email as typed, with no local validation, so format errors come back
+    /// Sends the login field's email, trimmed, with no local validation, so format errors come back
     /// as a faulted task.
     /// </summary>
     void ResetPasswordPressed()
     {
         var auth = Firebase.Auth.FirebaseAuth.DefaultInstance;
-        var email = LOGIN_emailInput.text;
-        auth.SendPasswordResetEmailAsync(email).ContinueWith(task => {
+        var email = LOGIN_emailInput.text.Trim();
+        auth.SendPasswordResetEmailAsync(email).ContinueWithOnMainThread(task => {
             if (task.IsCanceled)
             {
                 ShowMessage(true, "Password reset was canceled.", true);
@@ -243,7 +244,7 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
             return;
         }
         string email, password;
-        email = LOGIN_emailInput.text;
+        email = LOGIN_emailInput.text.Trim();
         password = LOGIN_passwordInput.text;
 
         // Checks stop at the first failure, email before password, so one error is shown at a
@@ -253,7 +254,7 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
 
         var auth = Firebase.Auth.FirebaseAuth.DefaultInstance;
         var credential = Firebase.Auth.EmailAuthProvider.GetCredential(email, password);
-        auth.SignInWithCredentialAsync(credential).ContinueWith(task => {
+        auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(task => {
             if (task.IsCanceled)
             {
                 ShowMessage(true, "LogIn was canceled.", true);
@@ -367,7 +368,7 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
     void SIGNUP_SignupPressed()
     {
         string email, password;
-        email = SIGNUP_emailInput.text;
+        email = SIGNUP_emailInput.text.Trim();
         password = SIGNUP_passwordInput.text;
         var userName = SIGNUP_userNameInput.text;
 
@@ -376,7 +377,7 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
 
         var auth = Firebase.Auth.FirebaseAuth.DefaultInstance;
         var phoneAuthProvider = Firebase.Auth.PhoneAuthProvider.GetInstance(auth);
-        auth.CreateUserWithEmailAndPasswordAsync(email, password).ContinueWith(task => {
+        auth.CreateUserWithEmailAndPasswordAsync(email, password).ContinueWithOnMainThread(task => {
             if (task.IsCanceled)
             {
                 ShowMessage(true, "Signup was canceled.", true);
@@ -397,9 +398,13 @@ public class FirebaseEmailLoginWindow : MonoBehaviour
             // afterwards. This update is not awaited.
             Firebase.Auth.UserProfile userProfile = new Firebase.Auth.UserProfile { DisplayName = userName };
             newUser.UpdateUserProfileAsync(userProfile);
-            newUser.SendEmailVerificationAsync().ContinueWith(task1 =>
+            newUser.SendEmailVerificationAsync().ContinueWithOnMainThread(task1 =>
             {
-                // Runs once the send task ends, whatever its state; task1 is not inspected.
+                if (task1.IsCanceled || task1.IsFaulted)
+                {
+                    ShowMessage(true, "Sending the verification email failed" + (task1.IsFaulted ? ":" + ErrorFromException(task1.Exception.ToString()) : "."), true);
+                    return;
+                }
                 ShowMessage(true, "Verification email sent. Please check your mail and verfy your email address. Then log in here.");
                 // Copying the credentials means the user only has to press Login after verifying.
                 LOGIN_passwordInput.text = SIGNUP_passwordInput.text;

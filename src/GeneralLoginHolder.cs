@@ -248,7 +248,12 @@ public class GeneralLoginHolder : MonoBehaviour
         // Waits one more frame after the download before WWWUtils.doLoad and reading the texture.
         yield return new WaitForEndOfFrame();
         yield return StartCoroutine(WWWUtils.doLoad(www));
-        defaultUserRawImage.texture = www.texture;
-        Debug.Log("Has Loaded image for " + www.texture.name);
+        // A failed download keeps the default picture.
+        if (string.IsNullOrEmpty(www.error))
+        {
+            defaultUserRawImage.texture = www.texture;
+            Debug.Log("Has Loaded image for " + www.texture.name);
+        }
+        www.Dispose();
     }
 }

@@ -35,15 +35,15 @@ public class NewVersionAvailablePopup : MonoBehaviour
         UIHelper.AddButton(updateButton,UpdatePressed);
         UIHelper.AddButton(closeButton, ClosePressed);
 
-        float serverVersionNum=0;
-        float thisVersionNum=0;
+        System.Version serverVersionNum=null;
+        System.Version thisVersionNum=null;
 
 
-        // Both versions are read as plain floats; if either fails to parse, the popup closes.
-        bool one = float.TryParse(GameVars.serverAppVersionControlItem.version, out serverVersionNum);
-        bool two = float.TryParse(Application.version, out thisVersionNum);
+        // Both versions are read part by part; if either fails to parse, the popup closes.
+        bool one = TryParseVersion(GameVars.serverAppVersionControlItem.version, out serverVersionNum);
+        bool two = TryParseVersion(Application.version, out thisVersionNum);
 
-        Debug.Log("Versions: this:" + thisVersionNum.ToString()+ "  test:"+serverVersionNum.ToString());
+        Debug.Log("Versions: this:" + thisVersionNum + "  test:" + serverVersionNum);
         Debug.Log("VersionsOK: this:" + two.ToString() + "  test:" + one.ToString());
 
         if (one == true && two!=false)
@@ -68,6 +68,16 @@ public class NewVersionAvailablePopup : MonoBehaviour
             CloseIt();
         // there was a problem with the check
         }
+    }
+
+    /// <summary>
+    /// Reads a dotted version such as "1.10" as whole-number parts, so it is above "1.9" whatever the
+    /// device's decimal sign; missing parts count as 0, so "1", "1.0" and "1.0.0" are the same version.
+    /// </summary>
+    static bool TryParseVersion(string text, out System.Version version)
+    {
+        string[] parts = (text + ".0.0.0").Split('.');
+        return System.Version.TryParse(string.Join(".", parts, 0, 4), out version);
     }
 
     void UpdatePressed()

@@ -29,7 +29,7 @@ public class NewsFeed : MonoBehaviour
         // The test button is only kept in non-final builds.
         if (SKUHelper.IsFinal())
         {
-            Destroy(testButton);
+            Destroy(testButton.gameObject);
         }
         else
         {

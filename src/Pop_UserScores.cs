@@ -149,6 +149,15 @@ public class Pop_UserScores : MonoBehaviour
 
         JSONObject obj = new JSONObject(result.RawResult);
 
+        // A failed request or a profile without a picture leaves this friend without one, and
+        // Update goes on with the next.
+        if (obj["picture"] == null || obj["picture"]["data"] == null)
+        {
+            currentLoadingScore.hasLoadedImage = true;
+            isLoading = false;
+            return;
+        }
+
         string pictureString = obj["picture"]["data"].ToString();
 
         FBAPI_PictureData pictureData = JsonUtility.FromJson<FBAPI_PictureData>(pictureString);
@@ -171,6 +180,7 @@ public class Pop_UserScores : MonoBehaviour
         yield return StartCoroutine(WWWUtils.doLoad(www));
         currentLoadingScore.texture = www.texture;
         currentLoadingScore.hasLoadedImage = true;
+        www.Dispose();
 
         Debug.Log("Has Loaded image for " + currentLoadingScore.userName);
 

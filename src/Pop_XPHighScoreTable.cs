@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Firebase.Database;
 using Firebase;
+using Firebase.Extensions;
 using System.Collections.Generic;
 using TMPro;
 using Firebase.Unity.Editor;
@@ -219,7 +220,7 @@ public class Pop_XPHighScoreTable : UI_Screen_Base
 		// Orders by the "score" child and keeps only the highest 100 entries.
 		FirebaseDatabase.DefaultInstance
 			.GetReference( "highscores_xp" ).OrderByChild( "score" ).LimitToLast( maxLimit ).GetValueAsync()
-			.ContinueWith( task =>
+			.ContinueWithOnMainThread( task =>
 				{
 					if ( task.IsFaulted )
 				{
@@ -237,7 +238,7 @@ public class Pop_XPHighScoreTable : UI_Screen_Base
 							scores.Add( hsi );
 					}
 
-					// This runs inside the ContinueWith callback, not from InitScreen directly.
+					// This runs inside the callback, on the main thread, not from InitScreen directly.
 					ShowScores();
 
 				}

@@ -62,7 +62,8 @@ public class LoginTests : HostTest
 		Do("click facebookLoginButton");
 		Assert.True(FB.IsLoggedIn);
 		Assert.Contains("loggedInText: Logged in as Local Player", screen);
-		Assert.Contains("Has Loaded image for picture", screen);
+		// The photo is asked for; with no network here the download fails and the default picture stays.
+		Assert.Contains("Loading Image for https://graph.facebook.com/" + AccessToken.CurrentAccessToken.UserId + "/picture", screen);
 	}
 
 	[Fact]

@@ -29,11 +29,14 @@ public class ServerTests : HostTest
 		Do("wait 4");
 		Assert.Contains("feedText: Local Player leveled up to level 2", screen);
 		Assert.StartsWith("news", UnityEngine.Object.FindObjectOfType<NewsHolder>().GetComponentInChildren<Image>().sprite.name);
+		// This is a final build: the feed's test button is gone as a whole.
+		Assert.Null(UnityEngine.GameObject.Find("testButton"));
 	}
 
 	[Theory]
 	[InlineData("2.0", true)]
 	[InlineData("1.0", false)]
+	[InlineData("1.0.1", true)]
 	public void NewVersionPopupShowsOnlyForAHigherServerVersion(string version, bool shows)
 	{
 		WriteStore("FirebaseDatabase.json", "{\"AppVersionControl\":{\"text\":\"Version " + version + " is out\",\"version\":\"" + version + "\"}}");
@@ -105,6 +108,15 @@ public class ServerTests : HostTest
 		Do("click sendGiftButton", "click inviteFriendsButton");
 		var sent = ReadStore("FacebookLocal.json")["apprequests"].Where(r => (string)r["to"][0] == "200").Select(r => (string)r["action_type"]);
 		Assert.Equal(new[] { "send", "invite" }, sent);
+	}
+
+	[Fact]
+	public void GiftWithoutSenderIsReceived()
+	{
+		Facebook(",\"apprequests\":[{\"id\":\"9_" + Me + "\",\"to\":[\"" + Me + "\"],\"action_type\":\"send\"}]");
+		SignInToMap();
+		Do("click buttonGifts", "click receiveGiftsButton");
+		Assert.Contains("GetPendingGiftsCallback 1", screen);
 	}
 
 	[Fact]

@@ -1,6 +1,9 @@
-// Stand-in for the Firebase SDK core (Firebase, Firebase.Unity.Editor): the default app and the SDK's exception.
-// No Firebase project can be reached here; the services work on local stores beside the save.
+// Stand-in for the Firebase SDK core (Firebase, Firebase.Extensions, Firebase.Unity.Editor): the default app, the SDK's
+// exception and its main-thread task continuation. No Firebase project can be reached here; the services work on local
+// stores beside the save.
 using System;
+using System.Threading.Tasks;
+using ServiceStandIns;
 
 namespace Firebase
 {
@@ -15,6 +18,23 @@ namespace Firebase
 	{
 		public FirebaseException(string message) : base(message)
 		{
+		}
+	}
+}
+
+namespace Firebase.Extensions
+{
+	public static class TaskExtension
+	{
+		/// <summary>Runs the continuation on Unity's main thread (the player loop) once the task has ended.</summary>
+		public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation)
+		{
+			return task.ContinueWith(continuation, PlayerLoopTasks.Scheduler);
+		}
+
+		public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+		{
+			return task.ContinueWith(continuation, PlayerLoopTasks.Scheduler);
 		}
 	}
 }

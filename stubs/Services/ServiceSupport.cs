@@ -58,6 +58,9 @@ namespace ServiceStandIns
 		static readonly Queue<Action> pending = new Queue<Action>();
 		static int mainThreadId = -1;
 
+		/// <summary>The player loop as a task scheduler (Firebase's ContinueWithOnMainThread).</summary>
+		internal static TaskScheduler Scheduler => scheduler;
+
 		static PlayerLoopTasks()
 		{
 			EngineHost.OnFrame += Drain;
