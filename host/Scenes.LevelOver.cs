@@ -47,7 +47,7 @@ public static partial class Scenes
         }
         SceneKit.Fill(gamble);
         SceneKit.Nest(gamble, "winningsGO", "winningsText");
-        // Restart (also key S) deals again at any time, a tester's button that the game never shows.
+        // Restart (also key S outside a final build) deals again at any time, a tester's button that the game never shows.
         SceneKit.Get<Button>(gamble, "buttonRestart").gameObject.SetActive(false);
         SceneKit.Set(screen, "gambleOverlay", gamble);
         SceneKit.Fill(screen, 3, typeof(Pop_TaskController));

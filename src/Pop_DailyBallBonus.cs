@@ -280,7 +280,7 @@ public class Pop_DailyBallBonus : UI_Screen_Base, ISuccessOrFailHandler
         // The reward is chosen before opening so the egg can show the matching image.
         CalculateEggReward();
 
-        if (ri.rewardType == RewardType.DailyCherries)
+        if (ri.rewardType == RewardType.InstantCherry)
         {
             egg.SetRewardImage(0);
         }

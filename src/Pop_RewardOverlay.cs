@@ -93,6 +93,12 @@ public class Pop_RewardOverlay : MonoBehaviour
     {
     }
 
+    void OnDestroy()
+    {
+        // The popup's own material copy, made in InitFromButton, goes with it.
+        Destroy(textValue.fontMaterial);
+    }
+
     void DoTestStart()
     {
         RewardItem ri = new RewardItem();

@@ -49,7 +49,7 @@ public class Pop_RewardOverlayItem : MonoBehaviour
             }
 
             //lerp to end
-            transform.position = Vector3.Lerp(startPos, endPos, timer);
+            transform.position = Vector3.Lerp(startPos, endPos, timer / timerMax);
         }
 
     }

@@ -162,8 +162,9 @@ public class Pop_TheMine : UI_Screen_Base, ISuccessOrFailHandler
     {
         GameVars_Bingo bingo = GameVars.bingo;
 
-        // B adds 10 bonus gems, or 100 with left shift; V takes off the same amounts.
-        if (Input.GetKeyDown(KeyCode.B))
+        // Outside a final build, B adds 10 bonus gems, or 100 with left shift; V takes off the same
+        // amounts.
+        if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.B))
         {
             bingo.bonusDailyGems += 10;
             if (Input.GetKey(KeyCode.LeftShift))
@@ -172,7 +173,7 @@ public class Pop_TheMine : UI_Screen_Base, ISuccessOrFailHandler
             }
         }
 
-        if (Input.GetKeyDown(KeyCode.V))
+        if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.V))
         {
             bingo.bonusDailyGems -= 10;
             if (Input.GetKey(KeyCode.LeftShift))

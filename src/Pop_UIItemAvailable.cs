@@ -32,8 +32,9 @@ public class Pop_UIItemAvailable : MonoBehaviour
     public bool IsAvailable()
     {
         // Recalculates before answering, so the result is current, unlike GetNumToShow, which
-        // returns the last stored value.
-        Calculate();
+        // returns the last stored value; External badges keep the count ShowExternal set.
+        if (itemType != ItemType.External)
+            Calculate();
 
         return (numToShow > 0);
     }
@@ -173,7 +174,8 @@ public class Pop_UIItemAvailable : MonoBehaviour
 
     void GetPendingGiftsCallback(List<FBAPI_Gift> list)
     {
-        SetShowNumber(list.Count);
+        numToShow = list.Count;
+        SetShowNumber(numToShow);
     }
 
     /// <summary>

@@ -115,6 +115,7 @@ public class SCENE_ExportPictureImages : MonoBehaviour {
             }
         }
         cam.targetTexture = null;
+        Destroy( rt );
         yield break;
     }
 

@@ -16,6 +16,12 @@ public class ScrollRectLinker : MonoBehaviour {
         }
     }
 
+    void OnDestroy() {
+        if ( this.controllingScrollRect != null ) {
+            this.controllingScrollRect.onValueChanged.RemoveListener( this.MirrorPos );
+        }
+    }
+
     void MirrorPos( Vector2 scrollPos ) {
         // Clamping stops overscroll or elastic bounce on the controlling rect from pushing this
         // one past its ends.

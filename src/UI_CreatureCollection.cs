@@ -178,11 +178,13 @@ public class UI_CreatureCollection : UI_Screen_Base
 	}
 
 	/// <summary>
-	/// Back is disabled for the whole sequence so the screen cannot be left partway through.
+	/// Back and the footprints are disabled for the whole sequence so the screen cannot be left, nor
+	/// another release started, partway through.
 	/// </summary>
 	IEnumerator InitReleasedUnicornCR(bool hasCompleted)
 	{
 		backButton.interactable = false;
+		isAwardingTiles = true;
 
 		//startup
 		buttonBoxCanvasGroup.alpha = 0;
@@ -228,6 +230,7 @@ public class UI_CreatureCollection : UI_Screen_Base
 		yield return StartCoroutine(InitCapturedUnicornCR());
 
 		backButton.interactable = true;
+		isAwardingTiles = false;
 	}
 
 
@@ -299,6 +302,8 @@ public class UI_CreatureCollection : UI_Screen_Base
 
 	void FootprintPressed(GameObject go)
 	{
+		if (isAwardingTiles) return;
+
 		var levelAndValue = GetLevelAndValue();
 		var rewardGroup = GetRewardGroup();
 
@@ -346,8 +351,8 @@ public class UI_CreatureCollection : UI_Screen_Base
 	}
 
 	/// <summary>
-	/// Keyboard shortcuts: S resets the footprints, R resets creature progress, A adds one
-	/// footprint and Shift+A adds ten.
+	/// Keyboard shortcuts: S resets the footprints; outside a final build R resets creature
+	/// progress, A adds one footprint and Shift+A adds ten.
 	/// </summary>
 	void Update()
     {
@@ -356,12 +361,12 @@ public class UI_CreatureCollection : UI_Screen_Base
 			ResetFootprints();
 		}
 
-        if (Input.GetKeyDown(KeyCode.R))
+        if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.R))
         {
 			GetLevelAndValue().Reset();
         }
 
-		if (Input.GetKeyDown(KeyCode.A))
+		if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.A))
 		{
 			if (Input.GetKey(KeyCode.LeftShift))
 			{

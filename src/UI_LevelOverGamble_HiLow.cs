@@ -82,9 +82,8 @@ public class UI_LevelOverGamble_HiLow : MonoBehaviour, ISuccessOrFailHandler
 
     void AnotherChancePressed()
     {
-        // The guess buttons return before the ad answers; if no ad can be shown, the player simply
-        // keeps guessing from the same ball.
-        SetWaitingForClick(true);
+        // The guess buttons return only when the ad reports success; if no ad can be shown, the
+        // game stays at its bad-luck result.
         buttonAnotherChance.gameObject.SetActive(false);
         if (!AdMediator.CanShowRewardAd())
         {
@@ -237,6 +236,7 @@ public class UI_LevelOverGamble_HiLow : MonoBehaviour, ISuccessOrFailHandler
         gambleBalls[currentBall + 1].SetAsNextBallWithHint();
         buttonQuit.gameObject.SetActive(false);
         resultsText.text = "HIGHER OR LOWER";
+        SetWaitingForClick(true);
     }
 
     void RevealBall(int _ball)
@@ -351,7 +351,7 @@ public class UI_LevelOverGamble_HiLow : MonoBehaviour, ISuccessOrFailHandler
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.S))
+        if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.S))
         {
             StartHighLowGame();
         }

@@ -146,14 +146,14 @@ public class UI_PictureRevealer : UI_Screen_Base
 
 	private void Update()
 	{
-		// Debug keys: R resets progress, A adds 3 tokens, Shift+A adds 30.
-		if (Input.GetKeyDown(KeyCode.R))
+		// Debug keys outside a final build: R resets progress, A adds 3 tokens, Shift+A adds 30.
+		if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.R))
 		{
 			GetLevelAndValue().Reset();
 			Setup();
 		}
 
-		if (Input.GetKeyDown(KeyCode.A))
+		if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.A))
 		{
 			if (Input.GetKey(KeyCode.LeftShift))
 			{
@@ -252,11 +252,12 @@ public class UI_PictureRevealer : UI_Screen_Base
 			var rg = GetRewardGroup();
 			bool hasCompleted = false;
 			// Adds one point per token; true means this point finished a picture, which also
-			// advances lv.level.
+			// advances lv.level. The token is spent with its point, so any save holds both.
 			if (lv.AddValueWithRewardGroup(1, rg, true))
 			{
 				hasCompleted = true;
 			}
+			GameVars.bingo.levelNewPiecesToReveal[GameVars.bingo.zoneIndex]--;
 
 			RefreshInfo();
 			RefreshRewardGroupAndValueBox();
@@ -284,8 +285,8 @@ public class UI_PictureRevealer : UI_Screen_Base
 			}
 		}
 
-		// Cleared only after the loop, so leaving in the middle of the loop keeps the
-		// already-counted tokens.
+		// Tokens are spent one per step, so leaving in the middle of the loop keeps only the
+		// unspent ones.
 		GameVars.bingo.levelNewPiecesToReveal[GameVars.bingo.zoneIndex] = 0;
 		SaveData.SaveAll();
 		RefreshInfo();

@@ -76,14 +76,13 @@ public class UI_Popup : MonoBehaviour
 		}
 		else
 		{
-			float curveLength = alphaCurve.length;
+			float curveLength = alphaCurve.keys[alphaCurve.length - 1].time;
 			float t = 0f;
 			do
 			{
 				t = t + Time.deltaTime;
-				// ScaleTo maps time 0..fadeTime onto 0..curveLength, the key count rather than the
-				// curve's time span. With 3 keys and fadeTime 0.5, t 0.25 samples the curve at
-				// 1.5.
+				// ScaleTo maps time 0..fadeTime onto 0..curveLength, the time of the curve's last key.
+				// With keys over 0..1 and fadeTime 0.5, t 0.25 samples the curve at 0.5.
 				float val = alphaCurve.Evaluate(TNUtils.ScaleTo(0f, curveLength, 0f, fadeTime, t));
 				canvasGroup.alpha = val;
 				yield return null;
@@ -114,7 +113,7 @@ public class UI_Popup : MonoBehaviour
 		}
 		else
 		{
-			float curveLength = scaleCurve.length;
+			float curveLength = scaleCurve.keys[scaleCurve.length - 1].time;
 			float t = 0f;
 			do
 			{

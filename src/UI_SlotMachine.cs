@@ -608,6 +608,7 @@ using UnityEngine.UI;
                     if (state == State.Waiting)
                     {
                         realAutoPlayActive = false;
+                        SetRealAutoPlayIcons();
                     }
                 }
             }

@@ -79,7 +79,7 @@ public class UI_Stickers : UI_Screen_Base
 
 	/// <summary>
 	/// When the week index changes, both level progressions and the total score are reset and saved
-	/// once, then previousStickerGroupIndex stops it repeating.
+	/// once, then previousStickerGroupIndex stops it repeating; the new week's rewards are shown.
 	/// </summary>
 	void UpdateWeekly()
 	{
@@ -91,6 +91,8 @@ public class UI_Stickers : UI_Screen_Base
 			GameVars.bingo.SlotMachine_levelAndValue.Reset();
 			GameVars.bingo.Stickers_levelAndValue.Reset();
 			GameVars.bingo.totalScore = 0;
+			rewardHolder.InitFromController(GetRewardGroup(), "Points");
+			buttonAddScores.interactable = true;
 			InitStickers();
 			Refresh();
 			SaveData.SaveAll();
@@ -106,20 +108,20 @@ public class UI_Stickers : UI_Screen_Base
 		string timeStr = time.Days.ToString("#00") + ":" + time.Hours.ToString("#00") + ":" + time.Minutes.ToString("#00") + ":" + time.Seconds.ToString("#00");
 		timeText.text = "Time Left " + timeStr;
 
-		if(Input.GetKeyDown(KeyCode.R))
+		if(!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.R))
 		{
 			GameVars.bingo.Stickers_levelAndValue.Reset();
 			GameVars.bingo.totalScore = 0;
 			Refresh();
 		}
-		if(Input.GetKeyDown(KeyCode.S))
+		if(!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.S))
 		{
 			for(int i = 0; i < 9; ++i)
 				GameVars.bingo.stickersCollected[i] += TNRandom.RandBetweenInt(1,3);
 			buttonAddScores.interactable = true;
 			Refresh();
 		}
-		if(Input.GetKeyDown(KeyCode.M))
+		if(!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.M))
 		{
 			for(int i = 0; i < 9; ++i)
 				GameVars.bingo.stickersCollected[i] += TNRandom.RandBetweenInt(10,15);

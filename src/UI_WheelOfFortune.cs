@@ -263,28 +263,28 @@ public class UI_WheelOfFortune : UI_Screen_Base
 	
 	void Update()
 	{
-		// Holding Z, X, C or V adds 10, 20, 40 or 80 degrees per second in every state. R returns
-		// to the idle drift.
-		if(Input.GetKey(KeyCode.Z))
+		// Outside a final build, holding Z, X, C or V adds 10, 20, 40 or 80 degrees per second in
+		// every state. R returns to the idle drift.
+		if(!SKUHelper.IsFinal() && Input.GetKey(KeyCode.Z))
 		{	
 			angle += 10 * Time.deltaTime;
 		}
-		if(Input.GetKey(KeyCode.X))
+		if(!SKUHelper.IsFinal() && Input.GetKey(KeyCode.X))
 		{	
 			angle += 20 * Time.deltaTime;
 		}
 		
-		if(Input.GetKey(KeyCode.C))
+		if(!SKUHelper.IsFinal() && Input.GetKey(KeyCode.C))
 		{	
 			angle += 40 * Time.deltaTime;
 		}
 		
-		if(Input.GetKey(KeyCode.V))
+		if(!SKUHelper.IsFinal() && Input.GetKey(KeyCode.V))
 		{	
 			angle += 80 * Time.deltaTime;
 		}
 		
-		if(Input.GetKey(KeyCode.R))
+		if(!SKUHelper.IsFinal() && Input.GetKey(KeyCode.R))
 		{	
 			SetSpinActive(true);
 			Reset();
@@ -463,6 +463,9 @@ public class UI_WheelOfFortune : UI_Screen_Base
 		vel = startVel;
 
 		SetSpinActive(false);
+		// The bet stays as paid until the wheel stops; WheelStopped's Refresh enables the bet buttons again.
+		button_betLess.interactable = false;
+		button_betMore.interactable = false;
 
 		// GetSpinCost is read twice, and both reads use the same bet level.
 		GameVars.SpendCash(GetSpinCost());	

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using GoogleMobileAds.Api;
 using Xunit;
 
 /// <summary>Issue 3, jobs 4 and 5: the results screen, its XP level-up award and the hi-lo gamble.</summary>
@@ -64,7 +65,13 @@ public class LevelOverTests : HostTest
 
 		Do(Guess(0, false));
 		Assert.Contains("BAD LUCK", screen);
+		// While the ad plays there is no guess to make: the retry comes with the ad's reward.
+		bool guessDuringAd = true;
+		System.EventHandler<System.EventArgs> started = (o, e) => guessDuringAd = GameObject.Find("buttonHigher") != null;
+		RewardBasedVideoAd.Instance.OnAdStarted += started;
 		Do("click buttonAnotherChance");
+		RewardBasedVideoAd.Instance.OnAdStarted -= started;
+		Assert.False(guessDuringAd);
 		Assert.Contains("Ad: rewarded video shown", screen);
 		Assert.Contains("HIGHER OR LOWER", screen);
 		Do(Guess(0, true), Guess(1, true), Guess(2, true), Guess(3, true));

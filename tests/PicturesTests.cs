@@ -53,14 +53,18 @@ public class PicturesTests : HostTest
 		Do("click button_picture");
 		Assert.Contains("textPictureName: Orchard", screen);
 		Assert.Equal("zone0_picture4", PictureShown());
+		// A final build has no debug keys: R would reset the track, A add tokens.
+		Do("key R", "key A");
+		Assert.Contains("textPictureName: Orchard", screen);
+		Assert.Contains("textNumTokensOnButton: 0", screen);
 	}
 
 	[Fact]
 	public void FourFootprintsFreeACreatureAndALevelPays()
 	{
-		StartGame("UI_CreatureCollection");
-		Assert.Contains("numFootprintsText: 0", screen);
-		Do(Enumerable.Repeat("key A", 12).Append("key S").ToArray());
+		LoadSave();
+		GameVars.bingo.numCreatureCollectionItemsCollected = 12; // as rounds add the footprints they find
+		Open("UI_CreatureCollection");
 		Assert.Contains("numFootprintsText: 12", screen);
 
 		int gems = GameVars.bingo.GetGems();

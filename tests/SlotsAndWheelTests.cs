@@ -80,6 +80,7 @@ public class SlotsAndWheelTests : HostTest
 		int cash = GameVars.GetCash(), gems = GameVars.bingo.GetGems();
 		Do("click buttonSpin");
 		Assert.Equal(cash - 50, GameVars.GetCash());
+		Assert.DoesNotContain("button_betMore", screen); // the bet stays as paid while the wheel turns
 		// The spin's last step (decel 12 a frame) crosses the border of segments 0 and 1 at 15 degrees: it pays segment 1, where it is shown stopped.
 		var wheel = Screen<UI_WheelOfFortune>();
 		SceneKit.Set(wheel, "state", 3);

@@ -43,6 +43,11 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            listeners.Remove(call);
+        }
+
         public void Invoke(T0 arg0)
         {
             foreach (System.Delegate d in listeners.ToArray())
