@@ -270,9 +270,8 @@ public class BingoBall : MonoBehaviour
 
     public void ReInsert()
     {
-        pos = new Vector3(TNRandom.RandBetweenFloat(holderRect.left, holderRect.right), 0f, holderRect.bottom);
-        vel = new Vector3(GetNewXVelBoth(), 0f, GetNewYVelBoth());
-        pos.y = holder.transform.position.y + 1f + (ballIndex * 0.01f);
+        pos = new Vector3(holder.centreMarker.localPosition.x, holder.centreMarker.localPosition.y, 0f);
+        vel = new Vector3(GetNewXVelBoth(), GetNewYVelBoth(), 0f);
         state = State.InPlay;
         innerGO.SetActiveCached(true);
         ballSprite.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
@@ -446,11 +445,11 @@ public class BingoBall : MonoBehaviour
         innerGO.SetActiveCached(true);
         state = State.InPlay;
 
-        pos.x = holder.centreMarker.position.x;
-        pos.y = holder.centreMarker.position.y;
+        pos.x = holder.centreMarker.localPosition.x;
+        pos.y = holder.centreMarker.localPosition.y;
         vel = new Vector3(GetNewXVelBoth(), GetNewYVelBoth(), 0f);
 
-        transform.position = pos;
+        transform.localPosition = pos;
 
         bringOnTimer = 3f;
     }
@@ -522,8 +521,8 @@ public class BingoBall : MonoBehaviour
     {
         float targetRadialDirection;
 
-        Vector3 targetPos = holder.centreMarker.position;
-        targetRadialDirection = Mathf.Atan2(targetPos.y - pos.y, holder.centreMarker.position.x - pos.x);
+        Vector3 targetPos = holder.centreMarker.localPosition;
+        targetRadialDirection = Mathf.Atan2(targetPos.y - pos.y, targetPos.x - pos.x);
 
         float angleSpread = 0.01745329251994329576923690768489f * holder.radialBounceOffset;
         float addAngle = TNRandom.RandBetweenFloat(-angleSpread, angleSpread);

@@ -31,7 +31,7 @@ public class BingoCard : MonoBehaviour {
 	
 	List<BingoCardNumber> cardNumbers;
 
-	List<BingoCardNumber> bonusCards;
+	List<BingoCardNumber> bonusCards = new List<BingoCardNumber> ();
 
 	[SerializeField]
 	private List<BingoLineDef> bingoLines;
@@ -226,7 +226,7 @@ public class BingoCard : MonoBehaviour {
 			
 			for (int j = 0; j < cardNumbers.Count; j++) {
 				BingoCardNumber bcn = cardNumbers[j];
-				if (bcn.cardIndex == i) {
+				if (bcn.isOccupied == true && bcn.cardIndex == i) {
 					use = false;
 				}
 			}
@@ -241,8 +241,8 @@ public class BingoCard : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Checks up to numFreeNumbers unchecked cells in random order and returns their ball numbers;
-	/// cells already checked are passed over, so fewer may be returned.
+	/// Checks up to numFreeNumbers unchecked occupied cells in random order and returns their ball
+	/// numbers; empty and already checked cells are passed over, so fewer may be returned.
 	/// </summary>
 	public List<int> InitFreeNumbers(int numFreeNumbers) {
 		
@@ -264,7 +264,7 @@ public class BingoCard : MonoBehaviour {
 			
 			bool isChecked = b.IsChecked();
 			
-			if (isChecked == false && count < numFreeNumbers) {
+			if (b.isOccupied == true && isChecked == false && count < numFreeNumbers) {
 				numbers.Add(b.cardIndex);
 				b.SetChecked(true);
 				count++;

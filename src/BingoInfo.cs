@@ -167,7 +167,7 @@ public class BingoInfo : MonoBehaviour
 		{
 			if(removedBalls[0].state == BingoBall.State.RemovedFinishedMoving)
 			{
-				Destroy(removedBalls[0]);
+				Destroy(removedBalls[0].gameObject);
 				removedBalls.RemoveAt(0);
 			}
 

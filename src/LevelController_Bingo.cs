@@ -687,7 +687,7 @@ public class LevelController_Bingo : MonoBehaviour
 			}
 		}
 
-		else
+		else if (ball.type != BingoBall.Type.Powerup && ball.type != BingoBall.Type.GalleryToken)
 		{
 			int xp = GlobalDatabase.GetAsset().bingoGlobalDatabase.xp_per_daub;
 			int m = levelInfo.XpMultiplier;
@@ -1032,7 +1032,7 @@ public class LevelController_Bingo : MonoBehaviour
 
 	private void UpdateKeys()
 	{
-		if (Input.GetKeyDown(KeyCode.T))
+		if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.T))
 		{
             if (Input.GetKey(KeyCode.LeftShift ) == false)
             {
@@ -1058,7 +1058,7 @@ public class LevelController_Bingo : MonoBehaviour
 		}
 		
 		
-		if (Input.GetKeyDown(KeyCode.R))
+		if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.R))
 		{
 			List<int> arr = bingoCards[0].GetUnusedNumbers();
 

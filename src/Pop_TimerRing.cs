@@ -61,8 +61,7 @@ public class Pop_TimerRing : MonoBehaviour
 
     public void StartLoseTime()
     {
-        // Counts down from 1 second, so the tint only fully matches when loseTimeTimerMax is 1.
-        loseTimeTimer = 1f;
+        loseTimeTimer = loseTimeTimerMax;
     }
 
     void Update ()
@@ -80,9 +79,9 @@ public class Pop_TimerRing : MonoBehaviour
         
         //calculate which are visible
         {
-            // With 10 segments and half the time left, timerAsUI is 4.5 and segments 0 to 3 stay
+            // With 10 segments and half the time left, timerAsUI is 5 and segments 0 to 4 stay
             // visible.
-            float timerAsUI = TNUtils.ScaleTo(0, segments.Length-1, 0, timerMax, timer);
+            float timerAsUI = TNUtils.ScaleTo(0, segments.Length, 0, timerMax, timer);
             int showInt = (int)timerAsUI;
             
             //We now have last shown one

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>Issue 3: the bingo round (pop_scene_game) and the rules it rests on.</summary>
@@ -25,6 +26,7 @@ public class RoundTests : HostTest
 		Do("wait 5");
 		Assert.Contains("UI_HelpOverlay", screen);
 		Assert.Equal("90", Line("timeLeft"));
+		Assert.All(SceneKit.Get<SpriteRenderer[]>(Lc.timerRing, "segments"), s => Assert.Equal(1f, s.color.a)); // a full ring at full time
 		Do("click closeButton");
 		Assert.False(UI_HelpOverlay.isActive);
 		Assert.Equal("3", Line("countdown"));
@@ -90,6 +92,9 @@ public class RoundTests : HostTest
 		// The extra-time powerup ball adds its 10 seconds, counts as used and pays coins.
 		Assert.InRange(Answer("key M", BingoBall.Type.Powerup, 0), -10.1f, -9.9f);
 		Assert.Equal((1, 8), (Lc.levelPowerupsUsed, Lc.levelCash));
+		// Rejecting a token ball: a miss and time lost, no XP.
+		Assert.InRange(Answer("key X", BingoBall.Type.GalleryToken, 0), 4.9f, 5.1f);
+		Assert.Equal((15, 3), (Lc.levelXP, Lc.numMisses));
 		// Helping Hands hints over the next balls, which drop after the hole's 2 s shut: accept for a number on the card, else reject.
 		Answer("key M", BingoBall.Type.Powerup, 1);
 		for (int i = 0; i < 12 && !screen.Contains("hint: "); i++)
@@ -99,6 +104,9 @@ public class RoundTests : HostTest
 		BingoBall b = Lc.bingoInfo.GetCurrentBall();
 		bool accept = b.type != BingoBall.Type.Bad && (b.type != BingoBall.Type.Number || card.GetAllOccupiedNumbers().Any(n => n.cardIndex == b.ballIndex));
 		Assert.Contains(accept ? "hint: accept" : "hint: reject", screen);
+		// The rejected balls that slid off the board are gone from the scene.
+		Do("wait 3");
+		Assert.Empty(SceneKit.Get<GameObject>(Lc.bingoInfo, "removedBallHolder").transform);
 	}
 
 	[Fact]
