@@ -34,8 +34,9 @@ public static partial class Scenes
         SceneKit.Set(lc, "buyablesDatabase", db.buyablesDatabase);
         SceneKit.Set(lc, "taskController", db.taskController);
 
-        // The drum: balls bounce in a circle of radius 3 round the origin; the hole sits inside it.
+        // The drum, above the cards: balls bounce in a circle of radius 3 round its centre; the hole sits inside it.
         var holder = lc.ballsHolder;
+        holder.transform.localPosition = new Vector3(0f, 4f, 0f);
         SceneKit.Set(holder, "ballPrefab", BallPrefab(root, "Ball"));
         SceneKit.Set(holder, "holeRadius", 1.2f);
         holder.radius = 3f;

@@ -85,6 +85,7 @@ public class RoundTests : HostTest
 		Assert.Equal(2, Lc.numMisses);
 		Assert.False(other.IsChecked());
 		Assert.Equal(BingoBall.State.InPlay, Lc.ballsHolder.FindNumberBall(other.cardIndex).state);
+		Assert.InRange(Lc.ballsHolder.FindNumberBall(other.cardIndex).transform.localPosition.magnitude, 0f, Lc.ballsHolder.radius);
 		// A bad ball: accepting it loses time, rejecting it pays coins.
 		Assert.InRange(Answer("key M", BingoBall.Type.Bad, 0), 4.9f, 5.1f);
 		Assert.InRange(Answer("key X", BingoBall.Type.Bad, 1), -0.1f, 0.1f);
@@ -95,7 +96,7 @@ public class RoundTests : HostTest
 		// Rejecting a token ball: a miss and time lost, no XP.
 		Assert.InRange(Answer("key X", BingoBall.Type.GalleryToken, 0), 4.9f, 5.1f);
 		Assert.Equal((15, 3), (Lc.levelXP, Lc.numMisses));
-		// Helping Hands hints over the next balls, which drop after the hole's 2 s shut: accept for a number on the card, else reject.
+		// Helping Hands hints over the next balls, which bounce off the drum's rim and drop after the hole's 2 s shut: accept for a number on the card, else reject.
 		Answer("key M", BingoBall.Type.Powerup, 1);
 		for (int i = 0; i < 12 && !screen.Contains("hint: "); i++)
 		{
