@@ -109,6 +109,8 @@ public class AdmobSplashscreenHandler : MonoBehaviour
 		if (Admob_IsIntersitialReady() == false)
 		{
 			Debug.LogError("intersitial not ready");
+			// One that failed to load is requested again, to be ready the next time.
+			inst.LoadIntersitial();
 			return;
 		}
 		// Cleared before showing so the same loaded ad cannot be shown twice.
@@ -157,8 +159,8 @@ public class AdmobSplashscreenHandler : MonoBehaviour
 	void LoadIntersitial()
 	{
 		adIsLoaded = false;
-		// Guards against a second load while one interstitial object is alive; the closed handler
-		// nulls it first.
+		// Guards against a second load while one interstitial object is alive; the closed and failed
+		// handlers null it first.
 		if (intersitialAd != null)
 		{
 			log("loadingIntersitial != null, exiting");
@@ -196,6 +198,9 @@ public class AdmobSplashscreenHandler : MonoBehaviour
 	{
 		log("OnAdLoaded " + args.Message);
 		adIsLoaded = false;
+		// A failed ad is of no more use: it is dropped so a later LoadIntersitial requests a new one.
+		intersitialAd.Destroy ();
+		intersitialAd = null;
 	}
 
 	public void OnAdClosed(object sender, EventArgs args)
@@ -288,6 +293,8 @@ public class AdmobSplashscreenHandler : MonoBehaviour
 		else 
 		{
 			log("Reward based video ad is not ready yet");
+			// One that failed to load is requested again, to be ready the next time.
+			LoadRewardAd();
 		}
 	}
 }

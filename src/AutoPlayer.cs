@@ -397,15 +397,18 @@ public class AutoPlayer : AutoPlayerBase
 
         yield return new WaitForSeconds(GetWaitTime());
 
-        // Every third pre-level visit may open the picture revealer. That call stops all
-        // coroutines, including this one, so nothing below runs on that visit.
+        // Every third pre-level visit may open the picture revealer. When it does, this coroutine
+        // ends there, so nothing below runs on that visit.
         if ( doSubTasks == true )
         {
             ++subTaskCount1;
             if ( subTaskCount1 >= subTaskMax1 )
             {
-                DoPictureRevealer(screen);
                 subTaskCount1 = 0;
+                if ( DoPictureRevealer(screen) )
+                {
+                    yield break;
+                }
             }
         }
 
@@ -479,46 +482,49 @@ public class AutoPlayer : AutoPlayerBase
         return max;
     }
 
-    void DoPictureRevealer(Pop_PreLevel screen)
+    bool DoPictureRevealer(Pop_PreLevel screen)
     {
         int numTileReveals = GameVars.bingo.levelNewPiecesToReveal[GameVars.bingo.zoneIndex];
         if ( numTileReveals == 0 )
         {
-            return;
+            return false;
         }
 
-        // Stops the calling coroutine before switching screens so it cannot press further buttons
-        // on the screen being left.
+        // Stops the coroutines before switching screens; true tells the calling coroutine to end
+        // so it cannot press further buttons on the screen being left.
         StopAllCoroutines();
 
         screen.PicturePressed(null);
+        return true;
     }
 
-    void DoStickers(Pop_LevelSelect screen)
+    bool DoStickers(Pop_LevelSelect screen)
     {
         // Looks the button up by name; renaming that object in the scene breaks this lookup.
         GameObject ob = GameObject.Find("UI_Button_Stickers");
         Pop_UIItemAvailable avail = ob.GetComponentInChildren<Pop_UIItemAvailable>();
         if ( avail.IsAvailable() == false )
         {
-            return;
+            return false;
         }
 
         StopAllCoroutines();
         screen.StickersPressed(null);
+        return true;
     }
 
-    void DoTreasure(Pop_LevelSelect screen)
+    bool DoTreasure(Pop_LevelSelect screen)
     {
         GameObject ob = GameObject.Find("UI_Button_Treasure");
         Pop_UIItemAvailable avail = ob.GetComponentInChildren<Pop_UIItemAvailable>();
         if ( avail.IsAvailable() == false )
         {
-            return;
+            return false;
         }
 
         StopAllCoroutines();
         screen.TreasurePressed(null);
+        return true;
     }
 
     void DoTasks(Pop_LevelSelect screen)
@@ -534,17 +540,18 @@ public class AutoPlayer : AutoPlayerBase
         screen.TasksPressed(null);
     }
 
-    void DoMine(Pop_LevelSelect screen)
+    bool DoMine(Pop_LevelSelect screen)
     {
         GameObject ob = GameObject.Find("UI_Button_Mine");
         Pop_UIItemAvailable avail = ob.GetComponentInChildren<Pop_UIItemAvailable>();
         if ( avail.IsAvailable() == false )
         {
-            return;
+            return false;
         }
 
         StopAllCoroutines();
         screen.MinePressed(null);
+        return true;
     }
 
     float GetWaitTime()
@@ -558,8 +565,8 @@ public class AutoPlayer : AutoPlayerBase
 
         yield return new WaitForSeconds(GetWaitTime());
 
-        // Each Do* call that opens a screen stops this coroutine, so at most the first available
-        // side screen opens and the level is not pressed on that visit.
+        // A Do* call that opens a screen returns true and this coroutine ends, so at most the
+        // first available side screen opens and the level is not pressed on that visit.
         if ( doSubTasks == true )
         {
             ++subTaskCount;
@@ -567,9 +574,10 @@ public class AutoPlayer : AutoPlayerBase
             {
                 subTaskCount = 0;
 
-                DoStickers(screen);
-                DoTreasure(screen);
-                DoMine(screen);
+                if ( DoStickers(screen) || DoTreasure(screen) || DoMine(screen) )
+                {
+                    yield break;
+                }
             }
         }
 

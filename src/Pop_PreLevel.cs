@@ -322,10 +322,8 @@ public class Pop_PreLevel : UI_Screen_Base
 		LevelInfo levelInfo = GetLevelInfo ();
 
 		GameVars.bingo.betLevel -= levelInfo.BetIncrement;
-		// This lower clamp is 0, not minBetLevel, so stepping down can go below the level's
-		// minimum bet.
-		if (GameVars.bingo.betLevel < 0) {
-			GameVars.bingo.betLevel = 0;
+		if (GameVars.bingo.betLevel < minBetLevel) {
+			GameVars.bingo.betLevel = minBetLevel;
 		}
 
 		Refresh ();

@@ -70,8 +70,9 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base
 	public void UseTokensClicked(GameObject go)
 	{
 		int num = GameVars.bingo.numMegaTokensCollected;
-		// With no tokens there is nothing to award, so no coroutine starts.
-		if (num == 0) {
+		// With no tokens there is nothing to award, and while they are being awarded the same
+		// tokens are not awarded again, so no coroutine starts.
+		if (num == 0 || this.isAwardingTiles) {
 			return;
 		}
 			
@@ -93,6 +94,7 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base
 			if (lv.AddValueWithRewardGroup (1, rg, true)) {
 				hasCompleted = true;
 			}
+			GameVars.bingo.numMegaTokensCollected -= 1;
 
 			if (hasCompleted) {
 				yield return new WaitForSeconds (0.5f);
@@ -112,9 +114,8 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base
 			}
 		}
 
-		// The token count is zeroed only after the loop ends. Until then the button still shows
-		// the starting count.
-		GameVars.bingo.numMegaTokensCollected = 0;
+		// Each token was taken off as it was added, so tokens gained meanwhile stay and leaving
+		// early keeps no token that was already counted.
 		Refresh ();
 		this.isAwardingTiles = false;
         SaveData.SaveAll ();
@@ -124,13 +125,14 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base
 	// Update is called once per frame
 	void Update ()
 	{	
-		// Keyboard shortcuts reset progress or add 100 tokens, or 1000 with Left Shift.
-		if (Input.GetKeyDown (KeyCode.R)) {
+		// Keyboard shortcuts of non-final builds reset progress or add 100 tokens, or 1000 with
+		// Left Shift.
+		if (!SKUHelper.IsFinal () && Input.GetKeyDown (KeyCode.R)) {
 			GetLevelAndValue ().Reset ();
 			Refresh ();
 		}
 
-		if (Input.GetKeyDown (KeyCode.A)) {
+		if (!SKUHelper.IsFinal () && Input.GetKeyDown (KeyCode.A)) {
 			if (Input.GetKey (KeyCode.LeftShift)) {
 				GameVars.bingo.numMegaTokensCollected += 1000;
 			} else {

@@ -43,6 +43,31 @@ public class AdsAndAutoplayTests : HostTest
 	}
 
 	[Fact]
+	public void AnInterstitialThatFailedToLoadIsAskedForAgainWhenOneIsDue()
+	{
+		GoogleMobileAds.Api.InterstitialAd.NoFillForTests = true;
+		try
+		{
+			StartGame();
+			Do("click playButton");
+			Assert.False(AdmobSplashscreenHandler.Admob_IsIntersitialReady());
+			GoogleMobileAds.Api.InterstitialAd.NoFillForTests = false;
+			for (int round = 1; round <= 2; round++)
+			{
+				GlobalUIController.StartScreen("pop_scene_level_over", 0.3f);
+				Do("wait 8", "click buttonNext");
+			}
+			// The second round's ad was missing; it is asked for again, for the next one.
+			Assert.Contains("intersitial not ready", screen);
+			Assert.True(AdmobSplashscreenHandler.Admob_IsIntersitialReady());
+		}
+		finally
+		{
+			GoogleMobileAds.Api.InterstitialAd.NoFillForTests = false;
+		}
+	}
+
+	[Fact]
 	public void HelpButtonOpensOnlyItsScreensPageAndCloseRemovesIt()
 	{
 		StartGame("pop_scene_level_select");
@@ -62,12 +87,16 @@ public class AdsAndAutoplayTests : HostTest
 		StartGame();
 		Do("click playButton", "click autoplayButton", "click zone0");
 		// The third visit to the map after a round opens only the first available side screen (the
-		// stickers, collected in the rounds), whose own autoplay adds the scores and goes back.
+		// stickers, collected in the rounds) and presses no zone; the stickers' own autoplay adds
+		// the scores and goes back.
+		string before = screen;
 		for (int i = 0; i < 8000 && !screen.Contains("== pop_scene_stickers") && GameVars.bingo.statsLevels[(int)GlobalStat.Rounds] < 4; i++)
 		{
+			before = screen;
 			Do("wait 0.1");
 		}
 		Assert.Contains("== pop_scene_stickers", screen);
+		Assert.DoesNotContain("Pressed Level", before + screen);
 		Assert.DoesNotContain("pop_scene_the_mine", screen);
 		Assert.DoesNotContain("pop_scene_pre_level", screen);
 		Assert.Equal(3, GameVars.bingo.statsLevels[(int)GlobalStat.Rounds]);
@@ -84,6 +113,20 @@ public class AdsAndAutoplayTests : HostTest
 		Assert.Contains("statsText: Rounds\t4", screen);
 		Assert.Contains("== pop_scene_level_select ==", screen);
 		Assert.True(GameVars.bingo.statsLevels[(int)GlobalStat.Daubs] > 0);
+	}
+
+	[Fact]
+	public void AutoplaysPictureTripFromThePreLevelPressesNothingThere()
+	{
+		LoadSave();
+		GameVars.bingo.levelNewPiecesToReveal[0] = 2;
+		Open("pop_scene_level_select");
+		// The tool set, as its inspector allows, to make its picture trip on every pre-level visit.
+		Object.FindObjectOfType<AutoPlayer>().subTaskMax1 = 1;
+		Do("click autoplayButton", "click zone0", "wait 1");
+		Assert.Contains("== pop_scene_picture_revealer", screen);
+		Assert.Equal(0, GameVars.bingo.betLevel);
+		Assert.Equal(0, GameVars.bingo.numCardsIndex);
 	}
 
 	[Fact]

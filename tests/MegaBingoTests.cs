@@ -92,8 +92,9 @@ public class MegaBingoTests : HostTest
 		Assert.Contains("textNumTokensOnButton: 17", screen);
 		Assert.Contains("valueText: 0/5", screen);
 
-		// 5 tokens complete level 1 (5 gems), the other 12 count towards level 2's 15.
-		Do("click useTokensButton", "wait 2");
+		// 5 tokens complete level 1 (5 gems), the other 12 count towards level 2's 15; a second
+		// press while they are being awarded awards nothing more.
+		Do("click useTokensButton", "click useTokensButton", "wait 2");
 		Assert.Contains("textTitle: MegaBingo Reward", screen);
 		Assert.Contains("textValue: 5", screen);
 		Assert.Equal(55, GameVars.bingo.GetGems());

@@ -42,6 +42,28 @@ public class PreLevelTests : HostTest
 	}
 
 	[Fact]
+	public void BetLessStopsAtTheZonesMinimumBet()
+	{
+		LevelInfo zone = GlobalDatabase.GetAsset().levelInfo[0];
+		try
+		{
+			zone.MinBets = 3;
+			zone.MaxBets = 4;
+			zone.BetIncrement = 2;
+			StartGame("pop_scene_level_select");
+			Do("click zone0", "click button_betMore", "click button_betLess");
+			Assert.Contains("text_bet_cost: 3", screen);
+			Assert.DoesNotContain("button_betLess", screen);
+		}
+		finally
+		{
+			zone.MinBets = 1;
+			zone.MaxBets = 3;
+			zone.BetIncrement = 1;
+		}
+	}
+
+	[Fact]
 	public void PaidDrawsSpendCoinsAndPlaySendsTheChosenOne()
 	{
 		StartGame("pop_scene_powerups");

@@ -1,6 +1,7 @@
 // Stand-in for Google Mobile Ads (AdMob, the v3 GoogleMobileAds.Api); no ad network can be reached here.
-// Ads load at once. A rewarded video plays as a blank ad that is watched to the end (opening, started, rewarded,
-// closed); an interstitial opens and closes; the banner only keeps a shown flag. Each show (and hiding a shown banner) is logged.
+// Ads load at once (a test may make interstitial loads fail, as with no network). A rewarded video plays as a
+// blank ad that is watched to the end (opening, started, rewarded, closed); an interstitial opens and closes; the
+// banner only keeps a shown flag. Each show (and hiding a shown banner) is logged.
 using System;
 using UnityEngine;
 
@@ -92,6 +93,9 @@ namespace GoogleMobileAds.Api
 		// Never raised: nobody leaves the application.
 		public event EventHandler<EventArgs> OnAdLeavingApplication { add { } remove { } }
 
+		/// <summary>Set by a test: loads fail with no fill, as with no network.</summary>
+		public static bool NoFillForTests;
+
 		public InterstitialAd(string adUnitId)
 		{
 		}
@@ -101,6 +105,11 @@ namespace GoogleMobileAds.Api
 			if (destroyed)
 			{
 				OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "The ad was destroyed" });
+				return;
+			}
+			if (NoFillForTests)
+			{
+				OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
 				return;
 			}
 			loaded = true;
