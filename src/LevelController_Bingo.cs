@@ -1702,8 +1702,8 @@ public class LevelController_Bingo : MonoBehaviour
 		GameVars.bingo.xp += levelXP;
 		GameVars.bingo.AddGems(levelGems);
 		
-        TNAnalytics.GainCurrency(TNAnaltyicsCurrency.Coins, "level_over", levelCash);
-        TNAnalytics.GainCurrency(TNAnaltyicsCurrency.Gems, "level_over", levelGems);
+        TNAnalytics.GainCurrency(TNAnalyticsCurrency.Coins, "level_over", levelCash);
+        TNAnalytics.GainCurrency(TNAnalyticsCurrency.Gems, "level_over", levelGems);
 
 
         TNAnalytics.LogEvents

@@ -270,7 +270,7 @@ public class Pop_PreLevel : UI_Screen_Base
 
 		GameVars.bingo.SpendGems (GetPlayCost () );
 
-		TNAnalytics.SpendCurrency(TNAnaltyicsCurrency.Gems,"play_game", GetPlayCost ());
+		TNAnalytics.SpendCurrency(TNAnalyticsCurrency.Gems,"play_game", GetPlayCost ());
 
 		GameVars.bingo.amtSpentForLevel_Gems += GetPlayCost ();
 

@@ -236,7 +236,7 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base
 		GameVars.bingo.zoneIndex_megaBingo = lvlItem.index;
 		GameVars.bingo.SpendGems (cost );
 
-		TNAnalytics.SpendCurrency(TNAnaltyicsCurrency.Gems,"play_game", cost);
+		TNAnalytics.SpendCurrency(TNAnalyticsCurrency.Gems,"play_game", cost);
 
 		GameVars.bingo.amtSpentForLevel_Gems += cost;
 

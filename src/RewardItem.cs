@@ -53,20 +53,20 @@ public class RewardItem
 		if ( rewardType == RewardType.MegaCherries )
 		{
 			GameVars.bingo.AddGems( rewardValue );
-			TNAnalytics.GainCurrency( TNAnaltyicsCurrency.GEMS, "reward_item", rewardValue );
+			TNAnalytics.GainCurrency( TNAnalyticsCurrency.Gems, "reward_item", rewardValue );
 		}
 
 		if ( rewardType == RewardType.InstantCoins )
 		{
 			GameVars.AddCash( rewardValue );
-			TNAnalytics.GainCurrency( TNAnaltyicsCurrency.CASH, "reward_item", rewardValue );
+			TNAnalytics.GainCurrency( TNAnalyticsCurrency.Coins, "reward_item", rewardValue );
 		}
 
 		if ( rewardType == RewardType.ShopItem )
 		{
 			GameVars.bingo.SetOwnedShopItem( rewardValue, true );
 			GameVars.bingo.SetOnlySelectedShopItemInCategory( rewardValue );
-			TNAnalytics.GainCurrency( TNAnaltyicsCurrency.ITEM, "reward_item", rewardValue );
+			TNAnalytics.GainCurrency( TNAnalyticsCurrency.Item, "reward_item", rewardValue );
 		}
 	}
 

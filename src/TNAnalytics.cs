@@ -20,23 +20,23 @@ public static class TNAnalytics
 		Write("event " + eventName + " " + string.Join(", ", (object[])parameters));
 	}
 
-	public static void GainCurrency(TNAnaltyicsCurrency currency, string source, int amount)
+	public static void GainCurrency(TNAnalyticsCurrency currency, string source, int amount)
 	{
 		Write("gain " + amount + " " + CurrencyName(currency) + " from " + source);
 	}
 
-	public static void SpendCurrency(TNAnaltyicsCurrency currency, string sink, int amount)
+	public static void SpendCurrency(TNAnalyticsCurrency currency, string sink, int amount)
 	{
 		Write("spend " + amount + " " + CurrencyName(currency) + " on " + sink);
 	}
 
-	static string CurrencyName(TNAnaltyicsCurrency currency)
+	static string CurrencyName(TNAnalyticsCurrency currency)
 	{
 		switch (currency)
 		{
-			case TNAnaltyicsCurrency.Coins:
+			case TNAnalyticsCurrency.Coins:
 				return "coins";
-			case TNAnaltyicsCurrency.Gems:
+			case TNAnalyticsCurrency.Gems:
 				return "gems";
 			default:
 				return "item";

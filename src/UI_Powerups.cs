@@ -233,7 +233,7 @@ public class UI_Powerups : UI_Screen_Base
 
         string type = "Powerup_Standard";
         if (levelIndex == 1) type = "Powerup_Premium";
-        TNAnalytics.SpendCurrency(TNAnaltyicsCurrency.Coins, type, GameVars.bingo.GetPowerupDrawCost(levelIndex));
+        TNAnalytics.SpendCurrency(TNAnalyticsCurrency.Coins, type, GameVars.bingo.GetPowerupDrawCost(levelIndex));
 
         BringOnDraw(currentDrawList);
 	}

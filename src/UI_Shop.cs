@@ -122,7 +122,7 @@ using UnityEngine.UI;
                 if (item.canBuy)
                 {
                     GameVars.SpendCash(item.price);
-                    TNAnalytics.SpendCurrency(TNAnaltyicsCurrency.COINS, item.textItemName.text, item.price);
+                    TNAnalytics.SpendCurrency(TNAnalyticsCurrency.Coins, item.textItemName.text, item.price);
                     gvb.SetOwnedShopItem(item.def.index, true);
                    
                     // A purchased item is equipped at once, replacing whatever was selected in its

@@ -332,8 +332,8 @@ public class UI_Treasure : UI_Screen_Base
         // Coin and gem values come from the selection, as set in UpdateTreasureGroup.
         GameVars.AddCash(selected.coins);
         GameVars.bingo.AddGems(selected.gems);
-        TNAnalytics.GainCurrency(TNAnaltyicsCurrency.Coins, "sell_treasure", selected.coins);
-        TNAnalytics.GainCurrency(TNAnaltyicsCurrency.Gems, "sell_treasure", selected.gems);
+        TNAnalytics.GainCurrency(TNAnalyticsCurrency.Coins, "sell_treasure", selected.coins);
+        TNAnalytics.GainCurrency(TNAnalyticsCurrency.Gems, "sell_treasure", selected.gems);
         Refresh();
         SaveData.SaveAll();
     }

@@ -364,13 +364,13 @@ public class UI_WheelOfFortune : UI_Screen_Base
 		if( currentSegmentType == RewardType.Cash )
 		{
 			GameVars.AddCash(currentSegmentValue); 
-			TNAnalytics.GainCurrency(TNAnaltyicsCurrency.Cash, "wheel_of_fortune", currentSegmentValue);
+			TNAnalytics.GainCurrency(TNAnalyticsCurrency.Coins, "wheel_of_fortune", currentSegmentValue);
 		}
 		
 		if( currentSegmentType == RewardType.Gem )
 		{
 			GameVars.bingo.AddGems( currentSegmentValue);
-			TNAnalytics.GainCurrency(TNAnaltyicsCurrency.Gem, "wheel_of_fortune", currentSegmentValue);
+			TNAnalytics.GainCurrency(TNAnalyticsCurrency.Gems, "wheel_of_fortune", currentSegmentValue);
 		}
 
 		if( currentSegmentType == RewardType.Star )
@@ -469,7 +469,7 @@ public class UI_WheelOfFortune : UI_Screen_Base
 
 		// GetSpinCost is read twice, and both reads use the same bet level.
 		GameVars.SpendCash(GetSpinCost());	
-		TNAnalytics.SpendCurrency(TNAnaltyicsCurrency.Cash, "wheel_of_fortune_spin",GetSpinCost());
+		TNAnalytics.SpendCurrency(TNAnalyticsCurrency.Coins, "wheel_of_fortune_spin",GetSpinCost());
 
 		audioGroup.Play("SpinStart");
 

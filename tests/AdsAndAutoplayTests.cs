@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 12: ads, help pages, autoplay, the export tool scene and the small components.</summary>
+/// <summary>Ads, help pages, autoplay, the export tool scene and the small components.</summary>
 public class AdsAndAutoplayTests : HostTest
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System;
 using Xunit;
 
 /// <summary>
-/// Issue 9: the gem mine, the daily eggs and the daily and weekly tasks. The game's clock is moved
+/// The gem mine, the daily eggs and the daily and weekly tasks. The game's clock is moved
 /// with GameVars_Bingo's debug offsets; task progress is added as a round adds it.
 /// </summary>
 public class DailyTests : HostTest

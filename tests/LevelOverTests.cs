@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using GoogleMobileAds.Api;
 using Xunit;
 
-/// <summary>Issue 3, jobs 4 and 5: the results screen, its XP level-up award and the hi-lo gamble.</summary>
+/// <summary>The results screen, its XP level-up award and the hi-lo gamble.</summary>
 public class LevelOverTests : HostTest
 {
 	/// <summary>A round won these figures and paid them as LevelController_Bingo's end of round does.</summary>

@@ -1,7 +1,7 @@
 using Facebook.Unity;
 using Xunit;
 
-/// <summary>Issue 10: e-mail and Facebook login on the title screen, logout, and the sign-in listener.</summary>
+/// <summary>E-mail and Facebook login on the title screen, logout, and the sign-in listener.</summary>
 public class LoginTests : HostTest
 {
 	const string Email = "annie@mail.example";

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 4: the Mega Bingo pre-level, a Mega round, and the mega token track.</summary>
+/// <summary>The Mega Bingo pre-level, a Mega round, and the mega token track.</summary>
 public class MegaBingoTests : HostTest
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 8: the picture revealer and the creature collection.</summary>
+/// <summary>The picture revealer and the creature collection.</summary>
 public class PicturesTests : HostTest
 {
 	static UI_PictureRevealBox Box => Object.FindObjectOfType<UI_PictureRevealBox>();

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>Issue 3, jobs 1 and 2: the pre-level screen and the powerups screen.</summary>
+/// <summary>The pre-level screen and the powerups screen.</summary>
 public class PreLevelTests : HostTest
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 3: the bingo round (pop_scene_game) and the rules it rests on.</summary>
+/// <summary>The bingo round (pop_scene_game) and the rules it rests on.</summary>
 public class RoundTests : HostTest
 {
 	static LevelController_Bingo Lc => LevelController_Bingo.Inst();

@@ -6,8 +6,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 11: the game's server (database, remote config) and the Facebook friends' parts. Sharing
-/// a completed picture (job 6) is tested with the picture revealer in PicturesTests.
+/// The game's server (database, remote config) and the Facebook friends' parts. Sharing
+/// a completed picture is tested with the picture revealer in PicturesTests.
 /// </summary>
 public class ServerTests : HostTest
 {

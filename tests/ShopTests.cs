@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Issue 5: the shop, the buy coins / gems overlays, the special offer, restore purchases.</summary>
+/// <summary>The shop, the buy coins / gems overlays, the special offer, restore purchases.</summary>
 public class ShopTests : HostTest
 {
 	static Pop_Buyables Buyables => GlobalDatabase.GetAsset().buyablesDatabase;

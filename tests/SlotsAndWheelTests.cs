@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 6: the slot machine and the wheel of fortune, and their payout rules.</summary>
+/// <summary>The slot machine and the wheel of fortune, and their payout rules.</summary>
 public class SlotsAndWheelTests : HostTest
 {
 	const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Issue 2: the start, the save, and the zone map.</summary>
+/// <summary>The start, the save, and the zone map.</summary>
 public class StartAndMapTests : HostTest
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-/// <summary>Issue 7: the treasure and the stickers screens.</summary>
+/// <summary>The treasure and the stickers screens.</summary>
 public class TreasureAndStickersTests : HostTest
 {
 	[Fact]

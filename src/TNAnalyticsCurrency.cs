@@ -1,0 +1,9 @@
+/// <summary>
+/// Currencies named in analytics events.
+/// </summary>
+public enum TNAnalyticsCurrency
+{
+	Coins = 0,
+	Gems = 1,
+	Item = 2
+}
