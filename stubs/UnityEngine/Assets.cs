@@ -115,7 +115,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Named shader properties (floats, colours, textures); nothing is drawn.</summary>
+    /// <summary>Named shader properties (floats, textures); nothing is drawn.</summary>
     public class Material : Object
     {
         private Dictionary<int, float> floats = new Dictionary<int, float>();
