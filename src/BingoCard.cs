@@ -632,7 +632,7 @@ public class BingoCard : MonoBehaviour {
 				
 				int candidate1 = l[k];
 				
-				BingoCardNumber item = (BingoCardNumber)Instantiate(cardNumberPrefab);
+				BingoCardNumber item = Instantiate(cardNumberPrefab);
 
 				item.InitNumberCardFromController(this.transform, i, k, candidate1, pvl[i]);
 				

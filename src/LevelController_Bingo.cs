@@ -701,7 +701,7 @@ public class LevelController_Bingo : MonoBehaviour
 			
 			levelXP += xpToGive;
 			
-			Pop_BingoCardXpPopup xpPopup = (Pop_BingoCardXpPopup)Instantiate(bingoCardXpPopupPrefab);
+			Pop_BingoCardXpPopup xpPopup = Instantiate(bingoCardXpPopupPrefab);
 			xpPopup.transform.position = ballsHolder.holeTransform.position;
 			xpPopup.InitFromController(xpToGive);
 		}
@@ -753,7 +753,7 @@ public class LevelController_Bingo : MonoBehaviour
 		int amt = 1;
 		levelGalleryTokens += amt;
 
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupDaubPrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupDaubPrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(amt);
 
@@ -797,7 +797,7 @@ public class LevelController_Bingo : MonoBehaviour
 
 			audioGroup.Play("Accept_Powerup_ColumnIndicator");
 
-			Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupColumnIndicatorPrefab);
+			Pop_BingoPowerupPopup pop = Instantiate(powerupPopupColumnIndicatorPrefab);
 			pop.transform.position = ballsHolder.holeTransform.position;
 			pop.InitFromController(0);
 		}
@@ -831,7 +831,7 @@ public class LevelController_Bingo : MonoBehaviour
 		Debug.Log("start helping hands "+value);
 		StartHelpingHands(value);
 
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupHelpingHandPrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupHelpingHandPrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(0);
 	}
@@ -883,7 +883,7 @@ public class LevelController_Bingo : MonoBehaviour
 			}
 		}
 
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupBonusLinePrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupBonusLinePrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(0);
 	}
@@ -916,7 +916,7 @@ public class LevelController_Bingo : MonoBehaviour
 			}
 		}
 
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupFreeNumberPrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupFreeNumberPrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(amtFound);
 	}
@@ -925,7 +925,7 @@ public class LevelController_Bingo : MonoBehaviour
 	{
 		countdownTimer += timeToAdd;
 
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupExtraTimePrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupExtraTimePrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(timeToAdd);
 	}
@@ -938,7 +938,7 @@ public class LevelController_Bingo : MonoBehaviour
 		int amtToGive = cashToAdd*(GameVars.bingo.betLevel+1);
 		levelCash += amtToGive;
 
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupCashPrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupCashPrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(amtToGive);
 	}
@@ -955,7 +955,7 @@ public class LevelController_Bingo : MonoBehaviour
 		
 		levelXP += xpToGive;
 		
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupXPPrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupXPPrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(xpToGive);
 	}
@@ -966,7 +966,7 @@ public class LevelController_Bingo : MonoBehaviour
 
 		levelGems += amtToGive;
 		
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupGemPrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupGemPrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(amtToGive);
 	}
@@ -987,7 +987,7 @@ public class LevelController_Bingo : MonoBehaviour
         
         levelXP += xpToGive;
         
-        Pop_BingoCardXpPopup xpPopup = (Pop_BingoCardXpPopup)Instantiate(bingoCardXpPopupPrefab);
+        Pop_BingoCardXpPopup xpPopup = Instantiate(bingoCardXpPopupPrefab);
         xpPopup.transform.position = cardNumber.transform.position;
         xpPopup.InitFromController(xpToGive);
 		
@@ -1018,14 +1018,14 @@ public class LevelController_Bingo : MonoBehaviour
 		audioGroup.Play("Miss_Ball");
 
 
-		GameObject go = (GameObject)Instantiate (failParticleSystem);
+		GameObject go = Instantiate (failParticleSystem);
 		go.transform.localScale = new Vector3(1,1,1);
 		go.transform.position = new Vector3(ballsHolder.centreMarker.position.x, ballsHolder.centreMarker.position.y , 0.0f);
 	}
 
 	void PlaySuccessParticleSystem()
 	{
-		GameObject go = (GameObject)Instantiate (successParticleSystem);
+		GameObject go = Instantiate (successParticleSystem);
 		go.transform.localScale = new Vector3(1,1,1);
 		go.transform.position = new Vector3(ballsHolder.centreMarker.position.x, ballsHolder.centreMarker.position.y , 0.0f);
     }
