@@ -497,8 +497,7 @@ public class BingoBall : MonoBehaviour
 
     private float GetNewXVel()
     {
-        float ret = TNRandom.RandBetweenFloat(holder.xvel0, holder.xvel1);
-        return ret;
+        return TNRandom.RandBetweenFloat(holder.xvel0, holder.xvel1);
     }
 
     private Vector3 GetRandomRadialVel()

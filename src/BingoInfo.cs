@@ -129,9 +129,7 @@ public class BingoInfo : MonoBehaviour
     
 	public int GetBonusMultiplier()
 	{
-		int mult = 1;
-
-		return mult;
+		return 1;
 	}
     
 	/// <summary>

@@ -211,8 +211,7 @@ public class LevelController_Bingo : MonoBehaviour
 
 	public IList GetTypeIds()
 	{
-		List<string> idList = new List<string>();
-		return idList;
+		return new List<string>();
 	}
 
 	void Awake()
