@@ -503,8 +503,7 @@ public class BingoBall : MonoBehaviour
     private Vector3 GetRandomRadialVel()
     {
         float angle = TNRandom.RandBetweenFloat(0f, 360f);
-        // This constant is pi/180, converting degrees to radians.
-        float angleRads = 0.01745329251994329576923690768489f * angle;
+        float angleRads = Mathf.Deg2Rad * angle;
 
         Vector3 dir = new Vector3(Mathf.Cos(angleRads), Mathf.Sin(angleRads), 0f);
         dir *= TNRandom.RandBetweenFloat(holder.radialBallSpeedA, holder.radialBallSpeedB);
@@ -523,7 +522,7 @@ public class BingoBall : MonoBehaviour
         Vector3 targetPos = holder.centreMarker.localPosition;
         targetRadialDirection = Mathf.Atan2(targetPos.y - pos.y, targetPos.x - pos.x);
 
-        float angleSpread = 0.01745329251994329576923690768489f * holder.radialBounceOffset;
+        float angleSpread = Mathf.Deg2Rad * holder.radialBounceOffset;
         float addAngle = TNRandom.RandBetweenFloat(-angleSpread, angleSpread);
         targetRadialDirection += addAngle;
 

@@ -279,7 +279,7 @@ public class LevelController_Bingo : MonoBehaviour
 
 		// Only the holder for the chosen card count is shown. bingoCards1 to bingoCards4 must
 		// match the holders in order.
-		for (int c=0;c<4;c++)
+		for (int c=0;c<bingoCardHolders.Length;c++)
 		{
 			bingoCardHolders[c].SetActive(numCardsIndex == c);
 		}
@@ -1369,7 +1369,7 @@ public class LevelController_Bingo : MonoBehaviour
     #region countdownlines
     void SetCountdownSprite(int index)
 	{
-		for (int c = 0; c < 4; c++)
+		for (int c = 0; c < pregameCountdownSpriteGOs.Length; c++)
 		{
 			if (c == index)
 			{
