@@ -507,8 +507,8 @@ public class LevelController_Bingo : MonoBehaviour
 	/// </summary>
 	void GetCoinsForCorrectBall()
 	{
-		int b = GlobalDatabase.GetAsset().bingoGlobalDatabase.CoinsPerCorrectBallPerCard * bingoCards.Count;
-		levelCash += b;
+		int coins = GlobalDatabase.GetAsset().bingoGlobalDatabase.CoinsPerCorrectBallPerCard * bingoCards.Count;
+		levelCash += coins;
 	}
 
 	/// <summary>
@@ -547,7 +547,7 @@ public class LevelController_Bingo : MonoBehaviour
 		else
 		{
 			bool soundPlayed = false;
-			int num = 0;
+			int numCardsWithoutNumber = 0;
 
 			// Every card holding the number is daubed and awards XP. Coins, sound and levelDaubs
 			// are counted once per ball, not per card.
@@ -567,13 +567,12 @@ public class LevelController_Bingo : MonoBehaviour
 				}
 				else
 				{
-					num++;
+					numCardsWithoutNumber++;
 				}
 			}
 
-			// num counts cards without the number. It only equals the card count when the ball
-			// matched nowhere, which is a miss.
-			if (num == bingoCards.Count)
+			// Only a ball that matched no card is a miss.
+			if (numCardsWithoutNumber == bingoCards.Count)
 			{
 				LoseTime();
 				numMisses++;
@@ -1059,7 +1058,7 @@ public class LevelController_Bingo : MonoBehaviour
 		
 		if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.R))
 		{
-			List<int> arr = bingoCards[0].GetUnusedNumbers();
+			List<int> unusedNumbers = bingoCards[0].GetUnusedNumbers();
 
 			// Debug key that pulls up to five machine balls whose numbers are still unused on the
 			// first card. Setting b = 99999 ends the inner loop after one removal per pass.
@@ -1070,7 +1069,7 @@ public class LevelController_Bingo : MonoBehaviour
 					BingoBall ball = ballsHolder.balls[b];
 					if (ball.type == BingoBall.Type.Number && ball.state == BingoBall.State.InPlay)
 					{
-						if (arr.Contains(ball.ballIndex))
+						if (unusedNumbers.Contains(ball.ballIndex))
 						{
 							ballsHolder.RemoveBall(b);
 							b = 99999;
@@ -1302,27 +1301,27 @@ public class LevelController_Bingo : MonoBehaviour
 		}
 		else
 		{
-			bool ballInHole = false;
-			bool gotBallInHole = false;
+			bool shouldAccept = false;
+			bool shouldReject = false;
 
 			if (bingoInfo.IsBallInHole())
 			{
 				BingoBall b = bingoInfo.GetCurrentBall();
 				if (b.type == BingoBall.Type.Bad)
 				{
-					gotBallInHole = true;
+					shouldReject = true;
 				}
 				else if (b.type == BingoBall.Type.Powerup)
 				{
-					ballInHole = true;
+					shouldAccept = true;
 				}
 				else if (b.type == BingoBall.Type.GalleryToken)
 				{
-					ballInHole = true;
+					shouldAccept = true;
 				}
 				else if (b.type == BingoBall.Type.Bonus)
 				{
-					ballInHole = true;
+					shouldAccept = true;
 				}
 				else
 				{
@@ -1339,17 +1338,17 @@ public class LevelController_Bingo : MonoBehaviour
 					
 					if (numberFound)
 					{
-						ballInHole = true;
+						shouldAccept = true;
 					}
 					else
 					{
-						gotBallInHole = true;
+						shouldReject = true;
 					}
 				}
 			}
 
-			HUDControllerScript.Script.hud_bingo.helpHandLeftGO.SetActiveCached(gotBallInHole);
-			HUDControllerScript.Script.hud_bingo.helpHandRightGO.SetActiveCached(ballInHole);
+			HUDControllerScript.Script.hud_bingo.helpHandLeftGO.SetActiveCached(shouldReject);
+			HUDControllerScript.Script.hud_bingo.helpHandRightGO.SetActiveCached(shouldAccept);
 		}
 	}
 	#endregion helping hands
@@ -1610,9 +1609,9 @@ public class LevelController_Bingo : MonoBehaviour
 			stickerScore += collectedStickers[c] * stickersDatabaseItem.value;
 		}
 			
-		var m = GetLevelInfo();
+		var levelInfo = GetLevelInfo();
 		
-		int lteGemts = 0;
+		int lineGems = 0;
 		
 		// Gems per card depend on lines completed, scaled by bet level. For example, with
 		// LineScore2 = 20 and betLevel 2, a card with two lines adds 20 * 3 = 60. Cards with zero
@@ -1622,24 +1621,24 @@ public class LevelController_Bingo : MonoBehaviour
 			int numLines = bcard.GetNumLinesComplete();
 			if (GameVars.bingo.isPlayingMegaBingo)
 			{
-				lteGemts += GameVars.bingo.GetWinAmount_MegaBingo(GameVars.bingo.zoneIndex_megaBingo, numLines);
+				lineGems += GameVars.bingo.GetWinAmount_MegaBingo(GameVars.bingo.zoneIndex_megaBingo, numLines);
 				continue;
 			}
 			if (numLines == 1)
 			{
-				lteGemts += m.LineScore1 * (GameVars.bingo.betLevel + 1);
+				lineGems += levelInfo.LineScore1 * (GameVars.bingo.betLevel + 1);
 			}
 			if (numLines == 2)
 			{
-				lteGemts += m.LineScore2 * (GameVars.bingo.betLevel + 1);
+				lineGems += levelInfo.LineScore2 * (GameVars.bingo.betLevel + 1);
 			}
 			if (numLines == 3)
 			{
-				lteGemts += m.LineScore3 * (GameVars.bingo.betLevel + 1);
+				lineGems += levelInfo.LineScore3 * (GameVars.bingo.betLevel + 1);
 			}
 		}
 		
-		levelGems += lteGemts;
+		levelGems += lineGems;
 		levelGems += GameVars.bingo.levelLottoPrize;
 		
 		Debug.Log("level gems "+levelGems);
