@@ -155,12 +155,12 @@ public class BingoBallsHolder : MonoBehaviour {
 		int num_bad;
 		num_bad = bgd.BadBallsPerLevel;
 
-		int num_gallery_tokkens;
+		int num_gallery_tokens;
 		// One token-ball allotment per card: numCardsIndex 0 means one card, so 2 per card with
 		// index 1 gives 4 balls.
-		num_gallery_tokkens = bgd.TokenBallsPerCard * (GameVars.bingo.numCardsIndex + 1);
+		num_gallery_tokens = bgd.TokenBallsPerCard * (GameVars.bingo.numCardsIndex + 1);
 
-		int num_tokens_per_tokken_ball = bgd.TokensPerTokenBall;
+		int num_tokens_per_token_ball = bgd.TokensPerTokenBall;
 
 		balls = new List<BingoBall> ();
 		BingoBall ball;
@@ -202,10 +202,10 @@ public class BingoBallsHolder : MonoBehaviour {
 			balls.Add(ball);
 		}
 
-		for (int i = 0; i < num_gallery_tokkens; i++) {
+		for (int i = 0; i < num_gallery_tokens; i++) {
 			ball = Instantiate(ballPrefab);
 			ball.InitFromController(this, i, BingoBall.Type.GalleryToken, 0);
-			ball.numTokens = num_tokens_per_tokken_ball;
+			ball.numTokens = num_tokens_per_token_ball;
 			balls.Add(ball);
 		}
 
@@ -356,16 +356,16 @@ public class BingoBallsHolder : MonoBehaviour {
 			}
 		}
 
-		List<int> availableOccupiedBallNumbers = new List<int>();
+		List<int> unoccupiedBallNumbers = new List<int>();
 
 		for (int i = 0; i < balls.Count; i++) {
 			if (balls[i].type == BingoBall.Type.Number) {
-				availableOccupiedBallNumbers.Add(i);
+				unoccupiedBallNumbers.Add(i);
 			}
 		}
 
 		foreach (int n in occupiedBallNumbers) {
-			availableOccupiedBallNumbers.Remove(n);
+			unoccupiedBallNumbers.Remove(n);
 		}
 
 		int db_num;
@@ -377,16 +377,16 @@ public class BingoBallsHolder : MonoBehaviour {
 		if (lc.bingoCards.Count == 3) {db_num = GlobalDatabase.GetAsset ().bingoGlobalDatabase.MaxBallsRemoved3;}
 		if (lc.bingoCards.Count == 4) {db_num = GlobalDatabase.GetAsset ().bingoGlobalDatabase.MaxBallsRemoved4;}
 
-		int num_available_balls_not_on_card = availableOccupiedBallNumbers.Count;
+		int num_available_balls_not_on_card = unoccupiedBallNumbers.Count;
 
 		if (db_num > (num_available_balls_not_on_card/2) ) {
 			db_num = (num_available_balls_not_on_card/2);
 		}
 
-		TNUtils.Shuffle(availableOccupiedBallNumbers, 1000);
+		TNUtils.Shuffle(unoccupiedBallNumbers, 1000);
 
 		for (int i = 0; i < db_num; i++) {
-			RemoveBall (availableOccupiedBallNumbers [i]);
+			RemoveBall (unoccupiedBallNumbers [i]);
 		}
 
 	}
