@@ -372,14 +372,14 @@ public class BingoCard : MonoBehaviour {
 					
 					BingoCardNumber b = cardNumbers[cell.y * gridW + cell.x];
 					
-					bool c = b.IsChecked();
+					bool isChecked = b.IsChecked();
 
-					bool o = b.isOccupied;
+					bool isOccupied = b.isOccupied;
 
 
 					// Empty cells count as checked, so a line holding only its occupied cells can
 					// complete.
-					if (c == true || o == false) {
+					if (isChecked == true || isOccupied == false) {
 						numChecked++;
 					}
 					
