@@ -145,12 +145,12 @@ public class HUDMoreBallsOffer : MonoBehaviour, ISuccessOrFailHandler
         Debug.Log("showing offer");
         mainGO.SetActive(true);
 
-        int a1 = GameVars.bingo.GetMoreTimeNumber_Video();
-        int a2 = GameVars.bingo.GetMoreTimeNumber_Purchase();
-        string m = IAP.GetPriceString("extratime_1");
+        int videoSeconds = GameVars.bingo.GetMoreTimeNumber_Video();
+        int purchaseSeconds = GameVars.bingo.GetMoreTimeNumber_Purchase();
+        string price = IAP.GetPriceString("extratime_1");
 
-        watchVideoText.text = "Watch a video for " + a1 + " more seconds of play?";
-        buyBallsText.text = "Buy " + a2 + " more seconds play for " + m;
+        watchVideoText.text = "Watch a video for " + videoSeconds + " more seconds of play?";
+        buyBallsText.text = "Buy " + purchaseSeconds + " more seconds play for " + price;
 
 
         buyBallsGO.SetActive(true);
