@@ -99,8 +99,8 @@ public class PowerupSelected : UI_Selectable_Base
 			// Maps the timer from 0..timerMax to 0..1 along the curve. Example: 0.15 s into 0.3 s
 			// gives 0.5.
 			float f = TNUtils.ScaleTo( 0, 1, 0, timerMax, timer );
-			float yy = moveOnAnimCurve.Evaluate( f );
-			transform.localScale = new Vector3( yy, yy, yy );
+			float scale = moveOnAnimCurve.Evaluate( f );
+			transform.localScale = new Vector3( scale, scale, scale );
 		}
 		else if ( state == 5 )
 		{
@@ -123,8 +123,8 @@ public class PowerupSelected : UI_Selectable_Base
 			}
 
 			float f = TNUtils.ScaleTo( 0, 1, 0, timerMax, timer );
-			float yy = moveOffAnimCurve.Evaluate( f );
-			transform.localScale = new Vector3( yy, yy, yy );
+			float scale = moveOffAnimCurve.Evaluate( f );
+			transform.localScale = new Vector3( scale, scale, scale );
 
 			// After scaling off, this goes back into state 2 with the timer reset, so the object
 			// scales on again.
