@@ -22,7 +22,7 @@ public class Pop_BingoPowerupPopup : MonoBehaviour
     float stopTime = 1f;
 
     float timer;
-	float state;
+	int state;
 
     Vector3 fromPos;
     Vector3 toPos; 
