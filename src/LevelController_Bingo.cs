@@ -211,8 +211,7 @@ public class LevelController_Bingo : MonoBehaviour
 
 	public IList GetTypeIds()
 	{
-		List<string> idList = new List<string>();
-		return idList;
+		return new List<string>();
 	}
 
 	void Awake()
@@ -280,7 +279,7 @@ public class LevelController_Bingo : MonoBehaviour
 
 		// Only the holder for the chosen card count is shown. bingoCards1 to bingoCards4 must
 		// match the holders in order.
-		for (int c=0;c<4;c++)
+		for (int c=0;c<bingoCardHolders.Length;c++)
 		{
 			bingoCardHolders[c].SetActive(numCardsIndex == c);
 		}
@@ -508,8 +507,8 @@ public class LevelController_Bingo : MonoBehaviour
 	/// </summary>
 	void GetCoinsForCorrectBall()
 	{
-		int b = GlobalDatabase.GetAsset().bingoGlobalDatabase.CoinsPerCorrectBallPerCard * bingoCards.Count;
-		levelCash += b;
+		int coins = GlobalDatabase.GetAsset().bingoGlobalDatabase.CoinsPerCorrectBallPerCard * bingoCards.Count;
+		levelCash += coins;
 	}
 
 	/// <summary>
@@ -548,7 +547,7 @@ public class LevelController_Bingo : MonoBehaviour
 		else
 		{
 			bool soundPlayed = false;
-			int num = 0;
+			int numCardsWithoutNumber = 0;
 
 			// Every card holding the number is daubed and awards XP. Coins, sound and levelDaubs
 			// are counted once per ball, not per card.
@@ -568,13 +567,12 @@ public class LevelController_Bingo : MonoBehaviour
 				}
 				else
 				{
-					num++;
+					numCardsWithoutNumber++;
 				}
 			}
 
-			// num counts cards without the number. It only equals the card count when the ball
-			// matched nowhere, which is a miss.
-			if (num == bingoCards.Count)
+			// Only a ball that matched no card is a miss.
+			if (numCardsWithoutNumber == bingoCards.Count)
 			{
 				LoseTime();
 				numMisses++;
@@ -701,7 +699,7 @@ public class LevelController_Bingo : MonoBehaviour
 			
 			levelXP += xpToGive;
 			
-			Pop_BingoCardXpPopup xpPopup = (Pop_BingoCardXpPopup)Instantiate(bingoCardXpPopupPrefab);
+			Pop_BingoCardXpPopup xpPopup = Instantiate(bingoCardXpPopupPrefab);
 			xpPopup.transform.position = ballsHolder.holeTransform.position;
 			xpPopup.InitFromController(xpToGive);
 		}
@@ -753,7 +751,7 @@ public class LevelController_Bingo : MonoBehaviour
 		int amt = 1;
 		levelGalleryTokens += amt;
 
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupDaubPrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupDaubPrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(amt);
 
@@ -797,7 +795,7 @@ public class LevelController_Bingo : MonoBehaviour
 
 			audioGroup.Play("Accept_Powerup_ColumnIndicator");
 
-			Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupColumnIndicatorPrefab);
+			Pop_BingoPowerupPopup pop = Instantiate(powerupPopupColumnIndicatorPrefab);
 			pop.transform.position = ballsHolder.holeTransform.position;
 			pop.InitFromController(0);
 		}
@@ -831,7 +829,7 @@ public class LevelController_Bingo : MonoBehaviour
 		Debug.Log("start helping hands "+value);
 		StartHelpingHands(value);
 
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupHelpingHandPrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupHelpingHandPrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(0);
 	}
@@ -883,7 +881,7 @@ public class LevelController_Bingo : MonoBehaviour
 			}
 		}
 
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupBonusLinePrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupBonusLinePrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(0);
 	}
@@ -916,7 +914,7 @@ public class LevelController_Bingo : MonoBehaviour
 			}
 		}
 
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupFreeNumberPrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupFreeNumberPrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(amtFound);
 	}
@@ -925,7 +923,7 @@ public class LevelController_Bingo : MonoBehaviour
 	{
 		countdownTimer += timeToAdd;
 
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupExtraTimePrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupExtraTimePrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(timeToAdd);
 	}
@@ -938,7 +936,7 @@ public class LevelController_Bingo : MonoBehaviour
 		int amtToGive = cashToAdd*(GameVars.bingo.betLevel+1);
 		levelCash += amtToGive;
 
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupCashPrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupCashPrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(amtToGive);
 	}
@@ -955,7 +953,7 @@ public class LevelController_Bingo : MonoBehaviour
 		
 		levelXP += xpToGive;
 		
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupXPPrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupXPPrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(xpToGive);
 	}
@@ -966,7 +964,7 @@ public class LevelController_Bingo : MonoBehaviour
 
 		levelGems += amtToGive;
 		
-		Pop_BingoPowerupPopup pop = (Pop_BingoPowerupPopup)Instantiate(powerupPopupGemPrefab);
+		Pop_BingoPowerupPopup pop = Instantiate(powerupPopupGemPrefab);
 		pop.transform.position = ballsHolder.holeTransform.position;
 		pop.InitFromController(amtToGive);
 	}
@@ -987,7 +985,7 @@ public class LevelController_Bingo : MonoBehaviour
         
         levelXP += xpToGive;
         
-        Pop_BingoCardXpPopup xpPopup = (Pop_BingoCardXpPopup)Instantiate(bingoCardXpPopupPrefab);
+        Pop_BingoCardXpPopup xpPopup = Instantiate(bingoCardXpPopupPrefab);
         xpPopup.transform.position = cardNumber.transform.position;
         xpPopup.InitFromController(xpToGive);
 		
@@ -1018,14 +1016,14 @@ public class LevelController_Bingo : MonoBehaviour
 		audioGroup.Play("Miss_Ball");
 
 
-		GameObject go = (GameObject)Instantiate (failParticleSystem);
+		GameObject go = Instantiate (failParticleSystem);
 		go.transform.localScale = new Vector3(1,1,1);
 		go.transform.position = new Vector3(ballsHolder.centreMarker.position.x, ballsHolder.centreMarker.position.y , 0.0f);
 	}
 
 	void PlaySuccessParticleSystem()
 	{
-		GameObject go = (GameObject)Instantiate (successParticleSystem);
+		GameObject go = Instantiate (successParticleSystem);
 		go.transform.localScale = new Vector3(1,1,1);
 		go.transform.position = new Vector3(ballsHolder.centreMarker.position.x, ballsHolder.centreMarker.position.y , 0.0f);
     }
@@ -1060,7 +1058,7 @@ public class LevelController_Bingo : MonoBehaviour
 		
 		if (!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.R))
 		{
-			List<int> arr = bingoCards[0].GetUnusedNumbers();
+			List<int> unusedNumbers = bingoCards[0].GetUnusedNumbers();
 
 			// Debug key that pulls up to five machine balls whose numbers are still unused on the
 			// first card. Setting b = 99999 ends the inner loop after one removal per pass.
@@ -1071,7 +1069,7 @@ public class LevelController_Bingo : MonoBehaviour
 					BingoBall ball = ballsHolder.balls[b];
 					if (ball.type == BingoBall.Type.Number && ball.state == BingoBall.State.InPlay)
 					{
-						if (arr.Contains(ball.ballIndex))
+						if (unusedNumbers.Contains(ball.ballIndex))
 						{
 							ballsHolder.RemoveBall(b);
 							b = 99999;
@@ -1303,27 +1301,27 @@ public class LevelController_Bingo : MonoBehaviour
 		}
 		else
 		{
-			bool ballInHole = false;
-			bool gotBallInHole = false;
+			bool shouldAccept = false;
+			bool shouldReject = false;
 
 			if (bingoInfo.IsBallInHole())
 			{
 				BingoBall b = bingoInfo.GetCurrentBall();
 				if (b.type == BingoBall.Type.Bad)
 				{
-					gotBallInHole = true;
+					shouldReject = true;
 				}
 				else if (b.type == BingoBall.Type.Powerup)
 				{
-					ballInHole = true;
+					shouldAccept = true;
 				}
 				else if (b.type == BingoBall.Type.GalleryToken)
 				{
-					ballInHole = true;
+					shouldAccept = true;
 				}
 				else if (b.type == BingoBall.Type.Bonus)
 				{
-					ballInHole = true;
+					shouldAccept = true;
 				}
 				else
 				{
@@ -1340,17 +1338,17 @@ public class LevelController_Bingo : MonoBehaviour
 					
 					if (numberFound)
 					{
-						ballInHole = true;
+						shouldAccept = true;
 					}
 					else
 					{
-						gotBallInHole = true;
+						shouldReject = true;
 					}
 				}
 			}
 
-			HUDControllerScript.Script.hud_bingo.helpHandLeftGO.SetActiveCached(gotBallInHole);
-			HUDControllerScript.Script.hud_bingo.helpHandRightGO.SetActiveCached(ballInHole);
+			HUDControllerScript.Script.hud_bingo.helpHandLeftGO.SetActiveCached(shouldReject);
+			HUDControllerScript.Script.hud_bingo.helpHandRightGO.SetActiveCached(shouldAccept);
 		}
 	}
 	#endregion helping hands
@@ -1370,7 +1368,7 @@ public class LevelController_Bingo : MonoBehaviour
     #region countdownlines
     void SetCountdownSprite(int index)
 	{
-		for (int c = 0; c < 4; c++)
+		for (int c = 0; c < pregameCountdownSpriteGOs.Length; c++)
 		{
 			if (c == index)
 			{
@@ -1611,9 +1609,9 @@ public class LevelController_Bingo : MonoBehaviour
 			stickerScore += collectedStickers[c] * stickersDatabaseItem.value;
 		}
 			
-		var m = GetLevelInfo();
+		var levelInfo = GetLevelInfo();
 		
-		int lteGemts = 0;
+		int lineGems = 0;
 		
 		// Gems per card depend on lines completed, scaled by bet level. For example, with
 		// LineScore2 = 20 and betLevel 2, a card with two lines adds 20 * 3 = 60. Cards with zero
@@ -1623,24 +1621,24 @@ public class LevelController_Bingo : MonoBehaviour
 			int numLines = bcard.GetNumLinesComplete();
 			if (GameVars.bingo.isPlayingMegaBingo)
 			{
-				lteGemts += GameVars.bingo.GetWinAmount_MegaBingo(GameVars.bingo.zoneIndex_megaBingo, numLines);
+				lineGems += GameVars.bingo.GetWinAmount_MegaBingo(GameVars.bingo.zoneIndex_megaBingo, numLines);
 				continue;
 			}
 			if (numLines == 1)
 			{
-				lteGemts += m.LineScore1 * (GameVars.bingo.betLevel + 1);
+				lineGems += levelInfo.LineScore1 * (GameVars.bingo.betLevel + 1);
 			}
 			if (numLines == 2)
 			{
-				lteGemts += m.LineScore2 * (GameVars.bingo.betLevel + 1);
+				lineGems += levelInfo.LineScore2 * (GameVars.bingo.betLevel + 1);
 			}
 			if (numLines == 3)
 			{
-				lteGemts += m.LineScore3 * (GameVars.bingo.betLevel + 1);
+				lineGems += levelInfo.LineScore3 * (GameVars.bingo.betLevel + 1);
 			}
 		}
 		
-		levelGems += lteGemts;
+		levelGems += lineGems;
 		levelGems += GameVars.bingo.levelLottoPrize;
 		
 		Debug.Log("level gems "+levelGems);
