@@ -240,7 +240,7 @@ public class Pop_RewardOverlay : MonoBehaviour
 
         if (ri.rewardType == RewardType.InstantCoins)
             audioGroup.Play("Coins");
-        if (ri.rewardType == RewardType.InstantGems)
+        if (ri.rewardType == RewardType.InstantCherry)
             audioGroup.Play("Gems");
         if (ri.rewardType == RewardType.DailyCherries)
             audioGroup.Play("DailyGems");

@@ -19,7 +19,7 @@ public class RewardItem
 
 	public string GetRewardText()
 	{
-		if ( rewardType == RewardType.MegaCherries )
+		if ( rewardType == RewardType.InstantCherry )
 		{
 			return "Gems!";
 		}
@@ -50,7 +50,7 @@ public class RewardItem
 			GameVars.bingo.bonusDailyGems += rewardValue;
 		}
 
-		if ( rewardType == RewardType.MegaCherries )
+		if ( rewardType == RewardType.InstantCherry )
 		{
 			GameVars.bingo.AddGems( rewardValue );
 			TNAnalytics.GainCurrency( TNAnalyticsCurrency.Gems, "reward_item", rewardValue );
