@@ -393,12 +393,12 @@ public class GameVars_Bingo
 	DateTime gemMineDailyStartTime;
 	int numDailyGemsCollected;
 
-	public int GemMine_GetNumDailyGemsColleted()
+	public int GemMine_GetNumDailyGemsCollected()
 	{
 		return numDailyGemsCollected;
 	}
 
-	public void GemMine_AddNumDailyGemsColleted(int amt)
+	public void GemMine_AddNumDailyGemsCollected(int amt)
 	{
 		numDailyGemsCollected += amt;
 	}

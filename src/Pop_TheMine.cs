@@ -82,7 +82,7 @@ public class Pop_TheMine : UI_Screen_Base, ISuccessOrFailHandler
         int numToShow = NumGemsAvailableToCollect();
         // The amount is logged as collected before it is added, so the next count of available
         // gems drops to zero.
-        bingo.GemMine_AddNumDailyGemsColleted(numToShow);
+        bingo.GemMine_AddNumDailyGemsCollected(numToShow);
         bingo.AddGems(numToShow);
 
         // Once a full day has passed, the base restarts at today after collecting, which starts a
@@ -100,7 +100,7 @@ public class Pop_TheMine : UI_Screen_Base, ISuccessOrFailHandler
         GameVars_Bingo bingo = GameVars.bingo;
         int startBaseNumGems = bingo.GemMine_GetNumGemsSinceDayStarted();
         // Gems earned since the day started minus gems already collected today.
-        int numGemsNotCollected = startBaseNumGems - bingo.GemMine_GetNumDailyGemsColleted();
+        int numGemsNotCollected = startBaseNumGems - bingo.GemMine_GetNumDailyGemsCollected();
 
         return numGemsNotCollected;
     }

@@ -117,7 +117,7 @@ public class Pop_UIItemAvailable : MonoBehaviour
         if (itemType == ItemType.Mine)
         {
             int startBaseNumGems = gv_b.GemMine_GetNumGemsSinceDayStarted();
-            int numGemsNotCollected = startBaseNumGems - gv_b.GemMine_GetNumDailyGemsColleted();
+            int numGemsNotCollected = startBaseNumGems - gv_b.GemMine_GetNumDailyGemsCollected();
             // Same uncollected-gem count as the mine screen.
             numToShow = numGemsNotCollected;
         }

@@ -144,7 +144,7 @@ public class AdsAndAutoplayTests : HostTest
 		Assert.DoesNotContain("buttonMegaBingo", Line("buttons").Split("  ")); // locked below the Mega Room's level
 		Assert.Contains("lock/xpText: 2", screen);
 		Assert.Contains("messageText: Spin unlocks at level 2", screen);
-		Assert.Contains("buttonMine/textNumber: " + (GameVars.bingo.GemMine_GetNumGemsSinceDayStarted() - GameVars.bingo.GemMine_GetNumDailyGemsColleted()), screen);
+		Assert.Contains("buttonMine/textNumber: " + (GameVars.bingo.GemMine_GetNumGemsSinceDayStarted() - GameVars.bingo.GemMine_GetNumDailyGemsCollected()), screen);
 		Do("click spinLockButton");
 		Assert.Contains("text: Reach level 2 to spin the wheel", screen);
 		Do("wait 3");
