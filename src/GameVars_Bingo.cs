@@ -1273,8 +1273,7 @@ public class GameVars_Bingo
 
 		hasShownIngameHelp = SaveData.GetVar("hasShownIngameHelp", hasShownIngameHelp);
 		hasShownLevelSelectHelp = SaveData.GetVar("hasShownLevelSelectHelp", hasShownLevelSelectHelp);
-		// A missing gems key falls back to 50, the same value as initialGems.
-		gems = SaveData.GetVar("gems", 50);
+		gems = SaveData.GetVar("gems", initialGems);
 		displayGems = SaveData.GetVar("displayGems", displayGems);
 		xp = SaveData.GetVar("xp", xp);
 		zoneIndex = SaveData.GetVar("zoneIndex", 0);

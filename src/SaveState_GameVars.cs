@@ -122,7 +122,7 @@ public class SaveState_GameVars {
         this.numCardsIndex = 0;
 
         // A new game starts with 50 gems, and the shown count begins equal to the real count.
-        this.gems = this.displayGems = 50;
+        this.gems = this.displayGems = GameVars_Bingo.initialGems;
         this.xp = 0;
 
         this.slotMachine_levelAndValue = new LevelAndValue();
