@@ -17,7 +17,7 @@ public class StickersDatabase {
     }
 
     public void Verify() {
-        int groups = ( int )( this.items.Length / numPerGroup );
+        int groups = this.items.Length / numPerGroup;
         int shouldBe = groups * numPerGroup;
 
         Debug.Log( "Verifying Stickers" );
