@@ -110,8 +110,7 @@ public class BingoGlobalDatabase
 	{
 		if(rankList.Length != rankCashList.Length) 
 		{
-			HelpItem help = new HelpItem(HelpType.Warning, "Rank List and Rank Cash List need to be the same size", HelpPosition.Before);
-			return help;
+			return new HelpItem(HelpType.Warning, "Rank List and Rank Cash List need to be the same size", HelpPosition.Before);
 		}
 		return null;
 	}

@@ -339,7 +339,6 @@ public class GameVars_Bingo
 		for (int i = 0; i < 10; i ++)
 		{
 			int days = (now - checkDay).Days;
-			int index = days / 7;
 
 			if (days % 7 == 0)
 			{
@@ -356,9 +355,7 @@ public class GameVars_Bingo
 		DateTime dayNotTime = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
 		DateTime nextMorning = dayNotTime.AddDays(7);
 
-		TimeSpan ts = nextMorning - GetDateTimeNow();
-
-		return ts;
+		return nextMorning - GetDateTimeNow();
 	}
 
 	public void AddStat(GlobalStat stat, int amt)
@@ -1027,8 +1024,7 @@ public class GameVars_Bingo
 		DateTime dt = GetDailyTaskStartTime();
 		dt = dt.AddDays(1);
 
-		TimeSpan total = dt - GetDateTimeNow();
-		return total;
+		return dt - GetDateTimeNow();
 	}
 
 	public TimeSpan GetTimeUntilWeeklyTaskFinishes()
@@ -1036,8 +1032,7 @@ public class GameVars_Bingo
 		DateTime dt = GetWeeklyTaskStartTime();
 		dt = dt.AddDays(7);
 
-		TimeSpan total = dt - GetDateTimeNow();
-		return total;
+		return dt - GetDateTimeNow();
 	}
 
 	public static int dateTimeDayOffset;
@@ -1132,21 +1127,20 @@ public class GameVars_Bingo
 	{
 		// This call is made only for its side effect of setting up the task start times. Its
 		// return value is not used.
-		DateTime firstRun = GetFirstRunTime();
+		GetFirstRunTime();
 		return dailyTaskStartTime;
 	}
 
 	public DateTime GetWeeklyTaskStartTime()
 	{
-		DateTime firstRun = GetFirstRunTime();
+		GetFirstRunTime();
 		return weeklyTaskStartTime;
 	}
 
 	public TimeSpan GetTimeSinceFirstRun()
 	{
 		DateTime firstRun = GetFirstRunTime();
-		TimeSpan ts =  GameVars.bingo.GetDateTimeNow() - firstRun;
-		return ts;
+		return GameVars.bingo.GetDateTimeNow() - firstRun;
 	}
 
 	public DateTime GetFirstRunTime()

@@ -38,8 +38,7 @@ public class PowerupDatabaseItem
 	/// </summary>
 	public string GetDescription()
 	{
-		string str = LocalizationDatabase.GetAsset().TranslateString( description, GameVars.currentLanguage );
-		return str;
+		return LocalizationDatabase.GetAsset().TranslateString( description, GameVars.currentLanguage );
 	}
 
 	public override string ToString()

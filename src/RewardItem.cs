@@ -72,7 +72,6 @@ public class RewardItem
 
 	public override string ToString()
 	{
-		string s = rewardType.ToString() + "  " + rewardValue.ToString() + "   :   " + valueNeeded.ToString();
-		return s;
+		return rewardType.ToString() + "  " + rewardValue.ToString() + "   :   " + valueNeeded.ToString();
 	}
 }

@@ -143,13 +143,10 @@ public class SaveState_GameVars {
     /// default values.
     /// </summary>
     public static SaveState_GameVars NewFromJson( string j ) {
-        SaveState_GameVars sv = null;
-        sv = JsonUtility.FromJson<SaveState_GameVars>( j );
-        return sv;
+        return JsonUtility.FromJson<SaveState_GameVars>( j );
     }
 
     public string ToJson() {
-        string result = JsonUtility.ToJson( this );
-        return result;
+        return JsonUtility.ToJson( this );
     }
 }
