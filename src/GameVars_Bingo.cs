@@ -1088,10 +1088,10 @@ public class GameVars_Bingo
 		if (specialOffers.Count == 0)
 			return string.Empty;
 
-		int weeks = specialOffers.Count;
+		int numOffers = specialOffers.Count;
 		// The offer rotates daily through the list in the order the IAP data gives. With 3 offers,
 		// day 738001 selects index 1.
-		int index = days % weeks;
+		int index = days % numOffers;
 		
 		return specialOffers[index].Id;
 	}
@@ -1300,10 +1300,10 @@ public class GameVars_Bingo
 		// current values and are set up on first use.
 		if (firstRunTimeHasBeenSet)
 		{
-			long lastChecked = 0;
-			firstRunTime = System.DateTime.FromBinary(SaveData.GetVar("firstRunTime", lastChecked));
-			dailyTaskStartTime = System.DateTime.FromBinary(SaveData.GetVar("dailyTaskStartTime", lastChecked));
-			weeklyTaskStartTime = System.DateTime.FromBinary(SaveData.GetVar("weeklyTaskStartTime", lastChecked));
+			long defaultTime = 0;
+			firstRunTime = System.DateTime.FromBinary(SaveData.GetVar("firstRunTime", defaultTime));
+			dailyTaskStartTime = System.DateTime.FromBinary(SaveData.GetVar("dailyTaskStartTime", defaultTime));
+			weeklyTaskStartTime = System.DateTime.FromBinary(SaveData.GetVar("weeklyTaskStartTime", defaultTime));
 		}
 
 		numDailyGemsCollected = SaveData.GetVar("numDailyGemsCollected", numDailyGemsCollected);
