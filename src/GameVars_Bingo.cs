@@ -339,7 +339,6 @@ public class GameVars_Bingo
 		for (int i = 0; i < 10; i ++)
 		{
 			int days = (now - checkDay).Days;
-			int index = days / 7;
 
 			if (days % 7 == 0)
 			{
@@ -356,9 +355,7 @@ public class GameVars_Bingo
 		DateTime dayNotTime = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
 		DateTime nextMorning = dayNotTime.AddDays(7);
 
-		TimeSpan ts = nextMorning - GetDateTimeNow();
-
-		return ts;
+		return nextMorning - GetDateTimeNow();
 	}
 
 	public void AddStat(GlobalStat stat, int amt)
@@ -393,12 +390,12 @@ public class GameVars_Bingo
 	DateTime gemMineDailyStartTime;
 	int numDailyGemsCollected;
 
-	public int GemMine_GetNumDailyGemsColleted()
+	public int GemMine_GetNumDailyGemsCollected()
 	{
 		return numDailyGemsCollected;
 	}
 
-	public void GemMine_AddNumDailyGemsColleted(int amt)
+	public void GemMine_AddNumDailyGemsCollected(int amt)
 	{
 		numDailyGemsCollected += amt;
 	}
@@ -1027,8 +1024,7 @@ public class GameVars_Bingo
 		DateTime dt = GetDailyTaskStartTime();
 		dt = dt.AddDays(1);
 
-		TimeSpan total = dt - GetDateTimeNow();
-		return total;
+		return dt - GetDateTimeNow();
 	}
 
 	public TimeSpan GetTimeUntilWeeklyTaskFinishes()
@@ -1036,8 +1032,7 @@ public class GameVars_Bingo
 		DateTime dt = GetWeeklyTaskStartTime();
 		dt = dt.AddDays(7);
 
-		TimeSpan total = dt - GetDateTimeNow();
-		return total;
+		return dt - GetDateTimeNow();
 	}
 
 	public static int dateTimeDayOffset;
@@ -1093,10 +1088,10 @@ public class GameVars_Bingo
 		if (specialOffers.Count == 0)
 			return string.Empty;
 
-		int weeks = specialOffers.Count;
+		int numOffers = specialOffers.Count;
 		// The offer rotates daily through the list in the order the IAP data gives. With 3 offers,
 		// day 738001 selects index 1.
-		int index = days % weeks;
+		int index = days % numOffers;
 		
 		return specialOffers[index].Id;
 	}
@@ -1132,21 +1127,20 @@ public class GameVars_Bingo
 	{
 		// This call is made only for its side effect of setting up the task start times. Its
 		// return value is not used.
-		DateTime firstRun = GetFirstRunTime();
+		GetFirstRunTime();
 		return dailyTaskStartTime;
 	}
 
 	public DateTime GetWeeklyTaskStartTime()
 	{
-		DateTime firstRun = GetFirstRunTime();
+		GetFirstRunTime();
 		return weeklyTaskStartTime;
 	}
 
 	public TimeSpan GetTimeSinceFirstRun()
 	{
 		DateTime firstRun = GetFirstRunTime();
-		TimeSpan ts =  GameVars.bingo.GetDateTimeNow() - firstRun;
-		return ts;
+		return GameVars.bingo.GetDateTimeNow() - firstRun;
 	}
 
 	public DateTime GetFirstRunTime()
@@ -1273,8 +1267,7 @@ public class GameVars_Bingo
 
 		hasShownIngameHelp = SaveData.GetVar("hasShownIngameHelp", hasShownIngameHelp);
 		hasShownLevelSelectHelp = SaveData.GetVar("hasShownLevelSelectHelp", hasShownLevelSelectHelp);
-		// A missing gems key falls back to 50, the same value as initialGems.
-		gems = SaveData.GetVar("gems", 50);
+		gems = SaveData.GetVar("gems", initialGems);
 		displayGems = SaveData.GetVar("displayGems", displayGems);
 		xp = SaveData.GetVar("xp", xp);
 		zoneIndex = SaveData.GetVar("zoneIndex", 0);
@@ -1307,10 +1300,10 @@ public class GameVars_Bingo
 		// current values and are set up on first use.
 		if (firstRunTimeHasBeenSet)
 		{
-			long lastChecked = 0;
-			firstRunTime = System.DateTime.FromBinary(SaveData.GetVar("firstRunTime", lastChecked));
-			dailyTaskStartTime = System.DateTime.FromBinary(SaveData.GetVar("dailyTaskStartTime", lastChecked));
-			weeklyTaskStartTime = System.DateTime.FromBinary(SaveData.GetVar("weeklyTaskStartTime", lastChecked));
+			long defaultTime = 0;
+			firstRunTime = System.DateTime.FromBinary(SaveData.GetVar("firstRunTime", defaultTime));
+			dailyTaskStartTime = System.DateTime.FromBinary(SaveData.GetVar("dailyTaskStartTime", defaultTime));
+			weeklyTaskStartTime = System.DateTime.FromBinary(SaveData.GetVar("weeklyTaskStartTime", defaultTime));
 		}
 
 		numDailyGemsCollected = SaveData.GetVar("numDailyGemsCollected", numDailyGemsCollected);

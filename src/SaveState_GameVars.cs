@@ -122,7 +122,7 @@ public class SaveState_GameVars {
         this.numCardsIndex = 0;
 
         // A new game starts with 50 gems, and the shown count begins equal to the real count.
-        this.gems = this.displayGems = 50;
+        this.gems = this.displayGems = GameVars_Bingo.initialGems;
         this.xp = 0;
 
         this.slotMachine_levelAndValue = new LevelAndValue();
@@ -143,13 +143,10 @@ public class SaveState_GameVars {
     /// default values.
     /// </summary>
     public static SaveState_GameVars NewFromJson( string j ) {
-        SaveState_GameVars sv = null;
-        sv = JsonUtility.FromJson<SaveState_GameVars>( j );
-        return sv;
+        return JsonUtility.FromJson<SaveState_GameVars>( j );
     }
 
     public string ToJson() {
-        string result = JsonUtility.ToJson( this );
-        return result;
+        return JsonUtility.ToJson( this );
     }
 }
