@@ -582,7 +582,7 @@ public class AutoPlayer : AutoPlayerBase
         }
 
         // Always picks the highest unlocked level.
-        int highestUnlocked = screen.GetGighestAvailableIndex();
+        int highestUnlocked = screen.GetHighestAvailableIndex();
         screen.LevelPressed(screen.levelGroup.GetItem(highestUnlocked).gameObject);
     }
 }

@@ -154,7 +154,7 @@ public class Pop_LevelSelect : UI_Screen_Base {
     /// <summary>
     /// Returns the last unlocked index, not the first locked one. It is 0 when nothing is unlocked.
     /// </summary>
-    public int GetGighestAvailableIndex() {
+    public int GetHighestAvailableIndex() {
         int  playerXP = GameVars.bingo.GetXPLevel();
         int   maxIndex = 0;
         for (int i = 0; i < levelGroup.NumItems(); i++) {
