@@ -119,7 +119,7 @@ public class FirebaseHelper
             if (signedIn)
             {
                 Debug.Log("AuthStateChanged: Signed in " + currentUser.UserId);
-                OnFinishedAuthentication2();
+                OnFinishedAuthentication();
             }
         }
     }
@@ -187,7 +187,7 @@ public class FirebaseHelper
 
         return true;
     }
-    public static void OnFinishedAuthentication2()
+    public static void OnFinishedAuthentication()
     {
         if (!IsLoggedIn())
             return;
@@ -346,7 +346,7 @@ public class FirebaseHelper
         FirebaseRemoteConfig.Settings = configSettings;
 
         remoteConfigResults = new Dictionary<string, object>();
-        FirebaseHelperDefines.Game_InitRemmoteConfig(ref remoteConfigResults);
+        FirebaseHelperDefines.Game_InitRemoteConfig(ref remoteConfigResults);
         remoteConfigIsSetUp = true;
 
 

@@ -25,7 +25,7 @@ public class FirebaseHelperDefines
 	/// Adds the default value for each Remote Config key. Dictionary.Add throws on a duplicate key,
 	/// so this must run on an empty or fresh dictionary, and only once per dictionary.
 	/// </summary>
-	public static void Game_InitRemmoteConfig(ref Dictionary<string,System.Object> remoteConfigResults)
+	public static void Game_InitRemoteConfig(ref Dictionary<string,System.Object> remoteConfigResults)
 	{
 		// Ad frequency is stored as an int, so readers must cast it back to int rather than long
 		// or string.
