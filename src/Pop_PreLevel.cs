@@ -95,32 +95,32 @@ public class Pop_PreLevel : UI_Screen_Base
 		UIHelper.AddButton (button_picture, PicturePressed, true);
 	
 		RewardGroup rewardGroup = GetRewardGroup ();
-		LevelAndValue lettuAndValue = GetLevelAndValue ();
+		LevelAndValue levelAndValue = GetLevelAndValue ();
 
 		int levelNum = 0;
 		int amtNeeded = 0;
 		// When the reward group is complete, the last finished picture is shown. Otherwise the
 		// current picture is set up with the amount it still needs.
-		if (lettuAndValue.IsComplete (rewardGroup)) {
-			levelNum = lettuAndValue.level - 1;
+		if (levelAndValue.IsComplete (rewardGroup)) {
+			levelNum = levelAndValue.level - 1;
 		} else {
-			levelNum = lettuAndValue.level;
-			amtNeeded = rewardGroup.GetItem (lettuAndValue.level).valueNeeded;
+			levelNum = levelAndValue.level;
+			amtNeeded = rewardGroup.GetItem (levelAndValue.level).valueNeeded;
 			this.revealerBox.SetupPic (levelNum, amtNeeded);
 		}
 
 		this.revealerBox.SetImage (levelNum);
 
-		if (lettuAndValue.IsComplete (rewardGroup) == false) {
-			this.revealerBox.SetInitialReveals (lettuAndValue.value);
+		if (levelAndValue.IsComplete (rewardGroup) == false) {
+			this.revealerBox.SetInitialReveals (levelAndValue.value);
 		}
 
-		IntVector2 minMax = UI_LevelAndValueBox.GetMinMaxValues (lettuAndValue, rewardGroup, true);
+		IntVector2 minMax = UI_LevelAndValueBox.GetMinMaxValues (levelAndValue, rewardGroup, true);
 		int minValue = minMax.x;
 		int maxValue = minMax.y;
 
 		textTitle.text = levelInfo.levelName;
-		pictureText.text = lettuAndValue.value + "/" +maxValue;
+		pictureText.text = levelAndValue.value + "/" +maxValue;
 		pictureTitleText.text = GlobalDatabase.GetAsset ().levelInfo [GameVars.bingo.zoneIndex].imageNames [levelNum];
 
 		UpdateBonuses ();
@@ -287,10 +287,10 @@ public class Pop_PreLevel : UI_Screen_Base
 	{
 		LevelInfo levelInfo = GetLevelInfo ();
         // Cost is BetCost × (betLevel+1) × card count. For example, 10 × 3 × 4 gives 120.
-        int num = levelInfo.BetCost * (GameVars.bingo.betLevel + 1);
-		num *= GameVars.bingo.numCardsIndex + 1;
+        int cost = levelInfo.BetCost * (GameVars.bingo.betLevel + 1);
+		cost *= GameVars.bingo.numCardsIndex + 1;
 
-		return num;
+		return cost;
 	}
 
 	void InitBet()
@@ -304,8 +304,8 @@ public class Pop_PreLevel : UI_Screen_Base
 	
 		LevelInfo levelInfo = GetLevelInfo ();
 
-		int num = levelInfo.BetCost * (GameVars.bingo.betLevel+1);
-		text_bet_cost.text = num.ToString ();
+		int betCost = levelInfo.BetCost * (GameVars.bingo.betLevel+1);
+		text_bet_cost.text = betCost.ToString ();
 
 		button_betLess.interactable = true;
 		button_betMore.interactable = true;
@@ -347,15 +347,15 @@ public class Pop_PreLevel : UI_Screen_Base
 
         // The labels are filled in reverse order: bonus1 shows line 3 and bonus3 shows line 1.
         // Bonus4 is the sum of all three times the card count.
-        int num1 = levelInfo.LineScore1 * (GameVars.bingo.betLevel + 1);
-        int num2 = levelInfo.LineScore2 * (GameVars.bingo.betLevel + 1);
-        int num3 = levelInfo.LineScore3 * (GameVars.bingo.betLevel + 1);
-        int num4 = num1 + num2 + num3;
-		num4 *= GameVars.bingo.numCardsIndex + 1;
+        int line1Score = levelInfo.LineScore1 * (GameVars.bingo.betLevel + 1);
+        int line2Score = levelInfo.LineScore2 * (GameVars.bingo.betLevel + 1);
+        int line3Score = levelInfo.LineScore3 * (GameVars.bingo.betLevel + 1);
+        int totalScore = line1Score + line2Score + line3Score;
+		totalScore *= GameVars.bingo.numCardsIndex + 1;
 
-		text_bonus1.text = num3.ToString();
-		text_bonus2.text = num2.ToString();
-		text_bonus3.text = num1.ToString();
-		text_bonus4.text = num4.ToString();
+		text_bonus1.text = line3Score.ToString();
+		text_bonus2.text = line2Score.ToString();
+		text_bonus3.text = line1Score.ToString();
+		text_bonus4.text = totalScore.ToString();
 	}
 }

@@ -51,7 +51,7 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base
 		UIHelper.AddButton (useTokensButton, UseTokensClicked, true);
 
 		RewardGroup rewardGroup = GetRewardGroup ();
-		LevelAndValue lettuAndValue = GetLevelAndValue ();
+		LevelAndValue levelAndValue = GetLevelAndValue ();
 
 		levelAndValueBox.InitRewardHolder (rewardGroup,string.Empty);
 
@@ -69,14 +69,14 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base
 
 	public void UseTokensClicked(GameObject go)
 	{
-		int num = GameVars.bingo.numMegaTokensCollected;
+		int numTokens = GameVars.bingo.numMegaTokensCollected;
 		// With no tokens there is nothing to award, and while they are being awarded the same
 		// tokens are not awarded again, so no coroutine starts.
-		if (num == 0 || this.isAwardingTiles) {
+		if (numTokens == 0 || this.isAwardingTiles) {
 			return;
 		}
 			
-		StartCoroutine( this.UseTokensCR(num));
+		StartCoroutine( this.UseTokensCR(numTokens));
 
 		Refresh ();
 		SaveData.SaveAll ();
@@ -254,14 +254,14 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base
 		foreach (Pop_PreLevel_MegaBingo_LevelItem item in this.levelItems) {
 			LevelInfo levelInfo = GetLevelInfo (item.index);
 
-			// Wins for tiers 1, 2 and 3 go to bonus4, bonus3 and bonus2 respectively.
-			int num2 = GameVars.bingo.GetWinAmount_MegaBingo (item.index, 1);
-			int num3 = GameVars.bingo.GetWinAmount_MegaBingo (item.index, 2);
-			int num4 = GameVars.bingo.GetWinAmount_MegaBingo (item.index, 3);
+			// Wins for lines 1, 2 and 3 go to bonus4, bonus3 and bonus2 respectively.
+			int line1Score = GameVars.bingo.GetWinAmount_MegaBingo (item.index, 1);
+			int line2Score = GameVars.bingo.GetWinAmount_MegaBingo (item.index, 2);
+			int line3Score = GameVars.bingo.GetWinAmount_MegaBingo (item.index, 3);
 		
-			item.text_bonus2.text = num4.ToString();
-			item.text_bonus3.text = num3.ToString();
-			item.text_bonus4.text = num2.ToString();
+			item.text_bonus2.text = line3Score.ToString();
+			item.text_bonus3.text = line2Score.ToString();
+			item.text_bonus4.text = line1Score.ToString();
 		}
 	}
 }
