@@ -40,13 +40,13 @@ public class NewVersionAvailablePopup : MonoBehaviour
 
 
         // Both versions are read part by part; if either fails to parse, the popup closes.
-        bool one = TryParseVersion(GameVars.serverAppVersionControlItem.version, out serverVersionNum);
-        bool two = TryParseVersion(Application.version, out thisVersionNum);
+        bool serverVersionOK = TryParseVersion(GameVars.serverAppVersionControlItem.version, out serverVersionNum);
+        bool thisVersionOK = TryParseVersion(Application.version, out thisVersionNum);
 
         Debug.Log("Versions: this:" + thisVersionNum + "  test:" + serverVersionNum);
-        Debug.Log("VersionsOK: this:" + two.ToString() + "  test:" + one.ToString());
+        Debug.Log("VersionsOK: this:" + thisVersionOK.ToString() + "  test:" + serverVersionOK.ToString());
 
-        if (one == true && two!=false)
+        if (serverVersionOK == true && thisVersionOK!=false)
         {
 
 			// The popup stays open only when the server version is higher; an equal or lower one

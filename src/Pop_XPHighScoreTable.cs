@@ -143,9 +143,9 @@ public class Pop_XPHighScoreTable : UI_Screen_Base
 
 		// Height per row is cell height plus spacing. Example: 80 + 10 spacing with 100 scores
 		// gives 9000.
-		int xOfCells = (int)gridLayout.cellSize.y + (int)gridLayout.spacing.y;
+		int rowHeight = (int)gridLayout.cellSize.y + (int)gridLayout.spacing.y;
 		RectTransform rt = gridLayout.GetComponent<RectTransform>();
-		rt.SetHeight( xOfCells * numScores );
+		rt.SetHeight( rowHeight * numScores );
 		// A value of 1 scrolls to the top, so rank 1 is visible first.
 		scrollRect.verticalNormalizedPosition = 1;
 	}
@@ -265,9 +265,9 @@ public class HighScoreItem
 	{
 		return userID;
 	}
-	public void SetUserID( string r )
+	public void SetUserID( string id )
 	{
-		userID = r;
+		userID = id;
 	}
 
 	public int GetRank()
