@@ -156,9 +156,7 @@ public class FirebaseHelper
             return string.Empty;
 
         FirebaseAuth auth = Firebase.Auth.FirebaseAuth.DefaultInstance;
-        string id = auth.CurrentUser.UserId;
-
-        return id;
+        return auth.CurrentUser.UserId;
     }
     public static string GetUserName(bool sanitized = false)
     {
@@ -328,8 +326,7 @@ public class FirebaseHelper
         if (!remoteConfigIsSetUp)
             InitRemoteConfig();
 
-        ConfigValue configValue = FirebaseRemoteConfig.GetValue(id);
-        return configValue;
+        return FirebaseRemoteConfig.GetValue(id);
     }
     /// <summary>
     /// Non-final builds use developer mode and a zero cache age, so every fetch goes to the server.

@@ -326,15 +326,12 @@ public class Pop_LevelSelect : UI_Screen_Base {
 
     }
 
-    Vector2 GetPosOnLine( Pop_LevelSelectItem b , float t ) {
-        var  localPos = b.lineRenderer.GetPositionAlongLine(t);
-
-        return localPos;
+    Vector2 GetPosOnLine( Pop_LevelSelectItem item , float t ) {
+        return item.lineRenderer.GetPositionAlongLine(t);
     }
 
     RewardGroup  GetRewardGroup( int  zoneIndex ) {
-        RewardGroup   group = GlobalDatabase.GetAsset().levelInfo[zoneIndex].rewardGroup;
-        return group;
+        return GlobalDatabase.GetAsset().levelInfo[zoneIndex].rewardGroup;
     }
 
     LevelAndValue   GetLevelAndValue( int zoneIndex ) {

@@ -140,14 +140,12 @@ public class Pop_PreLevel : UI_Screen_Base
 
 	LevelInfo GetLevelInfo()
 	{
-		LevelInfo levelInfo = GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.zoneIndex];
-		return levelInfo;
+		return GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.zoneIndex];
 	}
 
 	RewardGroup GetRewardGroup()
 	{
-		RewardGroup rewardGroup = GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.zoneIndex].rewardGroup;
-		return rewardGroup;
+		return GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.zoneIndex].rewardGroup;
 	}
 
 	LevelAndValue GetLevelAndValue()

@@ -144,8 +144,7 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base
 
 	RewardGroup GetRewardGroup()
 	{
-		RewardGroup rewardGroup = GlobalDatabase.GetAsset().megaRewardGroup;
-		return rewardGroup;
+		return GlobalDatabase.GetAsset().megaRewardGroup;
 	}
 
 	LevelAndValue GetLevelAndValue()
@@ -156,8 +155,7 @@ public class Pop_PreLevel_MegaBingo : UI_Screen_Base
 
 	LevelInfo GetLevelInfo(int levelIndex)
 	{
-		LevelInfo levelInfo = GlobalDatabase.GetAsset().levelInfo_MegaBingo[levelIndex];
-		return levelInfo;
+		return GlobalDatabase.GetAsset().levelInfo_MegaBingo[levelIndex];
 	}
 
 	void Refresh()
