@@ -202,8 +202,6 @@ public class FacebookHelper : MonoBehaviour
 		JSONObject resultObject = new JSONObject(result.RawResult, -2, false, false);
 		if (resultObject.GetField("data") == null)
 			return;
-		string dataString = resultObject.GetField("data").ToString();
-		int count = resultObject.GetField("data").Count;
 		for(int i=0;i<resultObject.GetField("data").Count;i++)
 		{
 			JSONObject dataObject = resultObject.GetField("data")[i];
@@ -268,7 +266,6 @@ public class FacebookHelper : MonoBehaviour
 			if(getPendingGiftsDelegate!=null) getPendingGiftsDelegate(new List<FBAPI_Gift>());
 			return;
 		}
-		string dataString = resultObject.GetField("data").ToString();
 		int count = resultObject.GetField("data").Count;
 		List<FBAPI_Gift> giftList = new List<FBAPI_Gift>();
 		for(int i=0;i<count;i++)
@@ -386,7 +383,6 @@ public class FacebookHelper : MonoBehaviour
 
 
 		JSONObject resultObject = new JSONObject(jsonString, -2, false, false);
-		string dataString = resultObject.GetField("data").ToString();
 		int count = resultObject.GetField("data").Count;
 		List<FBAPI_Gift> giftList = new List<FBAPI_Gift>();
 		for(int i=0;i<count;i++)

@@ -74,7 +74,6 @@ public class FirebaseHelper
             Debug.LogError(args.DatabaseError.Message);
             return;
         }
-        DataSnapshot snapshot = args.Snapshot;
         GameVars.Load();
         Debug.Log("Loaded SAVEGAME on change");
     }
@@ -273,8 +272,6 @@ public class FirebaseHelper
             return;
 
         FirebaseEditorExtensions.SetEditorDatabaseUrl(FirebaseApp.DefaultInstance, "https://game-database.example/");
-
-        DatabaseReference root = FirebaseDatabase.DefaultInstance.RootReference;
 
         DatabaseReference newsFeedRef = FirebaseDatabase.DefaultInstance.RootReference.Child("NewsFeed");
         // Push() generates a unique, time-ordered key on the client. The item is stored at

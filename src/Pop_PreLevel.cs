@@ -116,7 +116,6 @@ public class Pop_PreLevel : UI_Screen_Base
 		}
 
 		IntVector2 minMax = UI_LevelAndValueBox.GetMinMaxValues (levelAndValue, rewardGroup, true);
-		int minValue = minMax.x;
 		int maxValue = minMax.y;
 
 		textTitle.text = levelInfo.levelName;
