@@ -323,8 +323,7 @@ public class FacebookHelper : MonoBehaviour
 	{
 		sendGiftCallback = _cb;
 
-		// The object id passed here is the same value as FacebookHelperDefines.giftID.
-		FB.AppRequest("Send A Gift",OGActionType.SEND,"1261820763871537",null,null,"MyTitle",GiftCallback);
+		FB.AppRequest("Send A Gift",OGActionType.SEND,FacebookHelperDefines.giftID,null,null,"MyTitle",GiftCallback);
 	}
 	void GiftCallback(IAppRequestResult result)
 	{
