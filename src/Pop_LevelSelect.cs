@@ -266,7 +266,7 @@ public class Pop_LevelSelect : UI_Screen_Base {
     /// Finds where an XP amount falls on the zone lines. For the call, the XP amount is written
     /// into the saved XP so GetXPLevel can be reused, and the real value is put back afterwards.
     /// </summary>
-    public Vector2 GetPositionOnLine( int pos, out Transform  t ) {
+    public Vector2 GetPositionOnLine( int xp, out Transform  t ) {
 
         GlobalDatabase  database = GlobalDatabase.GetAsset();
         GameVars_Bingo  gameVars = GameVars.bingo;
@@ -275,7 +275,7 @@ public class Pop_LevelSelect : UI_Screen_Base {
         const float COMPLETION_MAX = 0.84f;
         int numItems = levelGroup.NumItems();
         int saveXP = GameVars.bingo.xp;
-        GameVars.bingo.xp = pos;
+        GameVars.bingo.xp = xp;
         int level = GameVars.bingo.GetXPLevel();
         
         int index = -1;
