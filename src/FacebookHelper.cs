@@ -202,8 +202,6 @@ public class FacebookHelper : MonoBehaviour
 		JSONObject resultObject = new JSONObject(result.RawResult, -2, false, false);
 		if (resultObject.GetField("data") == null)
 			return;
-		string dataString = resultObject.GetField("data").ToString();
-		int count = resultObject.GetField("data").Count;
 		for(int i=0;i<resultObject.GetField("data").Count;i++)
 		{
 			JSONObject dataObject = resultObject.GetField("data")[i];
@@ -268,7 +266,6 @@ public class FacebookHelper : MonoBehaviour
 			if(getPendingGiftsDelegate!=null) getPendingGiftsDelegate(new List<FBAPI_Gift>());
 			return;
 		}
-		string dataString = resultObject.GetField("data").ToString();
 		int count = resultObject.GetField("data").Count;
 		List<FBAPI_Gift> giftList = new List<FBAPI_Gift>();
 		for(int i=0;i<count;i++)
@@ -326,8 +323,7 @@ public class FacebookHelper : MonoBehaviour
 	{
 		sendGiftCallback = _cb;
 
-		// The object id passed here is the same value as FacebookHelperDefines.giftID.
-		FB.AppRequest("Send A Gift",OGActionType.SEND,"1261820763871537",null,null,"MyTitle",GiftCallback);
+		FB.AppRequest("Send A Gift",OGActionType.SEND,FacebookHelperDefines.giftID,null,null,"MyTitle",GiftCallback);
 	}
 	void GiftCallback(IAppRequestResult result)
 	{
@@ -386,7 +382,6 @@ public class FacebookHelper : MonoBehaviour
 
 
 		JSONObject resultObject = new JSONObject(jsonString, -2, false, false);
-		string dataString = resultObject.GetField("data").ToString();
 		int count = resultObject.GetField("data").Count;
 		List<FBAPI_Gift> giftList = new List<FBAPI_Gift>();
 		for(int i=0;i<count;i++)

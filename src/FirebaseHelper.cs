@@ -74,7 +74,6 @@ public class FirebaseHelper
             Debug.LogError(args.DatabaseError.Message);
             return;
         }
-        DataSnapshot snapshot = args.Snapshot;
         GameVars.Load();
         Debug.Log("Loaded SAVEGAME on change");
     }
@@ -119,7 +118,7 @@ public class FirebaseHelper
             if (signedIn)
             {
                 Debug.Log("AuthStateChanged: Signed in " + currentUser.UserId);
-                OnFinishedAuthentication2();
+                OnFinishedAuthentication();
             }
         }
     }
@@ -156,9 +155,7 @@ public class FirebaseHelper
             return string.Empty;
 
         FirebaseAuth auth = Firebase.Auth.FirebaseAuth.DefaultInstance;
-        string id = auth.CurrentUser.UserId;
-
-        return id;
+        return auth.CurrentUser.UserId;
     }
     public static string GetUserName(bool sanitized = false)
     {
@@ -187,7 +184,7 @@ public class FirebaseHelper
 
         return true;
     }
-    public static void OnFinishedAuthentication2()
+    public static void OnFinishedAuthentication()
     {
         if (!IsLoggedIn())
             return;
@@ -276,8 +273,6 @@ public class FirebaseHelper
 
         FirebaseEditorExtensions.SetEditorDatabaseUrl(FirebaseApp.DefaultInstance, "https://game-database.example/");
 
-        DatabaseReference root = FirebaseDatabase.DefaultInstance.RootReference;
-
         DatabaseReference newsFeedRef = FirebaseDatabase.DefaultInstance.RootReference.Child("NewsFeed");
         // Push() generates a unique, time-ordered key on the client. The item is stored at
         // NewsFeed/<key> and also carries that key.
@@ -328,8 +323,7 @@ public class FirebaseHelper
         if (!remoteConfigIsSetUp)
             InitRemoteConfig();
 
-        ConfigValue configValue = FirebaseRemoteConfig.GetValue(id);
-        return configValue;
+        return FirebaseRemoteConfig.GetValue(id);
     }
     /// <summary>
     /// Non-final builds use developer mode and a zero cache age, so every fetch goes to the server.
@@ -346,7 +340,7 @@ public class FirebaseHelper
         FirebaseRemoteConfig.Settings = configSettings;
 
         remoteConfigResults = new Dictionary<string, object>();
-        FirebaseHelperDefines.Game_InitRemmoteConfig(ref remoteConfigResults);
+        FirebaseHelperDefines.Game_InitRemoteConfig(ref remoteConfigResults);
         remoteConfigIsSetUp = true;
 
 

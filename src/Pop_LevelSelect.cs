@@ -154,7 +154,7 @@ public class Pop_LevelSelect : UI_Screen_Base {
     /// <summary>
     /// Returns the last unlocked index, not the first locked one. It is 0 when nothing is unlocked.
     /// </summary>
-    public int GetGighestAvailableIndex() {
+    public int GetHighestAvailableIndex() {
         int  playerXP = GameVars.bingo.GetXPLevel();
         int   maxIndex = 0;
         for (int i = 0; i < levelGroup.NumItems(); i++) {
@@ -266,7 +266,7 @@ public class Pop_LevelSelect : UI_Screen_Base {
     /// Finds where an XP amount falls on the zone lines. For the call, the XP amount is written
     /// into the saved XP so GetXPLevel can be reused, and the real value is put back afterwards.
     /// </summary>
-    public Vector2 GetPositionOnLine( int pos, out Transform  t ) {
+    public Vector2 GetPositionOnLine( int xp, out Transform  t ) {
 
         GlobalDatabase  database = GlobalDatabase.GetAsset();
         GameVars_Bingo  gameVars = GameVars.bingo;
@@ -275,7 +275,7 @@ public class Pop_LevelSelect : UI_Screen_Base {
         const float COMPLETION_MAX = 0.84f;
         int numItems = levelGroup.NumItems();
         int saveXP = GameVars.bingo.xp;
-        GameVars.bingo.xp = pos;
+        GameVars.bingo.xp = xp;
         int level = GameVars.bingo.GetXPLevel();
         
         int index = -1;
@@ -326,15 +326,12 @@ public class Pop_LevelSelect : UI_Screen_Base {
 
     }
 
-    Vector2 GetPosOnLine( Pop_LevelSelectItem b , float t ) {
-        var  localPos = b.lineRenderer.GetPositionAlongLine(t);
-
-        return localPos;
+    Vector2 GetPosOnLine( Pop_LevelSelectItem item , float t ) {
+        return item.lineRenderer.GetPositionAlongLine(t);
     }
 
     RewardGroup  GetRewardGroup( int  zoneIndex ) {
-        RewardGroup   group = GlobalDatabase.GetAsset().levelInfo[zoneIndex].rewardGroup;
-        return group;
+        return GlobalDatabase.GetAsset().levelInfo[zoneIndex].rewardGroup;
     }
 
     LevelAndValue   GetLevelAndValue( int zoneIndex ) {
