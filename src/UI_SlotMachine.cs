@@ -180,7 +180,7 @@ using UnityEngine.UI;
         int slotSession_gemsWon;
         int slotSession_tokensWon;
         
-        void InitRealAutiplay()
+        void InitRealAutoplay()
         {
             realAutoPlayActive = false;
             SetRealAutoPlayIcons();
@@ -226,7 +226,7 @@ using UnityEngine.UI;
 
             // Counts every table entry, including skipped type 3 ones, so it stays aligned with
             // payoutBox.lineBoxes and numPayouts.
-            int fWLCounter = 0;
+            int payoutIndex = 0;
             foreach (SlotMachinePayout payout in GlobalDatabase.GetAsset().slotsPayouts)
             {
                 if (payout.type != 3)
@@ -243,7 +243,7 @@ using UnityEngine.UI;
                             // Only for the statistics: this adds amt times cost without the match
                             // count, unlike the credited value below.
                             totalsReceived[payout.type] += payout.amt * GetSpinCost();
-                            numPayouts[fWLCounter] += numMatches;
+                            numPayouts[payoutIndex] += numMatches;
                             if (payout.type == 0)
                             {
                                 // Assignment rather than addition: if several lines of the same
@@ -259,7 +259,7 @@ using UnityEngine.UI;
                                 numTokens = payout.amt * numMatches;
                             }
 
-                            payoutsReceived.Add(fWLCounter);
+                            payoutsReceived.Add(payoutIndex);
                         }
                     }
                     else
@@ -279,14 +279,14 @@ using UnityEngine.UI;
                             {
                                 numTokens = payout.amt;
                             }
-                            payoutsReceived.Add(fWLCounter);
+                            payoutsReceived.Add(payoutIndex);
 
                             totalsReceived[payout.type] += payout.amt * GetSpinCost();
-                            numPayouts[fWLCounter] ++;
+                            numPayouts[payoutIndex] ++;
                         }
                     }
                 }
-                fWLCounter++;
+                payoutIndex++;
             }
 
 
@@ -453,7 +453,7 @@ using UnityEngine.UI;
             InitBet();
             Refresh();
 
-            InitRealAutiplay();
+            InitRealAutoplay();
             payoutLineImage.DOFade(0, 0);
 
             if (FirebaseHelper.GetRemoteConfigValue("show_bannerad_slotmachine").BooleanValue == true)
