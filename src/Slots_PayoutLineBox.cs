@@ -35,12 +35,12 @@ public class Slots_PayoutLineBox : MonoBehaviour {
     /// </summary>
     public void GotWin() {
         var flashSeq = DOTween.Sequence();
-        var bounceSeg = DOTween.Sequence();
+        var bounceSeq = DOTween.Sequence();
 
         flashSeq.Append( this.flashOverlay.DOFade( 1, 0.5f ) );
         flashSeq.Append( this.flashOverlay.DOFade( 0, 0.5f ) );
 
-        bounceSeg.Append( this.transform.DOScale( 1.1f, 0.5f ) );
-        bounceSeg.Append( this.transform.DOScale( 1, 0.5f ) );
+        bounceSeq.Append( this.transform.DOScale( 1.1f, 0.5f ) );
+        bounceSeq.Append( this.transform.DOScale( 1, 0.5f ) );
     }
 }
