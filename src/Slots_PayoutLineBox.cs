@@ -16,7 +16,7 @@ public class Slots_PayoutLineBox : MonoBehaviour {
         this.fruitImages[0].sprite = fruitSprites[data.fruitIndices[0]];
         this.fruitImages[1].sprite = fruitSprites[data.fruitIndices[1]];
         this.fruitImages[2].sprite = fruitSprites[data.fruitIndices[2]];
-        this.payoutImage.sprite = payoutSprites[(int)data.type];
+        this.payoutImage.sprite = payoutSprites[data.type];
 
         // The shown amount is the base payout times the bet multiplier, such as 20 * 3 = 60.
         int amt = data.amt * multiplier;

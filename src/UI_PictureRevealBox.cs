@@ -115,7 +115,7 @@ public class UI_PictureRevealBox : MonoBehaviour
 		{
 			for (int col = 0; col < numCellW; col++)
 			{
-				var item = (UI_PictureRevealItem)Instantiate(itemPrefab);
+				var item = Instantiate(itemPrefab);
 				item.transform.parent = itemHolderGridLayout.gameObject.transform;
 				item.transform.localScale = Vector3.one;
 				this.items.Add(item);
