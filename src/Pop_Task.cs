@@ -7,12 +7,10 @@ public class Pop_Task {
     public int numGemsRewarded;
 
     public string GetDisplayText() {
-        string s = this.taskDef.type.ToString() + " : " + this.value;
-        return s;
+        return this.taskDef.type.ToString() + " : " + this.value;
     }
 
     public override string ToString() {
-        string s = this.taskDef.type.ToString() + " : " + this.value + "  -> " + this.numGemsRewarded;
-        return s;
+        return this.taskDef.type.ToString() + " : " + this.value + "  -> " + this.numGemsRewarded;
     }
 }

@@ -27,8 +27,7 @@ public class Pop_TaskController : ScriptableObject {
     }
 
     public int GetNumUnclaimed() {
-        List<RewardItem> list = GetClaimList();
-        return list.Count;
+        return GetClaimList().Count;
     }
 
     /// <summary>

@@ -100,9 +100,7 @@ public class Pop_TheMine : UI_Screen_Base, ISuccessOrFailHandler
         GameVars_Bingo bingo = GameVars.bingo;
         int startBaseNumGems = bingo.GemMine_GetNumGemsSinceDayStarted();
         // Gems earned since the day started minus gems already collected today.
-        int numGemsNotCollected = startBaseNumGems - bingo.GemMine_GetNumDailyGemsColleted();
-
-        return numGemsNotCollected;
+        return startBaseNumGems - bingo.GemMine_GetNumDailyGemsColleted();
     }
 
     void UpdateText()

@@ -339,15 +339,11 @@ public class UI_CreatureCollection : UI_Screen_Base
 
 	RewardGroup GetRewardGroup()
 	{
-		var rewardGroup = GlobalDatabase.GetAsset().creatureRewardGroup;
-
-		return rewardGroup;
+		return GlobalDatabase.GetAsset().creatureRewardGroup;
 	}
 	LevelAndValue GetLevelAndValue()
 	{
-		var levelAndValue = GameVars.bingo.GetCreaturesLevelAndValue();
-
-		return levelAndValue;
+		return GameVars.bingo.GetCreaturesLevelAndValue();
 	}
 
 	/// <summary>

@@ -129,8 +129,7 @@ public class UI_PictureRevealer : UI_Screen_Base
 
 	private RewardGroup GetRewardGroup()
 	{
-		var rewardGroup = GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.zoneIndex].rewardGroup;
-		return rewardGroup;
+		return GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.zoneIndex].rewardGroup;
 	}
 
 	private LevelAndValue GetLevelAndValue()

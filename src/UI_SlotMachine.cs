@@ -84,9 +84,7 @@ using UnityEngine.UI;
 
         public override string ToString()
         {
-            string st = "";
-
-            st = fruitIndices[0] + ":" + fruitIndices[1] + ":" + fruitIndices[2];
+            string st = fruitIndices[0] + ":" + fruitIndices[1] + ":" + fruitIndices[2];
 
             st += "  ->  " + amt;
 
@@ -478,9 +476,7 @@ using UnityEngine.UI;
         /// </summary>
         int GetSpinCost()
         {
-            int b = 10 + (GameVars.bingo.slotMachineBetLevel * 2);
-            
-            return b;
+            return 10 + (GameVars.bingo.slotMachineBetLevel * 2);
         }
 
         
@@ -498,8 +494,7 @@ using UnityEngine.UI;
 
         RewardGroup GetRewardGroup()
         {
-            RewardGroup rg = GlobalDatabase.GetAsset().slotMachineRewardGroup;
-            return rg;
+            return GlobalDatabase.GetAsset().slotMachineRewardGroup;
         }
 
         void AutoPlayPressed(GameObject go)
@@ -761,8 +756,7 @@ using UnityEngine.UI;
         /// </summary>
         int GetNextXpUnlockLevel()
         {
-            int b = (GameVars.bingo.slotMachineBetLevel + 1)* 5;
-            return b;
+            return (GameVars.bingo.slotMachineBetLevel + 1)* 5;
         }
 
       

@@ -73,8 +73,7 @@ public class UI_Stickers : UI_Screen_Base
 	RewardGroup GetRewardGroup()
 	{
 		int weekIndex = GameVars.bingo.GetStickerGroupIndex();
-		var rewardGroup = GlobalDatabase.GetAsset().stickersDatabase.rewardGroups[weekIndex];
-		return rewardGroup;
+		return GlobalDatabase.GetAsset().stickersDatabase.rewardGroups[weekIndex];
 	}
 
 	/// <summary>

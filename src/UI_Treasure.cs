@@ -118,8 +118,7 @@ public class UI_Treasure : UI_Screen_Base
         TreasureDatabase database = TreasureDatabase.GetAsset();
         // Inclusive upper bound is assumed here: with 10 items maxIndex is 9.
         int maxIndex = database.GetNumItems() - 1;
-        int index = TNRandom.RandBetweenInt(0, maxIndex);
-        return index;
+        return TNRandom.RandBetweenInt(0, maxIndex);
     }
     
     private void StartOverlay()
@@ -356,8 +355,7 @@ public class UI_Treasure : UI_Screen_Base
 
     private RewardGroup GetRewardGroup()
     {
-        RewardGroup rewardGroup = GlobalDatabase.GetAsset().treasureTroveRewardGroup;
-        return rewardGroup;
+        return GlobalDatabase.GetAsset().treasureTroveRewardGroup;
     }
 
     private LevelAndValue GetLevelAndValue()

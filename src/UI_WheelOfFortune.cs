@@ -207,9 +207,7 @@ public class UI_WheelOfFortune : UI_Screen_Base
 		// entries.
 		for( int i=0; i<12; i++ )
 		{
-			int valueForSeg = 1;
-
-			valueForSeg = typeRewardAmts[(int)segRewards[i]];
+			int valueForSeg = typeRewardAmts[(int)segRewards[i]];
 
 			segValues.Add(valueForSeg);
 
