@@ -220,7 +220,7 @@ public class UI_WheelOfFortune : UI_Screen_Base
 			segImages[i].enabled = true;
 
 			// None segments show neither a number nor an icon.
-			if(((int)segRewards[i]) == 0 ) // no icon
+			if(segRewards[i] == RewardType.None ) // no icon
 			{
 				segTexts[i].text = string.Empty;
 				segImages[i].enabled = false;
