@@ -59,13 +59,13 @@ public class PictureRevealerSharer : MonoBehaviour
         // Loading is asynchronous; the texture is set in the callback when the JPEG arrives.
         ImageLoader.Inst().LoadJpeg(path, (Texture2D t) => { pictureImage.texture = t; });
 
-        string result = GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.zoneIndex].imageNames[picIndex];
+        string imageName = GlobalDatabase.GetAsset().levelInfo[GameVars.bingo.zoneIndex].imageNames[picIndex];
 
 
         // An empty image name falls back to a generic message.
-        if (result != string.Empty)
+        if (imageName != string.Empty)
         {
-            shareOverlayText.text = "Whoo, you unlocked " + result;
+            shareOverlayText.text = "Whoo, you unlocked " + imageName;
         }
         else
         {

@@ -79,11 +79,11 @@ public class Pop_TheMine : UI_Screen_Base, ISuccessOrFailHandler
     {
         GameVars_Bingo bingo = GameVars.bingo;
 
-        int numToShow = NumGemsAvailableToCollect();
+        int numToCollect = NumGemsAvailableToCollect();
         // The amount is logged as collected before it is added, so the next count of available
         // gems drops to zero.
-        bingo.GemMine_AddNumDailyGemsColleted(numToShow);
-        bingo.AddGems(numToShow);
+        bingo.GemMine_AddNumDailyGemsColleted(numToCollect);
+        bingo.AddGems(numToCollect);
 
         // Once a full day has passed, the base restarts at today after collecting, which starts a
         // fresh daily count.

@@ -205,13 +205,13 @@ public class UI_Stickers : UI_Screen_Base
 
 			var item =(Pop_StickerItem)(stickersGroup.GetItem(x));
 			var sticker = GlobalDatabase.GetAsset().stickersDatabase.GetItem(GameVars.bingo.GetStickerGroupIndex(), x);
-			var log = Instantiate(stickerCollectPrefab);
-			log.transform.parent = stickerHolderGO.transform;
-			log.transform.position = item.transform.position;
-			log.transform.localScale = Vector3.one;
+			var collect = Instantiate(stickerCollectPrefab);
+			collect.transform.parent = stickerHolderGO.transform;
+			collect.transform.position = item.transform.position;
+			collect.transform.localScale = Vector3.one;
 
 			Vector3 toPos = GetStickerBoardPos();
-			log.InitFromController(sticker.iconSprite, toPos);
+			collect.InitFromController(sticker.iconSprite, toPos);
 			yield return wait;
 		}
 	}
