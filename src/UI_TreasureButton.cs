@@ -9,7 +9,7 @@ public class UI_TreasureButton : MonoBehaviour
 
 	private void Start()
 	{
-		// The true argument is passed through to UIHelper.AddButton; its meaning is defined there.
+		// true plays the click sound when the button is pressed.
 		UIHelper.AddButton(buttonTreasure, TreasurePressed, true);
 	}
 

@@ -213,7 +213,7 @@ public class UI_WheelOfFortune : UI_Screen_Base
 
 			segBackImages[i].color = segColors[(int)segRewards[i]];
 				
-			// set text valu
+			// set text value
 			segTexts[i].text = segValues[i].ToString();
 			
 			segImages[i].sprite = typeSprites[(int)segRewards[i]];
