@@ -84,9 +84,7 @@ using UnityEngine.UI;
 
         public override string ToString()
         {
-            string st = "";
-
-            st = fruitIndices[0] + ":" + fruitIndices[1] + ":" + fruitIndices[2];
+            string st = fruitIndices[0] + ":" + fruitIndices[1] + ":" + fruitIndices[2];
 
             st += "  ->  " + amt;
 
@@ -180,7 +178,7 @@ using UnityEngine.UI;
         int slotSession_gemsWon;
         int slotSession_tokensWon;
         
-        void InitRealAutiplay()
+        void InitRealAutoplay()
         {
             realAutoPlayActive = false;
             SetRealAutoPlayIcons();
@@ -226,7 +224,7 @@ using UnityEngine.UI;
 
             // Counts every table entry, including skipped type 3 ones, so it stays aligned with
             // payoutBox.lineBoxes and numPayouts.
-            int fWLCounter = 0;
+            int payoutIndex = 0;
             foreach (SlotMachinePayout payout in GlobalDatabase.GetAsset().slotsPayouts)
             {
                 if (payout.type != 3)
@@ -243,7 +241,7 @@ using UnityEngine.UI;
                             // Only for the statistics: this adds amt times cost without the match
                             // count, unlike the credited value below.
                             totalsReceived[payout.type] += payout.amt * GetSpinCost();
-                            numPayouts[fWLCounter] += numMatches;
+                            numPayouts[payoutIndex] += numMatches;
                             if (payout.type == 0)
                             {
                                 // Assignment rather than addition: if several lines of the same
@@ -259,7 +257,7 @@ using UnityEngine.UI;
                                 numTokens = payout.amt * numMatches;
                             }
 
-                            payoutsReceived.Add(fWLCounter);
+                            payoutsReceived.Add(payoutIndex);
                         }
                     }
                     else
@@ -279,14 +277,14 @@ using UnityEngine.UI;
                             {
                                 numTokens = payout.amt;
                             }
-                            payoutsReceived.Add(fWLCounter);
+                            payoutsReceived.Add(payoutIndex);
 
                             totalsReceived[payout.type] += payout.amt * GetSpinCost();
-                            numPayouts[fWLCounter] ++;
+                            numPayouts[payoutIndex] ++;
                         }
                     }
                 }
-                fWLCounter++;
+                payoutIndex++;
             }
 
 
@@ -453,7 +451,7 @@ using UnityEngine.UI;
             InitBet();
             Refresh();
 
-            InitRealAutiplay();
+            InitRealAutoplay();
             payoutLineImage.DOFade(0, 0);
 
             if (FirebaseHelper.GetRemoteConfigValue("show_bannerad_slotmachine").BooleanValue == true)
@@ -478,9 +476,7 @@ using UnityEngine.UI;
         /// </summary>
         int GetSpinCost()
         {
-            int b = 10 + (GameVars.bingo.slotMachineBetLevel * 2);
-            
-            return b;
+            return 10 + (GameVars.bingo.slotMachineBetLevel * 2);
         }
 
         
@@ -498,8 +494,7 @@ using UnityEngine.UI;
 
         RewardGroup GetRewardGroup()
         {
-            RewardGroup rg = GlobalDatabase.GetAsset().slotMachineRewardGroup;
-            return rg;
+            return GlobalDatabase.GetAsset().slotMachineRewardGroup;
         }
 
         void AutoPlayPressed(GameObject go)
@@ -761,8 +756,7 @@ using UnityEngine.UI;
         /// </summary>
         int GetNextXpUnlockLevel()
         {
-            int b = (GameVars.bingo.slotMachineBetLevel + 1)* 5;
-            return b;
+            return (GameVars.bingo.slotMachineBetLevel + 1)* 5;
         }
 
       

@@ -207,22 +207,20 @@ public class UI_WheelOfFortune : UI_Screen_Base
 		// entries.
 		for( int i=0; i<12; i++ )
 		{
-			int valueForSeg = 1;
-
-			valueForSeg = typeRewardAmts[(int)segRewards[i]];
+			int valueForSeg = typeRewardAmts[(int)segRewards[i]];
 
 			segValues.Add(valueForSeg);
 
 			segBackImages[i].color = segColors[(int)segRewards[i]];
 				
-			// set text valu
+			// set text value
 			segTexts[i].text = segValues[i].ToString();
 			
 			segImages[i].sprite = typeSprites[(int)segRewards[i]];
 			segImages[i].enabled = true;
 
 			// None segments show neither a number nor an icon.
-			if(((int)segRewards[i]) == 0 ) // no icon
+			if(segRewards[i] == RewardType.None ) // no icon
 			{
 				segTexts[i].text = string.Empty;
 				segImages[i].enabled = false;
