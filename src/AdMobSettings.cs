@@ -14,8 +14,8 @@ public class AdMobSettings
 	public const string bannerID = "YOUR_ADMOB_BANNER_ID";
 	
 	// live ids
-	public const string intersitialID = "YOUR_ADMOB_INTERSTITIAL_ID";
-	public const string intersitialID_OLD = "YOUR_ADMOB_INTERSTITIAL_ID_OLD";
+	public const string interstitialID = "YOUR_ADMOB_INTERSTITIAL_ID";
+	public const string interstitialID_OLD = "YOUR_ADMOB_INTERSTITIAL_ID_OLD";
 	public const string rewardID = "YOUR_ADMOB_REWARD_ID";
 	public const string rewardID_OLD = "YOUR_ADMOB_REWARD_ID_OLD";
 

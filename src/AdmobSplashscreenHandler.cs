@@ -12,7 +12,7 @@ public class AdmobSplashscreenHandler : MonoBehaviour
 	static AdmobSplashscreenHandler inst;
 
 	public RewardBasedVideoAd rewardAd;
-	public InterstitialAd intersitialAd;
+	public InterstitialAd interstitialAd;
 
 	List<string> messageQueue;
 
@@ -28,7 +28,7 @@ public class AdmobSplashscreenHandler : MonoBehaviour
 		inst = this;
 
 		messageQueue = new List<string>();
-		intersitialAd = null;
+		interstitialAd = null;
 		rewardAd = null;
 	}
 
@@ -47,7 +47,7 @@ public class AdmobSplashscreenHandler : MonoBehaviour
 	{
 		InitReward();
 		InitBanner();
-		LoadIntersitial();
+		LoadInterstitial();
 		Debug.LogError("Admob is initialised");
 
 	}
@@ -82,13 +82,13 @@ public class AdmobSplashscreenHandler : MonoBehaviour
 		}
 	}
 
-	public static bool Admob_IsIntersitialReady()
+	public static bool Admob_IsInterstitialReady()
 	{
 		if (inst == null)
 		{
 			return false;
 		}
-		if (inst.intersitialAd == null)
+		if (inst.interstitialAd == null)
 		{
 			return false;
 		}
@@ -100,22 +100,22 @@ public class AdmobSplashscreenHandler : MonoBehaviour
 	}
 
 
-	public static void Admob_Intersitial()
+	public static void Admob_Interstitial()
 	{
 		if (inst == null)
 		{
 			return;
 		}
-		if (Admob_IsIntersitialReady() == false)
+		if (Admob_IsInterstitialReady() == false)
 		{
 			Debug.LogError("intersitial not ready");
 			// One that failed to load is requested again, to be ready the next time.
-			inst.LoadIntersitial();
+			inst.LoadInterstitial();
 			return;
 		}
 		// Cleared before showing so the same loaded ad cannot be shown twice.
 		inst.adIsLoaded = false;
-		inst.intersitialAd.Show();
+		inst.interstitialAd.Show();
 	}
 
 	public static void Admob_Reward()
@@ -156,35 +156,35 @@ public class AdmobSplashscreenHandler : MonoBehaviour
 		bannerView.Hide();
 	}
 
-	void LoadIntersitial()
+	void LoadInterstitial()
 	{
 		adIsLoaded = false;
 		// Guards against a second load while one interstitial object is alive; the closed and failed
 		// handlers null it first.
-		if (intersitialAd != null)
+		if (interstitialAd != null)
 		{
 			log("loadingIntersitial != null, exiting");
 			return;
 		}
-		string adUnitId = AdMobSettings.intersitialID;
-		log("Admob_Intersitial " + adUnitId);
-		intersitialAd = new InterstitialAd(adUnitId);
+		string adUnitId = AdMobSettings.interstitialID;
+		log("Admob_Interstitial " + adUnitId);
+		interstitialAd = new InterstitialAd(adUnitId);
 
 		// Called when an ad request has successfully loaded.
-		intersitialAd.OnAdLoaded += OnAdLoaded;
+		interstitialAd.OnAdLoaded += OnAdLoaded;
 		// Called when an ad request failed to load.
-		intersitialAd.OnAdFailedToLoad += OnAdFailedToLoad;
+		interstitialAd.OnAdFailedToLoad += OnAdFailedToLoad;
 		// Called when the ad is closed.
-		intersitialAd.OnAdClosed += OnAdClosed;
+		interstitialAd.OnAdClosed += OnAdClosed;
 		// Called when the ad click caused the user to leave the application.
-		intersitialAd.OnAdLeavingApplication += OnAdLeavingApplication;
+		interstitialAd.OnAdLeavingApplication += OnAdLeavingApplication;
 
-		intersitialAd.OnAdOpening += OnAdOpening;
+		interstitialAd.OnAdOpening += OnAdOpening;
 
 		// Create an empty ad request.
 		AdRequest request = new AdRequest.Builder().Build();
 		// Load the interstitial with the request.
-		intersitialAd.LoadAd(request);
+		interstitialAd.LoadAd(request);
 		
 	}
 
@@ -198,9 +198,9 @@ public class AdmobSplashscreenHandler : MonoBehaviour
 	{
 		log("OnAdLoaded " + args.Message);
 		adIsLoaded = false;
-		// A failed ad is of no more use: it is dropped so a later LoadIntersitial requests a new one.
-		intersitialAd.Destroy ();
-		intersitialAd = null;
+		// A failed ad is of no more use: it is dropped so a later LoadInterstitial requests a new one.
+		interstitialAd.Destroy ();
+		interstitialAd = null;
 	}
 
 	public void OnAdClosed(object sender, EventArgs args)
@@ -208,10 +208,10 @@ public class AdmobSplashscreenHandler : MonoBehaviour
 		log("OnAdClosed");
 		// Each interstitial is single use: after closing it is destroyed and a fresh one is
 		// requested.
-		intersitialAd.Destroy ();
-		intersitialAd = null;
+		interstitialAd.Destroy ();
+		interstitialAd = null;
 		adIsLoaded = false;
-		LoadIntersitial ();
+		LoadInterstitial ();
 	}
 
 	public void OnAdLeavingApplication(object sender, EventArgs args)

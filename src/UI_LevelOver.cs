@@ -143,7 +143,7 @@ public class UI_LevelOver : UI_Screen_Base
         {
             Debug.Log("Showing ad");
             GameVars.adCounter = 0;
-            AdmobSplashscreenHandler.Admob_Intersitial();
+            AdmobSplashscreenHandler.Admob_Interstitial();
         }
     }
 

@@ -35,7 +35,7 @@ public class AdsAndAutoplayTests : HostTest
 			Do("wait 8", "click buttonNext");
 			Assert.Equal(round == 2, screen.Contains("Ad: interstitial shown"));
 		}
-		Assert.True(AdmobSplashscreenHandler.Admob_IsIntersitialReady());
+		Assert.True(AdmobSplashscreenHandler.Admob_IsInterstitialReady());
 		Do("click buttonSlots");
 		Assert.Contains("Ad: banner shown", screen);
 		Do("click backButton");
@@ -50,7 +50,7 @@ public class AdsAndAutoplayTests : HostTest
 		{
 			StartGame();
 			Do("click playButton");
-			Assert.False(AdmobSplashscreenHandler.Admob_IsIntersitialReady());
+			Assert.False(AdmobSplashscreenHandler.Admob_IsInterstitialReady());
 			GoogleMobileAds.Api.InterstitialAd.NoFillForTests = false;
 			for (int round = 1; round <= 2; round++)
 			{
@@ -59,7 +59,7 @@ public class AdsAndAutoplayTests : HostTest
 			}
 			// The second round's ad was missing; it is asked for again, for the next one.
 			Assert.Contains("intersitial not ready", screen);
-			Assert.True(AdmobSplashscreenHandler.Admob_IsIntersitialReady());
+			Assert.True(AdmobSplashscreenHandler.Admob_IsInterstitialReady());
 		}
 		finally
 		{
