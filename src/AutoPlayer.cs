@@ -373,8 +373,8 @@ public class AutoPlayer : AutoPlayerBase
                 if ( screen.CanDoDraw(0) == false )
                 {
                     canPlay = false;
-                    GameVars.BuyCash(GetHigestCoinReward());
-                    Debug.Log("bought coins for powerups " + GetHigestCoinReward());
+                    GameVars.BuyCash(GetHighestCoinReward());
+                    Debug.Log("bought coins for powerups " + GetHighestCoinReward());
                     GameVars.bingo.AddStat(GlobalStat.CoinPacksBought, 1);
                 }
                 else
@@ -432,8 +432,8 @@ public class AutoPlayer : AutoPlayerBase
             if ( screen.CanPressPlay() == false )
             {
                 canPlay = false;
-                GameVars.bingo.BuyGems(GetHigestGemReward());
-                Debug.Log("bought gems " + GetHigestGemReward());
+                GameVars.bingo.BuyGems(GetHighestGemReward());
+                Debug.Log("bought gems " + GetHighestGemReward());
                 GameVars.bingo.AddStat(GlobalStat.GemPacksBought, 1);
             }
             else
@@ -450,7 +450,7 @@ public class AutoPlayer : AutoPlayerBase
     /// <summary>
     /// Returns 0 when iapData is empty or no pack gives gems.
     /// </summary>
-    int GetHigestGemReward()
+    int GetHighestGemReward()
     {
         int max = 0;
 
@@ -466,7 +466,7 @@ public class AutoPlayer : AutoPlayerBase
         return max;
     }
 
-    int GetHigestCoinReward()
+    int GetHighestCoinReward()
     {
         int max = 0;
 
