@@ -62,7 +62,7 @@ public class AutoPlayer : AutoPlayerBase
         Debug.Log("GLOBAL STATS");
         for ( int i = 0; i < count; ++i )
         {
-            str += names[i] + "\t" + (int)GameVars.bingo.statsLevels[i];
+            str += names[i] + "\t" + GameVars.bingo.statsLevels[i];
             str += "\n";
         }
 

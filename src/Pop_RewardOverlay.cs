@@ -276,7 +276,7 @@ public class Pop_RewardOverlay : MonoBehaviour
             genTimer -= Time.deltaTime;
             if (genTimer <= 0f)
             {
-                Pop_RewardOverlayItem overlayItem = Instantiate(gemToCloneGO) as Pop_RewardOverlayItem;
+                Pop_RewardOverlayItem overlayItem = Instantiate(gemToCloneGO);
                 // Parented under innerGO so the gems follow its scale animation.
                 overlayItem.transform.parent = innerGO.transform;
                 overlayItem.transform.localScale = Vector3.one;

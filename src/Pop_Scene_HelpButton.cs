@@ -20,7 +20,7 @@ public class Pop_Scene_HelpButton : MonoBehaviour
 	void ButtonPressed(GameObject go)
 	{
 
-		Pop_HelpOverlay overlay = Instantiate(overlayPrefab) as Pop_HelpOverlay;
+		Pop_HelpOverlay overlay = Instantiate(overlayPrefab);
 		// The overlay goes under this button's parent, so the button must have a parent.
 		overlay.InitFromButton(helpScreen, this.transform.parent.transform);
         

@@ -85,7 +85,7 @@ public class UI_RewardHolder2 : MonoBehaviour
 
 		for (int i = 0; i < currentRewardGroup.items.Count; i++)
         {
-            var item = (UI_RewardHolderItem2)Instantiate(rewardHolderItemPrefab);
+            var item = Instantiate(rewardHolderItemPrefab);
             item.transform.SetParent(itemContainerGO.transform);
 			item.transform.localScale = Vector3.one;
 
