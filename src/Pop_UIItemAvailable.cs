@@ -186,7 +186,6 @@ public class Pop_UIItemAvailable : MonoBehaviour
     {
         if(itemType == ItemType.Mine)
         {
-            GameVars_Bingo bingo = GameVars.bingo;
             Calculate();
         }
 

@@ -23,8 +23,7 @@ public class ShowAutoplayStatsButton : MonoBehaviour {
     private void ButtonPressed( GameObject go ) {
         if ( this.isShowing == false ) {
             this.isShowing = true;
-            string str = AutoPlayer.ShowStats();
-            this.statsText.text = str;
+            this.statsText.text = AutoPlayer.ShowStats();
         }
         else {
             this.isShowing = false;

@@ -141,11 +141,9 @@ public class UI_LevelOverStat : MonoBehaviour
             float evVal = appearCurve.Evaluate(scale);
             transform.localScale = new Vector3(evVal, evVal, evVal);
 
-            float timer2r = (float)timer2;
+            transform.localPosition = Vector3.Lerp(fromPos, toPos, timer2);
 
-            transform.localPosition = Vector3.Lerp(fromPos, toPos, timer2r);
-
-            float newAng = TNUtils.ScaleTo(fromAng, toAng, 0f, 1f, timer2r);
+            float newAng = TNUtils.ScaleTo(fromAng, toAng, 0f, 1f, timer2);
 
             transform.localRotation = Quaternion.Euler(0f, 0f, newAng);
         }
