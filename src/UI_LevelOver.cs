@@ -234,42 +234,42 @@ public class UI_LevelOver : UI_Screen_Base
         {
             go = Instantiate(statsBoxPrefab);
             statsBoxes.Add(go);
-            go.SetupfromController(0,LevelCompleteStats.levelGems, statsBoxes.Count);
+            go.SetupFromController(0,LevelCompleteStats.levelGems, statsBoxes.Count);
         }
 
         if (LevelCompleteStats.levelSingleLines != 0)
         {
             go = Instantiate(statsBoxPrefab);
             statsBoxes.Add(go);
-            go.SetupfromController(1,LevelCompleteStats.levelSingleLines, statsBoxes.Count);
+            go.SetupFromController(1,LevelCompleteStats.levelSingleLines, statsBoxes.Count);
         }
 
         if (LevelCompleteStats.levelDoubleLines != 0)
         {
             go = Instantiate(statsBoxPrefab);
             statsBoxes.Add(go);
-            go.SetupfromController(2,LevelCompleteStats.levelDoubleLines, statsBoxes.Count);
+            go.SetupFromController(2,LevelCompleteStats.levelDoubleLines, statsBoxes.Count);
         }
 
         if (LevelCompleteStats.levelTripleLines != 0)
         {
             go = Instantiate(statsBoxPrefab);
             statsBoxes.Add(go);
-            go.SetupfromController(3,LevelCompleteStats.levelTripleLines, statsBoxes.Count);
+            go.SetupFromController(3,LevelCompleteStats.levelTripleLines, statsBoxes.Count);
         }
 
         if (LevelCompleteStats.levelCash != 0)
         {
             go = Instantiate(statsBoxPrefab);
             statsBoxes.Add(go);
-            go.SetupfromController(4,LevelCompleteStats.levelCash, statsBoxes.Count);
+            go.SetupFromController(4,LevelCompleteStats.levelCash, statsBoxes.Count);
         }
         
         if (LevelCompleteStats.levelXP != 0)
         {
             go = Instantiate(statsBoxPrefab);
             statsBoxes.Add(go);
-            go.SetupfromController(5,LevelCompleteStats.levelXP, statsBoxes.Count);
+            go.SetupFromController(5,LevelCompleteStats.levelXP, statsBoxes.Count);
         }
         
         int treasureFound = 0;
@@ -283,21 +283,21 @@ public class UI_LevelOver : UI_Screen_Base
         {
             go = Instantiate(statsBoxPrefab);
             statsBoxes.Add(go);
-            go.SetupfromController(6,treasureFound, statsBoxes.Count);
+            go.SetupFromController(6,treasureFound, statsBoxes.Count);
         }
 
         if (LevelCompleteStats.levelGalleryTokens != 0)
         {
             go = Instantiate(statsBoxPrefab);
             statsBoxes.Add(go);
-            go.SetupfromController(7,LevelCompleteStats.levelGalleryTokens, statsBoxes.Count);
+            go.SetupFromController(7,LevelCompleteStats.levelGalleryTokens, statsBoxes.Count);
         }
 
         if (LevelCompleteStats.levelCollectedStickers != 0)
         {
             go = Instantiate(statsBoxPrefab);
             statsBoxes.Add(go);
-            go.SetupfromController(8,LevelCompleteStats.levelCollectedStickers, statsBoxes.Count);
+            go.SetupFromController(8,LevelCompleteStats.levelCollectedStickers, statsBoxes.Count);
             // The sticker box shows the first sticker of the current sticker group in place of the
             // prefab's default image.
             var stick = GlobalDatabase.GetAsset().stickersDatabase.GetItem(GameVars.bingo.GetStickerGroupIndex(),0);
@@ -308,14 +308,14 @@ public class UI_LevelOver : UI_Screen_Base
         {
             go = Instantiate(statsBoxPrefab);
             statsBoxes.Add(go);
-            go.SetupfromController(9,LevelCompleteStats.levelLottoPrize, statsBoxes.Count);
+            go.SetupFromController(9,LevelCompleteStats.levelLottoPrize, statsBoxes.Count);
         }
 
         if (LevelCompleteStats.levelMegaTokens != 0)
         {
             go = Instantiate(statsBoxPrefab);
             statsBoxes.Add(go);
-            go.SetupfromController(10,LevelCompleteStats.levelMegaTokens, statsBoxes.Count);
+            go.SetupFromController(10,LevelCompleteStats.levelMegaTokens, statsBoxes.Count);
         }
         
         float totalTime = 0;

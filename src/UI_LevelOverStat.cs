@@ -93,7 +93,7 @@ public class UI_LevelOverStat : MonoBehaviour
         return timer;
     }
 
-    public void SetupfromController(int index, int amt, int _orderIndex)
+    public void SetupFromController(int index, int amt, int _orderIndex)
     {
         // The order index is given one-based and stored zero-based, so the first card starts with
         // no delay.
