@@ -23,7 +23,7 @@ public class UI_LevelOverStat : MonoBehaviour
     /// </summary>
     private int state;
     private float timer;
-    private float timer2;
+    private float moveTimer;
     private int orderIndex;
 
     private Vector3 fromPos;
@@ -114,7 +114,7 @@ public class UI_LevelOverStat : MonoBehaviour
             {
                 state = 2;
                 timer = 0f;
-                timer2 = 0f;
+                moveTimer = 0f;
                 UI_LevelOver levelOverController = FindObjectOfType<UI_LevelOver>();
                 levelOverController.PulsePot();
             }
@@ -131,19 +131,19 @@ public class UI_LevelOverStat : MonoBehaviour
 
             // Position and rotation take a third of a second, separately from the scale, which
             // takes appearTimerMax.
-            timer2 += (Time.deltaTime * 3f);
-            if (timer2 >= 1f)
+            moveTimer += (Time.deltaTime * 3f);
+            if (moveTimer >= 1f)
             {
-                timer2 = 1f;
+                moveTimer = 1f;
             }
 
             float scale = TNUtils.ScaleTo(0f, 1f, 0f, appearTimerMax, timer);
             float evVal = appearCurve.Evaluate(scale);
             transform.localScale = new Vector3(evVal, evVal, evVal);
 
-            transform.localPosition = Vector3.Lerp(fromPos, toPos, timer2);
+            transform.localPosition = Vector3.Lerp(fromPos, toPos, moveTimer);
 
-            float newAng = TNUtils.ScaleTo(fromAng, toAng, 0f, 1f, timer2);
+            float newAng = TNUtils.ScaleTo(fromAng, toAng, 0f, 1f, moveTimer);
 
             transform.localRotation = Quaternion.Euler(0f, 0f, newAng);
         }
