@@ -156,8 +156,8 @@ public class UI_LevelOverGambleBall : MonoBehaviour
 
         // Integer division gives one tint per block of 15 numbers, so 0–14 uses tint 0 and 60–74
         // uses tint 4; the tint array needs at least five entries.
-        int index = highLowNumber / 15;
-        colorImage.color = GlobalDatabase.GetAsset().bingoGlobalDatabase.numberBallBackTints[index];
+        int tintIndex = highLowNumber / 15;
+        colorImage.color = GlobalDatabase.GetAsset().bingoGlobalDatabase.numberBallBackTints[tintIndex];
     }
 
     void ButtonPressed()

@@ -172,11 +172,11 @@ public class UI_LevelOverGamble_HiLow : MonoBehaviour, ISuccessOrFailHandler
             state = State.WaitingForClick;
         }
 
-        bool enabled = (state == State.WaitingForClick);
-        buttonHigher.gameObject.SetActive(enabled);
-        buttonLower.gameObject.SetActive(enabled);
+        bool canGuess = (state == State.WaitingForClick);
+        buttonHigher.gameObject.SetActive(canGuess);
+        buttonLower.gameObject.SetActive(canGuess);
 
-        if (enabled)
+        if (canGuess)
         {
             buttonAnotherChance.gameObject.SetActive(false);
         }

@@ -32,16 +32,15 @@ public class UI_XpLevelUpOverlay : MonoBehaviour
 	int numCash = 1000;
 	void Start()
 	{
-		// Despite its name, true keeps the overlay. It is removed unless hasComeFromUI and
-		// xpLevelAwarded are both set.
-		bool doSelfDestruct = true;
+		// The overlay is removed unless hasComeFromUI and xpLevelAwarded are both set.
+		bool keepOverlay = true;
 		if(!GameVars.hasComeFromUI)	
-			doSelfDestruct = false;
+			keepOverlay = false;
 		
 		if(!LevelCompleteStats.xpLevelAwarded) 	
-			doSelfDestruct = false;
+			keepOverlay = false;
 
-		if(!doSelfDestruct)
+		if(!keepOverlay)
 		{
 			Destroy(gameObject);
 			return;
