@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Ad unit and app identifiers read by the ad handler; the "_OLD" entries are not read by the
-/// handler shown.
+/// Ad unit and app identifiers of the ad code; the "_OLD" entries are not read.
 /// </summary>
 public class AdMobSettings 
 {

@@ -412,8 +412,8 @@ public class AutoPlayer : AutoPlayerBase
             }
         }
 
-        // Four presses of each button raise the bet and the card count, presumably up to the
-        // screen's own limits.
+        // Four presses of each button raise the bet and the card count, up to the screen's own
+        // limits.
         screen.BetMorePressed(null);
         screen.BetMorePressed(null);
         screen.BetMorePressed(null);
