@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Ad unit and app identifiers read by the ad handler; the "_OLD" entries are not read by the
-/// handler shown.
+/// Ad unit and app identifiers of the ad code; the "_OLD" entries are not read.
 /// </summary>
 public class AdMobSettings 
 {
@@ -14,8 +13,8 @@ public class AdMobSettings
 	public const string bannerID = "YOUR_ADMOB_BANNER_ID";
 	
 	// live ids
-	public const string intersitialID = "YOUR_ADMOB_INTERSTITIAL_ID";
-	public const string intersitialID_OLD = "YOUR_ADMOB_INTERSTITIAL_ID_OLD";
+	public const string interstitialID = "YOUR_ADMOB_INTERSTITIAL_ID";
+	public const string interstitialID_OLD = "YOUR_ADMOB_INTERSTITIAL_ID_OLD";
 	public const string rewardID = "YOUR_ADMOB_REWARD_ID";
 	public const string rewardID_OLD = "YOUR_ADMOB_REWARD_ID_OLD";
 

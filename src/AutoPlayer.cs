@@ -62,7 +62,7 @@ public class AutoPlayer : AutoPlayerBase
         Debug.Log("GLOBAL STATS");
         for ( int i = 0; i < count; ++i )
         {
-            str += names[i] + "\t" + (int)GameVars.bingo.statsLevels[i];
+            str += names[i] + "\t" + GameVars.bingo.statsLevels[i];
             str += "\n";
         }
 
@@ -373,8 +373,8 @@ public class AutoPlayer : AutoPlayerBase
                 if ( screen.CanDoDraw(0) == false )
                 {
                     canPlay = false;
-                    GameVars.BuyCash(GetHigestCoinReward());
-                    Debug.Log("bought coins for powerups " + GetHigestCoinReward());
+                    GameVars.BuyCash(GetHighestCoinReward());
+                    Debug.Log("bought coins for powerups " + GetHighestCoinReward());
                     GameVars.bingo.AddStat(GlobalStat.CoinPacksBought, 1);
                 }
                 else
@@ -412,8 +412,8 @@ public class AutoPlayer : AutoPlayerBase
             }
         }
 
-        // Four presses of each button raise the bet and the card count, presumably up to the
-        // screen's own limits.
+        // Four presses of each button raise the bet and the card count, up to the screen's own
+        // limits.
         screen.BetMorePressed(null);
         screen.BetMorePressed(null);
         screen.BetMorePressed(null);
@@ -432,8 +432,8 @@ public class AutoPlayer : AutoPlayerBase
             if ( screen.CanPressPlay() == false )
             {
                 canPlay = false;
-                GameVars.bingo.BuyGems(GetHigestGemReward());
-                Debug.Log("bought gems " + GetHigestGemReward());
+                GameVars.bingo.BuyGems(GetHighestGemReward());
+                Debug.Log("bought gems " + GetHighestGemReward());
                 GameVars.bingo.AddStat(GlobalStat.GemPacksBought, 1);
             }
             else
@@ -450,7 +450,7 @@ public class AutoPlayer : AutoPlayerBase
     /// <summary>
     /// Returns 0 when iapData is empty or no pack gives gems.
     /// </summary>
-    int GetHigestGemReward()
+    int GetHighestGemReward()
     {
         int max = 0;
 
@@ -466,7 +466,7 @@ public class AutoPlayer : AutoPlayerBase
         return max;
     }
 
-    int GetHigestCoinReward()
+    int GetHighestCoinReward()
     {
         int max = 0;
 
