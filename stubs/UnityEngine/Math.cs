@@ -165,11 +165,6 @@ namespace UnityEngine
         public float xMax => x + width;
         public float yMax => y + height;
 
-        // Unity's older (since deprecated) names for the edges.
-        public float left => xMin;
-        public float right => xMax;
-        public float bottom => yMax;
-
         public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
     }
 
