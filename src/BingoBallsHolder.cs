@@ -23,7 +23,7 @@ public class BingoBallsHolder : MonoBehaviour {
 	[SerializeField][Group("Settings")]
 	public float xvel1;
 
-	const int numNumberedBalls = 90;
+	public const int numNumberedBalls = 90;
 	int numBonusBalls = 5;
 	[SerializeField][Group("Settings")]
 	float holeRadius;

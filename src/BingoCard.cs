@@ -220,7 +220,7 @@ public class BingoCard : MonoBehaviour {
 		List<int> unUsedNumbers = new List<int> ();
 		
 		// Ball numbers run 0 to 89, the same range as the numbered balls in the tray.
-		for (int i = 0; i < 90; i++) {
+		for (int i = 0; i < BingoBallsHolder.numNumberedBalls; i++) {
 			
 			bool use = true;
 			

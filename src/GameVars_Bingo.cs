@@ -519,9 +519,9 @@ public class GameVars_Bingo
 
 	public bool HaveAnyStickersBeenCollected()
 	{
-		// Only the first nine sticker types are counted here, even though the array holds
+		// Only one group's sticker types are counted here, even though the array holds
 		// numStickerTypes entries.
-		for (int i = 0; i < 9; i ++)
+		for (int i = 0; i < StickersDatabase.numPerGroup; i ++)
 		{
 			if (stickersCollected[i] > 0)
 				return true;
@@ -532,7 +532,7 @@ public class GameVars_Bingo
 	public int GetNumStickersToAddValue()
 	{
 		int amt = 0;
-		for (int i = 0; i < 9; i ++)
+		for (int i = 0; i < StickersDatabase.numPerGroup; i ++)
 		{
 			amt += stickersCollected[i];
 		}
@@ -542,7 +542,7 @@ public class GameVars_Bingo
 	public int GetNumStickersToAddScore()
 	{
 		int amt = 0;
-		for (int i = 0; i < 9; i ++)
+		for (int i = 0; i < StickersDatabase.numPerGroup; i ++)
 		{
 			// Each sticker's value comes from the current week's group, so the total changes when
 			// the week changes.
@@ -630,7 +630,7 @@ public class GameVars_Bingo
 
 	public void ResetCollectedStickers()
 	{
-		for (int i = 0; i < 9; i ++)
+		for (int i = 0; i < StickersDatabase.numPerGroup; i ++)
 		{
 			stickersCollected[i] = 0;
 		}

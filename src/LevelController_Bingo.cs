@@ -1908,7 +1908,7 @@ public class LevelController_Bingo : MonoBehaviour
 	
 	void InitCollectedStickers()
 	{
-		int numStickers = 9;
+		int numStickers = StickersDatabase.numPerGroup;
 		collectedStickers = new List<int>();
 		for (int c=0;c<numStickers;c++)
 		{

@@ -6,7 +6,7 @@ public class StickersDatabase {
     [SerializeField] public StickersDatabaseItem[] items;
     [SerializeField] public List<RewardGroup> rewardGroups;
 
-    const int numPerGroup = 9;
+    public const int numPerGroup = 9;
 
     /// <summary>
     /// Integer division drops a partial group, so 20 items give 2 groups.

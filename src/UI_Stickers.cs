@@ -115,14 +115,14 @@ public class UI_Stickers : UI_Screen_Base
 		}
 		if(!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.S))
 		{
-			for(int i = 0; i < 9; ++i)
+			for(int i = 0; i < StickersDatabase.numPerGroup; ++i)
 				GameVars.bingo.stickersCollected[i] += TNRandom.RandBetweenInt(1,3);
 			buttonAddScores.interactable = true;
 			Refresh();
 		}
 		if(!SKUHelper.IsFinal() && Input.GetKeyDown(KeyCode.M))
 		{
-			for(int i = 0; i < 9; ++i)
+			for(int i = 0; i < StickersDatabase.numPerGroup; ++i)
 				GameVars.bingo.stickersCollected[i] += TNRandom.RandBetweenInt(10,15);
 			buttonAddScores.interactable = true;
 			Refresh();
@@ -175,7 +175,7 @@ public class UI_Stickers : UI_Screen_Base
 	IEnumerator AddScoreCollects()
 	{
 		scores = new List<int>();
-		for(int i = 0; i < 9; ++i)
+		for(int i = 0; i < StickersDatabase.numPerGroup; ++i)
 		{
 			// At most 10 flying stickers per type are shown; the score itself is not capped here.
 			int amt = GameVars.bingo.stickersCollected[i];
@@ -185,7 +185,7 @@ public class UI_Stickers : UI_Screen_Base
 		}
 		var wait = new WaitForSeconds(0.02f);
 		List<IntVector2> toDoList = new List<IntVector2>();
-		for(int y = 0; y < 9; ++y)
+		for(int y = 0; y < StickersDatabase.numPerGroup; ++y)
 		{
 			int amt = scores[y];
 			for(int i = 0; i < amt; ++i)
