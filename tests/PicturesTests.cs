@@ -63,18 +63,28 @@ public class PicturesTests : HostTest
 	public void FourFootprintsFreeACreatureAndALevelPays()
 	{
 		LoadSave();
-		GameVars.bingo.numCreatureCollectionItemsCollected = 12; // as rounds add the footprints they find
 		Open("UI_CreatureCollection");
-		Assert.Contains("numFootprintsText: 12", screen);
+		// A final build gives no footprints.
+		Assert.Contains("numFootprintsText: 0", screen);
+
+		// A non-final build adds ten on each entry, and key A one more.
+		System.Environment.SetEnvironmentVariable("BINGO_NON_FINAL", "1");
+		Open("UI_CreatureCollection");
+		Assert.Contains("numFootprintsText: 10", screen);
 
 		int gems = GameVars.bingo.GetGems();
 		string[] freeOne = { "click footprint0", "click footprint1", "click footprint2", "click footprint3", "wait 8" };
 		Do(freeOne);
-		Assert.Contains("numFootprintsText: 8", screen);
+		Assert.Contains("numFootprintsText: 6", screen);
 		Assert.Contains("valueText: 1/3", screen);
-		Do(freeOne.Concat(freeOne).ToArray());
+		Do(freeOne);
+		Do("key A", "key A", "key S");
+		Assert.Contains("numFootprintsText: 4", screen);
+		Do(freeOne);
 		Assert.Contains("textTitle: Unicorn Reward!", screen);
 		Assert.Contains("levelText: Level 2/3", screen);
+		Do("click closeButton");
+		GameVars.Load();
 		Assert.Equal(gems + 5, GameVars.bingo.GetGems());
 	}
 }

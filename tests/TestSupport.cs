@@ -113,6 +113,7 @@ public abstract class HostTest : IDisposable
 		GameVars_Bingo.dateTimeDayOffset = GameVars_Bingo.dateTimeSecondOffset = 0;
 		typeof(Pop_XPHighScoreTable).GetField("lastReadDateTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0L);
 		StoreStandIn.AnswerPaidForTests(false);
+		Environment.SetEnvironmentVariable("BINGO_NON_FINAL", null);
 		try { Directory.Delete(saveDir, true); } catch (IOException) { }
 	}
 }
